@@ -1,0 +1,6 @@
+namespace NewRogic
+{
+    public delegate void DelegateDownload();
+    public delegate void DelegateRun();
+    public delegate void DelegateStop();
+}
