@@ -1,0 +1,9 @@
+#!/usr/bin/env bash
+# Builds the native stand-ins in stubs/ into stubs/out: the pty ioctl preload library and the robot
+# controller stand-in.
+set -euo pipefail
+cd "$(dirname "$0")"
+mkdir -p out
+[ -f ptyioctl/ptyioctl.c ] && gcc -shared -fPIC -O2 -o out/libptyioctl.so ptyioctl/ptyioctl.c -ldl
+[ -f robot/robot.c ] && gcc -O2 -o out/robot robot/robot.c
+true
