@@ -4,6 +4,5 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 mkdir -p out
-[ -f ptyioctl/ptyioctl.c ] && gcc -shared -fPIC -O2 -o out/libptyioctl.so ptyioctl/ptyioctl.c -ldl
-[ -f robot/robot.c ] && gcc -O2 -o out/robot robot/robot.c
-true
+gcc -shared -fPIC -O2 -o out/libptyioctl.so ptyioctl/ptyioctl.c -ldl
+gcc -O2 -o out/robot robot/robot.c
