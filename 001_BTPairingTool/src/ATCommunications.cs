@@ -100,6 +100,7 @@ namespace BTPairingTool
         {
             mStepFlag = true;
             mFailFlag = true;
+            mIndex = 0;
             mParent.VisibleProgressIndicator(true);
 
             switch (sq)

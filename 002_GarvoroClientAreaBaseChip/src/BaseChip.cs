@@ -423,6 +423,78 @@ namespace Garvoro.ClientArea.BaseChip
             }
         }
 
+        /// <summary>
+        /// Kind ranges used by the editor: START is the start chip, NPDU the motor chip,
+        /// kinds above DEVADDRESS and below SETTING are container chips, and SETTING and above
+        /// are end chips
+        /// </summary>
+        public enum SUBCHIPKIND
+        {
+            START = 0,
+            NPDU = 20,
+            DEVADDRESS = 110,
+            SETTING = 190
+        }
+
+        /// <summary>
+        /// Chip kinds of the download byte-code switch. IR_END is the kind of ColorSensorEnd and
+        /// Color_END that of IRSensorEnd: the colour chip pushes the remote jump stacks, which only
+        /// the handler IR_END goes to pops, and the IR chip pushes nothing.
+        /// </summary>
+        public enum CHP_SUBKIND
+        {
+            NewFunction = 10,
+            Direction = 20,
+            Servo = 30,
+            Vocie = 40,
+            Matrix = 50,
+            ON = 60,
+            OFF = 70,
+            Variable = 80,
+            Calculator = 90,
+            Delay = 100,
+            Break = 110,
+            While = 120,
+            Loop = 130,
+            If = 140,
+            Remocon = 150,
+            Remocon8Key = 151,
+            BTRemocon = 152,
+            BTRemocon10Key = 153,
+            Sensor = 160,
+            Live_Sensor = 161,
+            DMSensor = 162,
+            Average = 163,
+            Color = 164,
+            Contact = 170,
+            Rand = 180,
+            While_END = 190,
+            Loop_END = 200,
+            If_END = 210,
+            Remocon_END = 220,
+            Color_END = 230,
+            DualIR_END = 231,
+            LCD = 232,
+            IR_END = 234,
+            Contact_End = 240,
+            Rand_End = 250
+        }
+
+        /// <summary>
+        /// Kinds the dialogs test when they walk chip lists: LOGIC_AND to LOGIC_Time are the
+        /// container chips, LOGIC_SWITCH the If chip, and kinds between LINKED_CHIP and ACT_CHIP
+        /// have a FirstArray
+        /// </summary>
+        public static class cChipKind
+        {
+            public const int USER_FUNCTION = 10;
+            public const int LINKED_CHIP = 110;
+            public const int LOGIC_AND = 120;
+            public const int LOGIC_SWITCH = 140;
+            public const int LOGIC_Time = 180;
+            public const int ACT_CHIP = 190;
+        }
+
         protected const int LINK_HEIGHT = 6;
         protected System.Text.StringBuilder mName = new System.Text.StringBuilder();
         protected System.Text.StringBuilder mChipInfo = new System.Text.StringBuilder();

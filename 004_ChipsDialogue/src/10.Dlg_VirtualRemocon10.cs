@@ -8,11 +8,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using IPressCounter;
-using REMOCON8KEY;
-using FixedArea;
-using ClientArea;
-using NewGarvoro;
-using VirtualRemocon;
+using NewRogic;
 
 namespace ChipsDialogue
 {

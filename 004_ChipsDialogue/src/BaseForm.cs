@@ -18,10 +18,7 @@ using System.Windows.Forms;
 using System.Drawing;
 
 using NewRogic;
-using Rogic;
 using Garvoro.ClientArea;
-using Rogic.VirtualRemocon;
-using Rogic.RemoconAPIs;
 using Garvoro.ClientArea.BaseChip;
 
 #endregion
@@ -143,13 +140,13 @@ namespace ChipsDialogue
             // mouse handlers later reload from.
             if (this.DesignMode)
             {
-                pic_OK.Image = Image.FromFile(System.Environment.CurrentDirectory + @"\NewRogic\bin/Debug\ChipImg\OK_Button_Up.png");
-                pic_Cancel.Image = Image.FromFile(System.Environment.CurrentDirectory + @"\NewRogic\bin\Debug\ChipImg\Cancel_Button_Up.png");
+                pic_OK.Image = Image.FromFile(System.Environment.CurrentDirectory + @"/NewRogic/bin/Debug/ChipImg/OK_Button_Up.png");
+                pic_Cancel.Image = Image.FromFile(System.Environment.CurrentDirectory + @"/NewRogic/bin/Debug/ChipImg/Cancel_Button_Up.png");
             }
             else
             {
-                pic_OK.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\OK_Button_Up.png");
-                pic_Cancel.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Cancel_Button_Up.png");
+                pic_OK.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/OK_Button_Up.png");
+                pic_Cancel.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Cancel_Button_Up.png");
             }
 
             // Each button swaps between its _Up and _Down image on press and release, while Click
@@ -257,7 +254,7 @@ namespace ChipsDialogue
         {
             // Each press loads a fresh Image from disk. The file must exist under MainFrame.mPath
             // + MainFrame.mChipImgPath, otherwise Image.FromFile throws FileNotFoundException.
-            pic_OK.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\OK_Button_Down.png");
+            pic_OK.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/OK_Button_Down.png");
         }
 
         /// <summary>
@@ -269,7 +266,7 @@ namespace ChipsDialogue
         {
             // Restores the raised image when the mouse button is released, as the counterpart of
             // pic_OK_MouseDown.
-            pic_OK.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\OK_Button_Up.png");
+            pic_OK.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/OK_Button_Up.png");
         }
 
         /// <summary>
@@ -293,7 +290,7 @@ namespace ChipsDialogue
         protected virtual void pic_Cancel_MouseDown(object sender, MouseEventArgs e)
         {
             // Shows the pressed Cancel image; pic_Cancel_MouseUp restores the raised one.
-            pic_Cancel.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Cancel_Button_Down.png");
+            pic_Cancel.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Cancel_Button_Down.png");
         }
 
         /// <summary>
@@ -303,7 +300,7 @@ namespace ChipsDialogue
         /// </summary>
         protected virtual void pic_Cancel_MouseUp(object sender, MouseEventArgs e)
         {
-            pic_Cancel.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Cancel_Button_Up.png");
+            pic_Cancel.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Cancel_Button_Up.png");
         }
 
         #endregion

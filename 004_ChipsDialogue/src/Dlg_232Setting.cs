@@ -34,7 +34,7 @@ namespace ChipsDialogue
 			InitializeComponent();
 			this.FormBorderStyle = FormBorderStyle.None;
 			this.BackgroundImage = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath
-				+ @"\PopUp_232_Setting.png");
+				+ @"/PopUp_232_Setting.png");
 			this.StartPosition = FormStartPosition.CenterParent;
 			this.Size = new Size(227, 142);
 			
@@ -72,13 +72,13 @@ namespace ChipsDialogue
 			}
 
 			pic_OK.SetBounds(10, this.ClientRectangle.Bottom-49, 102, 39);
-			pic_OK.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\OK_Button_Gray_Up.png");
+			pic_OK.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/OK_Button_Gray_Up.png");
 			pic_OK.MouseDown += new MouseEventHandler(pic_OK_MouseDown);
 			pic_OK.MouseUp += new MouseEventHandler(pic_OK_MouseUp);
 			pic_OK.Click += new EventHandler(pic_OK_Click);
 
 			pic_Cancel.SetBounds(113, this.ClientRectangle.Bottom-49, 102, 39);
-			pic_Cancel.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Cancel_Button_Gray_Up.png");
+			pic_Cancel.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Cancel_Button_Gray_Up.png");
 			pic_Cancel.MouseDown += new MouseEventHandler(pic_Cancel_MouseDown);
 			pic_Cancel.MouseUp += new MouseEventHandler(pic_Cancel_MouseUp);
 			pic_Cancel.Click += new EventHandler(pic_Cancel_Click);
@@ -115,7 +115,7 @@ namespace ChipsDialogue
 		protected override void pic_OK_MouseDown(object sender, MouseEventArgs e)
 		{
 			pic_OK.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath
-				+ @"\OK_Button_Gray_Down.png");
+				+ @"/OK_Button_Gray_Down.png");
 			
 			try
 			{
@@ -132,19 +132,19 @@ namespace ChipsDialogue
 		protected override void pic_OK_MouseUp(object sender, MouseEventArgs e)
 		{
 			pic_OK.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath
-				+ @"\OK_Button_Gray_Up.png");
+				+ @"/OK_Button_Gray_Up.png");
 		}
 
 		protected override void pic_Cancel_MouseDown(object sender, MouseEventArgs e)
 		{
 			pic_Cancel.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath
-				+ @"\Cancel_Button_Gray_Down.png");
+				+ @"/Cancel_Button_Gray_Down.png");
 		}
 
 		protected override void pic_Cancel_MouseUp(object sender, MouseEventArgs e)
 		{
 			pic_Cancel.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath
-				+ @"\Cancel_Button_Gray_Up.png");
+				+ @"/Cancel_Button_Gray_Up.png");
 		}
 
 

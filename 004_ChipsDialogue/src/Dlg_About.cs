@@ -42,7 +42,7 @@ namespace ChipsDialogue
 			this.StartPosition = FormStartPosition.CenterParent;
 
 			this.BackgroundImage = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath
-				+ @"\Dlg_About.png");
+				+ @"/Dlg_About.png");
 
 			this.Size = new Size(227, 142);
 			

@@ -105,15 +105,15 @@ namespace ChipsDialogue
 			pic_Cancel.SetBounds(121, 192, 102, 39);
 
 			BackgroundImage = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath
-				+ @"\Calculate_DlgBG.png");
+				+ @"/Calculate_DlgBG.png");
 
-			img_cal[0] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Cal_Plus.png");
+			img_cal[0] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Cal_Plus.png");
 			img_cal[1] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath
-				+ @"\Cal_Minus.png");
+				+ @"/Cal_Minus.png");
 			img_cal[2] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath
-				+ @"\Cal_Multi.png");
+				+ @"/Cal_Multi.png");
 			img_cal[3] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath
-				+ @"\Cal_Divide.png");
+				+ @"/Cal_Divide.png");
 
 			pic_cal.Image = img_cal[0];
 			pic_cal.SetBounds(30, 80, 50, 50);

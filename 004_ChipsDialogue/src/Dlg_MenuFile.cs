@@ -44,7 +44,7 @@ namespace ChipsDialogue
 			this.StartPosition = FormStartPosition.Manual;
 			SetBounds(0, 0, 144, 163);
 			Location = new Point(parent.Location.X + 120, parent.Location.Y + 88);
-			BackgroundImage = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Dlg_MenuFile.png");
+			BackgroundImage = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Dlg_MenuFile.png");
 
 			for (int i = 0; i < pic_Menu.Length; i++)
 			{
@@ -56,11 +56,11 @@ namespace ChipsDialogue
 				lst_Menu.Add(pic_Menu[i]);
 			}
 
-			pic_Menu[0].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Dlg_MenuFile_New_Up.png");
-			pic_Menu[1].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Dlg_MenuFile_Open_Up.png");
-			pic_Menu[2].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Dlg_MenuFile_Save_Up.png");
-			pic_Menu[3].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Dlg_MenuFile_SaveAs_Up.png");
-			pic_Menu[4].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Dlg_MenuFile_Exit_Up.png");
+			pic_Menu[0].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Dlg_MenuFile_New_Up.png");
+			pic_Menu[1].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Dlg_MenuFile_Open_Up.png");
+			pic_Menu[2].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Dlg_MenuFile_Save_Up.png");
+			pic_Menu[3].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Dlg_MenuFile_SaveAs_Up.png");
+			pic_Menu[4].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Dlg_MenuFile_Exit_Up.png");
 
 			// 필요없는 OK, Cancle 버튼을 일단 보이지 않게 해놓음.
 			pic_OK.Visible = false;
@@ -145,19 +145,19 @@ namespace ChipsDialogue
 			switch (index)
 			{
 				case 0:
-					this.pic_Menu[0].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Dlg_MenuFile_New_Down.png");
+					this.pic_Menu[0].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Dlg_MenuFile_New_Down.png");
 					break;
 				case 1:
-					this.pic_Menu[1].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Dlg_MenuFile_Open_Down.png");
+					this.pic_Menu[1].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Dlg_MenuFile_Open_Down.png");
 					break;
 				case 2:
-					this.pic_Menu[2].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Dlg_MenuFile_Save_Down.png");
+					this.pic_Menu[2].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Dlg_MenuFile_Save_Down.png");
 					break;
 				case 3:
-					this.pic_Menu[3].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Dlg_MenuFile_SaveAs_Down.png");
+					this.pic_Menu[3].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Dlg_MenuFile_SaveAs_Down.png");
 					break;
 				case 4:
-					this.pic_Menu[4].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Dlg_MenuFile_Exit_Down.png");
+					this.pic_Menu[4].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Dlg_MenuFile_Exit_Down.png");
 					break;
 				default:
 					break;
@@ -176,7 +176,7 @@ namespace ChipsDialogue
 			switch (index)
 			{
 				case 0:
-					this.pic_Menu[0].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Dlg_MenuFile_New_Up.png");
+					this.pic_Menu[0].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Dlg_MenuFile_New_Up.png");
 					if (!dlg_MainFrame.SaveFlag)
 					{
 						dlg_MainFrame.SaveFlag = true;
@@ -238,7 +238,7 @@ namespace ChipsDialogue
 					this.Close();
 					break;
 				case 1:
-					this.pic_Menu[1].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Dlg_MenuFile_Open_Up.png");
+					this.pic_Menu[1].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Dlg_MenuFile_Open_Up.png");
 
 					if (!dlg_MainFrame.SaveFlag)
 					{
@@ -258,17 +258,17 @@ namespace ChipsDialogue
 					dlg_MainFrame.Menu_File_Open();
 					break;
 				case 2:
-					this.pic_Menu[2].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Dlg_MenuFile_Save_Up.png");
+					this.pic_Menu[2].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Dlg_MenuFile_Save_Up.png");
 					dlg_MainFrame.Menu_File_Save(newFlag);
 					dlg_MainFrame.SaveFlag = true;
 					break;
 				case 3:
-					this.pic_Menu[3].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Dlg_MenuFile_SaveAs_Up.png");
+					this.pic_Menu[3].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Dlg_MenuFile_SaveAs_Up.png");
 					dlg_MainFrame.Menu_File_Save(saveFlag);
 					dlg_MainFrame.SaveFlag = true;
 					break;
 				case 4:
-					this.pic_Menu[4].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Dlg_MenuFile_Exit_Up.png");
+					this.pic_Menu[4].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Dlg_MenuFile_Exit_Up.png");
 
 					// 종료할 건지를 묻고
 					if (e.Button == MouseButtons.Left && dlg_MainFrame.SaveFlag)

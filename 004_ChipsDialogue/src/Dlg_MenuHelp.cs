@@ -58,7 +58,7 @@ namespace ChipsDialogue
             this.StartPosition = FormStartPosition.Manual;
             this.SetBounds(0, 0, 150, 108);
             this.Location = new Point(parent.Location.X + 350, parent.Location.Y + 88);
-            this.BackgroundImage = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\" + "PopUp_Etc.png");
+            this.BackgroundImage = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/" + "PopUp_Etc.png");
 
 
             pic_Menu[0] = new PictureBox();
@@ -68,7 +68,7 @@ namespace ChipsDialogue
             pic_Menu[0].MouseDown += new MouseEventHandler(pic_Menu_MouseDown);
             pic_Menu[0].MouseUp += new MouseEventHandler(pic_Menu_MouseUp);
 
-            pic_Menu[0].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\" + "Dlg_MenuHelp_About_Up.png");
+            pic_Menu[0].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/" + "Dlg_MenuHelp_About_Up.png");
 
             lst_Menu.Add(pic_Menu[0]);
 
@@ -122,7 +122,7 @@ namespace ChipsDialogue
         protected void pic_Menu_MouseDown(object sender, MouseEventArgs e)
         {
             //MouseDown 마우스가 눌리는 순간 이벤트
-            pic_Menu[0].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\" + "Dlg_MenuHelp_About_Down.png");
+            pic_Menu[0].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/" + "Dlg_MenuHelp_About_Down.png");
 
             mDlgAbout.ShowDialog(dlg_MainFrame);
         }
@@ -134,7 +134,7 @@ namespace ChipsDialogue
         /// <param name="e"></param>
         protected void pic_Menu_MouseUp(object sender, MouseEventArgs e)
         {
-            pic_Menu[0].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\" + "Dlg_MenuHelp_About_Up.png");
+            pic_Menu[0].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/" + "Dlg_MenuHelp_About_Up.png");
         }
     }
 }

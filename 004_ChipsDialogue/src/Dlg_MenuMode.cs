@@ -61,7 +61,7 @@ namespace ChipsDialogue
             this.StartPosition = FormStartPosition.Manual;
             this.SetBounds(0, 0, 150, 140);
             this.Location = new Point(parent.Location.X + 270, parent.Location.Y + 88);
-            this.BackgroundImage = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\" + "PopUp_Etc.png");
+            this.BackgroundImage = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/" + "PopUp_Etc.png");
 
             for (int i = 0; i < 4; i++)
             {
@@ -76,10 +76,10 @@ namespace ChipsDialogue
                 lst_Menu.Add(pic_Menu[i]);
             }
 
-            pic_Menu[0].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\" + "PopUp_Mode_Robot_Up.png");
-            pic_Menu[1].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\" + "PopUp_Mode_BT_Up.png");
-            pic_Menu[2].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\" + "PopUp_Mode_RC12_Up.png");
-            pic_Menu[3].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\" + "PopUp_Mode_RC10_Up.png");
+            pic_Menu[0].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/" + "PopUp_Mode_Robot_Up.png");
+            pic_Menu[1].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/" + "PopUp_Mode_BT_Up.png");
+            pic_Menu[2].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/" + "PopUp_Mode_RC12_Up.png");
+            pic_Menu[3].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/" + "PopUp_Mode_RC10_Up.png");
 
             pic_OK.Visible = false;
             pic_Cancel.Visible = false;
@@ -135,11 +135,11 @@ namespace ChipsDialogue
             //MouseDown 마우스가 눌리는 순간 이벤트
             if (lst_Menu.IndexOf((System.Windows.Forms.PictureBox)sender) == 0)
             {
-                pic_Menu[0].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\" + "PopUp_Mode_Robot_Down.png");
+                pic_Menu[0].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/" + "PopUp_Mode_Robot_Down.png");
 
                 mIspMsg.ShowDialog(dlg_MainFrame);
                 string dlUtilpath = Environment.CurrentDirectory;
-                int index = dlUtilpath.LastIndexOf("\\");
+                int index = dlUtilpath.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
                 dlUtilpath = dlUtilpath.Remove(index + 1);
                 dlUtilpath += "FirmDownload";
 
@@ -158,7 +158,7 @@ namespace ChipsDialogue
             }
             else if (lst_Menu.IndexOf((System.Windows.Forms.PictureBox)sender) == 1)
             {
-                pic_Menu[1].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\" + "PopUp_Mode_BT_Down.png");
+                pic_Menu[1].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/" + "PopUp_Mode_BT_Down.png");
 
                 //BT 모드
                 try
@@ -174,11 +174,11 @@ namespace ChipsDialogue
             }
             else if (lst_Menu.IndexOf((System.Windows.Forms.PictureBox)sender) == 2)
             {
-                pic_Menu[2].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\" + "PopUp_Mode_RC12_Down.png");
+                pic_Menu[2].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/" + "PopUp_Mode_RC12_Down.png");
             }
             else if (lst_Menu.IndexOf((System.Windows.Forms.PictureBox)sender) == 3)
             {
-                pic_Menu[3].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\" + "PopUp_Mode_RC10_Down.png");
+                pic_Menu[3].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/" + "PopUp_Mode_RC10_Down.png");
             }
         }
 
@@ -191,22 +191,22 @@ namespace ChipsDialogue
         {
             if (lst_Menu.IndexOf((System.Windows.Forms.PictureBox)sender) == 0)
 			{
-                pic_Menu[0].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\" + "PopUp_Mode_Robot_Up.png");
+                pic_Menu[0].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/" + "PopUp_Mode_Robot_Up.png");
 			}
 			else if (lst_Menu.IndexOf((System.Windows.Forms.PictureBox)sender) == 1)
 			{
-				pic_Menu[1].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\" + "PopUp_Mode_BT_Up.png");
+				pic_Menu[1].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/" + "PopUp_Mode_BT_Up.png");
 			}
 			else if (lst_Menu.IndexOf((System.Windows.Forms.PictureBox)sender) == 2)
 			{
-				pic_Menu[2].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\" + "PopUp_Mode_RC12_Up.png");
+				pic_Menu[2].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/" + "PopUp_Mode_RC12_Up.png");
 				
                 Dlg_VirtualRemocon12 dlg = new Dlg_VirtualRemocon12(dlg_MainFrame);
                 dlg.ShowDialog();
 			}
 			else if (lst_Menu.IndexOf((System.Windows.Forms.PictureBox)sender) == 3)
 			{
-				pic_Menu[3].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\" + "PopUp_Mode_RC10_Up.png");
+				pic_Menu[3].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/" + "PopUp_Mode_RC10_Up.png");
 				
                 Dlg_VirtualRemocon10 dlg = new Dlg_VirtualRemocon10(dlg_MainFrame);
                 dlg.ShowDialog();

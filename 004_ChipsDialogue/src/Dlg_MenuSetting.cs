@@ -6,18 +6,7 @@ using System.Resources;
 using NewRogic;
 using Garvoro.ClientArea;
 using Garvoro.ClientArea.BaseChip;
-using Garvoro.ClientArea.BaseChip.RoutineChips;
 using Garvoro.ClientArea.Comment;
-using Garvoro.ClientArea.SubList.Assign;
-using Garvoro.ClientArea.SubList.Calc;
-using Garvoro.ClientArea.SubList.Compare;
-using Garvoro.ClientArea.SubList.Condition;
-using Garvoro.ClientArea.SubList.Jump;
-using Garvoro.ClientArea.SubList.Loop;
-using Garvoro.ClientArea.SubList.MotionControl;
-using Garvoro.ClientArea.SubList.Output;
-using Garvoro.ClientArea.SubList.Routine;
-using Garvoro.ClientArea.SubList.Variable;
 
 namespace ChipsDialogue
 {
@@ -52,7 +41,7 @@ namespace ChipsDialogue
 			this.StartPosition = FormStartPosition.Manual;
 			SetBounds(0, 0, 150, 136);
 			this.Location = new Point(parent.Location.X + 180, parent.Location.Y + 88);
-			this.BackgroundImage = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\PopUp_Setting.png");
+			this.BackgroundImage = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/PopUp_Setting.png");
 
 			for (int i = 0; i < 2; i++)
 			{
@@ -64,8 +53,8 @@ namespace ChipsDialogue
 				lst_Menu.Add(pic_Menu[i]);
 			}
 
-			pic_Menu[1].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\PopUp_Setting_232Setting_Up.png");
-			pic_Menu[0].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Dlg_MenuFile_User_Up.png");
+			pic_Menu[1].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/PopUp_Setting_232Setting_Up.png");
+			pic_Menu[0].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Dlg_MenuFile_User_Up.png");
 
 			// 필요없는 OK, Cancle 버튼을 일단 보이지 않게 해놓음.
 			this.pic_OK.Visible = false;
@@ -152,11 +141,11 @@ namespace ChipsDialogue
 			switch (index)
 			{
 				case 1:
-					this.pic_Menu[1].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\PopUp_Setting_232Setting_Down.png");
+					this.pic_Menu[1].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/PopUp_Setting_232Setting_Down.png");
 					mPortSetting.ShowDialog(dlg_MainFrame);
 					break;
 				case 0:
-					this.pic_Menu[0].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Dlg_MenuFile_User_Down.png");
+					this.pic_Menu[0].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Dlg_MenuFile_User_Down.png");
 					mUser.ShowDialog(dlg_MainFrame);
 					break;
 				default:
@@ -174,10 +163,10 @@ namespace ChipsDialogue
 			switch (index)
 			{
 				case 1:
-					this.pic_Menu[1].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\PopUp_Setting_232Setting_Up.png");
+					this.pic_Menu[1].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/PopUp_Setting_232Setting_Up.png");
 					break;
 				case 0:
-					this.pic_Menu[0].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Dlg_MenuFile_User_Up.png");
+					this.pic_Menu[0].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Dlg_MenuFile_User_Up.png");
 					break;
 				default:
 					break;

@@ -15,7 +15,6 @@ using System.Drawing.Drawing2D;
 using System.Text;
 using System.Windows.Forms;
 using NewRogic;
-using Rogic;
 using Garvoro.ClientArea.BaseChip;
 using Garvoro.ClientArea.BaseChip.SubChips;
 using Garvoro.FixedAreaCtrls.BaseChipImg;
@@ -31,12 +30,12 @@ namespace ChipsDialogue
 			// 142 - 49 = 93, leaving 10 pixels under its 39-pixel height; Cancel starts at 103 +
 			// 10 = 113 because it uses OK's own client width.
 			this.pic_OK.SetBounds(10, base.ClientRectangle.Bottom - 49, 103, 39);
-			this.pic_OK.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\OK_Button_Gray_Up.png");
+			this.pic_OK.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/OK_Button_Gray_Up.png");
 			this.pic_OK.MouseDown += this.pic_OK_MouseDown;
 			this.pic_OK.MouseUp += this.pic_OK_MouseUp;
 			this.pic_OK.MouseClick += this.pic_OK_Click;
 			this.pic_Cancel.SetBounds(this.pic_OK.ClientRectangle.Right + 10, base.ClientRectangle.Bottom - 49, 103, 39);
-			this.pic_Cancel.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Cancel_Button_Gray_Up.png");
+			this.pic_Cancel.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Cancel_Button_Gray_Up.png");
 			this.pic_Cancel.MouseDown += this.pic_Cancel_MouseDown;
 			this.pic_Cancel.MouseUp += this.pic_Cancel_MouseUp;
 			this.pic_Cancel.MouseClick += this.pic_Cancel_Click;
@@ -207,29 +206,29 @@ namespace ChipsDialogue
 
 		private void Dlg_NewFunction_Load(object sender, System.EventArgs e)
 		{
-			base.BackgroundImage = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\PopUp_NewFunctionName.png");
+			base.BackgroundImage = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/PopUp_NewFunctionName.png");
 		}
 
 		private void pic_OK_MouseDown(object sender, MouseEventArgs e)
 		{
 			// Switching between the Down and Up images gives a pressed look; every press loads the
 			// file again from disk.
-			this.pic_OK.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\OK_Button_Gray_Down.png");
+			this.pic_OK.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/OK_Button_Gray_Down.png");
 		}
 
 		private void pic_OK_MouseUp(object sender, MouseEventArgs e)
 		{
-			this.pic_OK.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\OK_Button_Gray_Up.png");
+			this.pic_OK.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/OK_Button_Gray_Up.png");
 		}
 
 		private void pic_Cancel_MouseDown(object sender, MouseEventArgs e)
 		{
-			this.pic_Cancel.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Cancel_Button_Gray_Down.png");
+			this.pic_Cancel.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Cancel_Button_Gray_Down.png");
 		}
 
 		private void pic_Cancel_MouseUp(object sender, MouseEventArgs e)
 		{
-			this.pic_Cancel.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Cancel_Button_Gray_Up.png");
+			this.pic_Cancel.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Cancel_Button_Gray_Up.png");
 		}
 
 		private void pic_Cancel_Click(object sender, MouseEventArgs e)

@@ -11,7 +11,7 @@ using System.Drawing;
 using System.Data;
 using System.Windows.Forms;
 
-using NewGarvoro;
+using NewRogic;
 
 namespace ChipsDialogue
 {
@@ -42,9 +42,9 @@ namespace ChipsDialogue
 			StartPosition = FormStartPosition.CenterScreen;
 
 			SetBounds(0,0,327,150);
-			BackgroundImage  = Image.FromFile(MainFrame.mPath+MainFrame.mChipImgPath+"\\Progress_Dlg_BG.png");
+			BackgroundImage  = Image.FromFile(MainFrame.mPath+MainFrame.mChipImgPath+"/Progress_Dlg_BG.png");
 
-			pCancel.Image  = Image.FromFile(MainFrame.mPath+MainFrame.mChipImgPath+"\\Cancel_Button_Gray_Up.png");
+			pCancel.Image  = Image.FromFile(MainFrame.mPath+MainFrame.mChipImgPath+"/Cancel_Button_Gray_Up.png");
 			pCancel.SetBounds(203,105,103,39);
 			this.Controls.Add(pCancel);
 
@@ -71,9 +71,9 @@ namespace ChipsDialogue
 			StartPosition = FormStartPosition.CenterScreen;
 
 			SetBounds(0,0,327,150);
-			BackgroundImage  = Image.FromFile(MainFrame.mPath+MainFrame.mChipImgPath+"\\Progress_Dlg_BG.png");
+			BackgroundImage  = Image.FromFile(MainFrame.mPath+MainFrame.mChipImgPath+"/Progress_Dlg_BG.png");
 
-			pCancel.Image  = Image.FromFile(MainFrame.mPath+MainFrame.mChipImgPath+"\\Cancel_Button_Gray_Up.png");
+			pCancel.Image  = Image.FromFile(MainFrame.mPath+MainFrame.mChipImgPath+"/Cancel_Button_Gray_Up.png");
 			pCancel.SetBounds(203,105,103,39);
 			this.Controls.Add(pCancel);
 

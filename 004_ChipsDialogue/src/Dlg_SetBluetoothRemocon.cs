@@ -2,13 +2,11 @@ namespace ChipsDialogue
 {
   using NewRogic;
 
-  using REMOCON8KEY;
 
   using System;
   using System.Drawing;
   using System.Windows.Forms;
 
-  using VrRemocon;
   
   /// <summary>
   /// Dlg_SetBluetoothRemocon에 대한 요약 설명입니다.
@@ -291,35 +289,35 @@ namespace ChipsDialogue
 
 					this.StartPosition = FormStartPosition.CenterParent;
 					this.SetBounds( 0, 0, 330, 400);
-					this.BackgroundImage = Image.FromFile( MainFrame.mPath + MainFrame.mChipImgPath + @"\BTRemoconKey_Set_DlgBG.png");
+					this.BackgroundImage = Image.FromFile( MainFrame.mPath + MainFrame.mChipImgPath + @"/BTRemoconKey_Set_DlgBG.png");
 
           this.pic_OK.SetBounds( 103, 338, 102, 39);
 					this.pic_Cancel.SetBounds( 215, 338, 102, 39);
 
-          img_remocon[0] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_L1_BTNUP.png");
-          img_remocon[1] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_L1_BTNDOWN.png");
-          img_remocon[2] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_L2_BTNUP.png");
-          img_remocon[3] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_L2_BTNDOWN.png");
-          img_remocon[4] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_UP_BTNUP.png");
-          img_remocon[5] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_UP_BTNDOWN.png");
-          img_remocon[8] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_DOWN_BTNUP.png");
-          img_remocon[9] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_DOWN_BTNDOWN.png");
-          img_remocon[10] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_LEFT_BTNUP.png");
-          img_remocon[11] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_LEFT_BTNDOWN.png");
-          img_remocon[6] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_RIGHT_BTNUP.png");
-          img_remocon[7] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_RIGHT_BTNDOWN.png");
-          img_remocon[12] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_R1_BTNUP.png");
-          img_remocon[13] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_R1_BTNDOWN.png");
-          img_remocon[14] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_R2_BTNUP.png");
-          img_remocon[15] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_R2_BTNDOWN.png");
-          img_remocon[16] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_V_BTNUP.png");
-          img_remocon[17] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_V_BTNDOWN.png");
-          img_remocon[22] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_E_BTNUP.png");
-          img_remocon[23] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_E_BTNDOWN.png");
-          img_remocon[18] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_O_BTNUP.png");
-          img_remocon[19] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_O_BTNDOWN.png");
-          img_remocon[20] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_X_BTNUP.png");
-          img_remocon[21] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_X_BTNDOWN.png");
+          img_remocon[0] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_L1_BTNUP.png");
+          img_remocon[1] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_L1_BTNDOWN.png");
+          img_remocon[2] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_L2_BTNUP.png");
+          img_remocon[3] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_L2_BTNDOWN.png");
+          img_remocon[4] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_UP_BTNUP.png");
+          img_remocon[5] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_UP_BTNDOWN.png");
+          img_remocon[8] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_DOWN_BTNUP.png");
+          img_remocon[9] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_DOWN_BTNDOWN.png");
+          img_remocon[10] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_LEFT_BTNUP.png");
+          img_remocon[11] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_LEFT_BTNDOWN.png");
+          img_remocon[6] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_RIGHT_BTNUP.png");
+          img_remocon[7] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_RIGHT_BTNDOWN.png");
+          img_remocon[12] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_R1_BTNUP.png");
+          img_remocon[13] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_R1_BTNDOWN.png");
+          img_remocon[14] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_R2_BTNUP.png");
+          img_remocon[15] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_R2_BTNDOWN.png");
+          img_remocon[16] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_V_BTNUP.png");
+          img_remocon[17] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_V_BTNDOWN.png");
+          img_remocon[22] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_E_BTNUP.png");
+          img_remocon[23] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_E_BTNDOWN.png");
+          img_remocon[18] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_O_BTNUP.png");
+          img_remocon[19] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_O_BTNDOWN.png");
+          img_remocon[20] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_X_BTNUP.png");
+          img_remocon[21] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_X_BTNDOWN.png");
 
           picBtnL1.Image = img_remocon[(int)RCButtons.L1_BTNUP];
           picBtnL2.Image = img_remocon[(int)RCButtons.L2_BTNUP];
@@ -356,35 +354,35 @@ namespace ChipsDialogue
 
           this.StartPosition = FormStartPosition.CenterParent;
           this.SetBounds(0, 0, 330, 400);
-          this.BackgroundImage = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\BTRemoconKey_Set_DlgBG.png");
+          this.BackgroundImage = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/BTRemoconKey_Set_DlgBG.png");
 
           this.pic_OK.SetBounds(103, 338, 102, 39);
           this.pic_Cancel.SetBounds(215, 338, 102, 39);
 
-          img_remocon[(int)RCButtons.L1_BTNUP] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_L1_BTNUP.png");
-          img_remocon[(int)RCButtons.L1_BTNDOWN] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_L1_BTNDOWN.png");
-          img_remocon[(int)RCButtons.L2_BTNUP] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_L2_BTNUP.png");
-          img_remocon[(int)RCButtons.L2_BTNDOWN] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_L2_BTNDOWN.png");
-          img_remocon[(int)RCButtons.UP_BTNUP] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_UP_BTNUP.png");
-          img_remocon[(int)RCButtons.UP_BTNDOWN] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_UP_BTNDOWN.png");
-          img_remocon[(int)RCButtons.DOWN_BTNUP] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_DOWN_BTNUP.png");
-          img_remocon[(int)RCButtons.DOWN_BTNDOWN] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_DOWN_BTNDOWN.png");
-          img_remocon[(int)RCButtons.LEFT_BTNUP] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_LEFT_BTNUP.png");
-          img_remocon[(int)RCButtons.LEFT_BTNDOWN] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_LEFT_BTNDOWN.png");
-          img_remocon[(int)RCButtons.RIGHT_BTNUP] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_RIGHT_BTNUP.png");
-          img_remocon[(int)RCButtons.RIGHT_BTNDOWN] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_RIGHT_BTNDOWN.png");
-          img_remocon[(int)RCButtons.R1_BTNUP] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_R1_BTNUP.png");
-          img_remocon[(int)RCButtons.R1_BTNDOWN] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_R1_BTNDOWN.png");
-          img_remocon[(int)RCButtons.R2_BTNUP] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_R2_BTNUP.png");
-          img_remocon[(int)RCButtons.R2_BTNDOWN] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_R2_BTNDOWN.png");
-          img_remocon[(int)RCButtons.V_BTNUP] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_V_BTNUP.png");
-          img_remocon[(int)RCButtons.V_BTNDOWN] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_V_BTNDOWN.png");
-          img_remocon[(int)RCButtons.E_BTNUP] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_E_BTNUP.png");
-          img_remocon[(int)RCButtons.E_BTNDOWN] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_E_BTNDOWN.png");
-          img_remocon[(int)RCButtons.O_BTNUP] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_O_BTNUP.png");
-          img_remocon[(int)RCButtons.O_BTNDOWN] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_O_BTNDOWN.png");
-          img_remocon[(int)RCButtons.X_BTNUP] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_X_BTNUP.png");
-          img_remocon[(int)RCButtons.X_BTNDOWN] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Remocon_BT_X_BTNDOWN.png");
+          img_remocon[(int)RCButtons.L1_BTNUP] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_L1_BTNUP.png");
+          img_remocon[(int)RCButtons.L1_BTNDOWN] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_L1_BTNDOWN.png");
+          img_remocon[(int)RCButtons.L2_BTNUP] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_L2_BTNUP.png");
+          img_remocon[(int)RCButtons.L2_BTNDOWN] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_L2_BTNDOWN.png");
+          img_remocon[(int)RCButtons.UP_BTNUP] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_UP_BTNUP.png");
+          img_remocon[(int)RCButtons.UP_BTNDOWN] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_UP_BTNDOWN.png");
+          img_remocon[(int)RCButtons.DOWN_BTNUP] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_DOWN_BTNUP.png");
+          img_remocon[(int)RCButtons.DOWN_BTNDOWN] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_DOWN_BTNDOWN.png");
+          img_remocon[(int)RCButtons.LEFT_BTNUP] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_LEFT_BTNUP.png");
+          img_remocon[(int)RCButtons.LEFT_BTNDOWN] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_LEFT_BTNDOWN.png");
+          img_remocon[(int)RCButtons.RIGHT_BTNUP] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_RIGHT_BTNUP.png");
+          img_remocon[(int)RCButtons.RIGHT_BTNDOWN] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_RIGHT_BTNDOWN.png");
+          img_remocon[(int)RCButtons.R1_BTNUP] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_R1_BTNUP.png");
+          img_remocon[(int)RCButtons.R1_BTNDOWN] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_R1_BTNDOWN.png");
+          img_remocon[(int)RCButtons.R2_BTNUP] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_R2_BTNUP.png");
+          img_remocon[(int)RCButtons.R2_BTNDOWN] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_R2_BTNDOWN.png");
+          img_remocon[(int)RCButtons.V_BTNUP] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_V_BTNUP.png");
+          img_remocon[(int)RCButtons.V_BTNDOWN] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_V_BTNDOWN.png");
+          img_remocon[(int)RCButtons.E_BTNUP] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_E_BTNUP.png");
+          img_remocon[(int)RCButtons.E_BTNDOWN] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_E_BTNDOWN.png");
+          img_remocon[(int)RCButtons.O_BTNUP] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_O_BTNUP.png");
+          img_remocon[(int)RCButtons.O_BTNDOWN] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_O_BTNDOWN.png");
+          img_remocon[(int)RCButtons.X_BTNUP] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_X_BTNUP.png");
+          img_remocon[(int)RCButtons.X_BTNDOWN] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Remocon_BT_X_BTNDOWN.png");
 
           picBtnL1.Image = img_remocon[(int)RCButtons.L1_BTNUP];
           picBtnL2.Image = img_remocon[(int)RCButtons.L2_BTNUP];

@@ -72,36 +72,36 @@ namespace ChipsDialogue {
 
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.SetBounds(0, 0, 330, 400);
-            this.BackgroundImage = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\BTRemoconKey_Set_DlgBG.png");
+            this.BackgroundImage = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/BTRemoconKey_Set_DlgBG.png");
 
             this.pic_OK.SetBounds(103, 338, 102, 39);
             this.pic_Cancel.SetBounds(215, 338, 102, 39);
 
             #region Image list
-            img_remocon[0] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_L_BTNUP.png");
-            img_remocon[1] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_L_BTNDOWN.png");
-            img_remocon[2] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_L2_BTNUP.png");
-            img_remocon[3] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_L2_BTNDOWN.png");
-            img_remocon[4] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_1_UP.png");
-            img_remocon[5] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_1_DOWN.png");
-            img_remocon[8] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_2_UP.png");
-            img_remocon[9] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_2_DOWN.png");
-            img_remocon[10] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_3_UP.png");
-            img_remocon[11] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_3_DOWN.png");
-            img_remocon[6] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_4_UP.png");
-            img_remocon[7] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_4_DOWN.png");
-            img_remocon[12] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_R_BTNUP.png");
-            img_remocon[13] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_R_BTNDOWN.png");
-            img_remocon[14] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_R2_BTNUP.png");
-            img_remocon[15] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_R2_BTNDOWN.png");
-            img_remocon[16] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_5_UP.png");
-            img_remocon[17] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_5_DOWN.png");
-            img_remocon[22] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_7_UP.png");
-            img_remocon[23] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_7_DOWN.png");
-            img_remocon[18] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_8_UP.png");
-            img_remocon[19] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_8_DOWN.png");
-            img_remocon[20] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_6_UP.png");
-            img_remocon[21] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_6_DOWN.png");
+            img_remocon[0] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_L_BTNUP.png");
+            img_remocon[1] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_L_BTNDOWN.png");
+            img_remocon[2] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_L2_BTNUP.png");
+            img_remocon[3] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_L2_BTNDOWN.png");
+            img_remocon[4] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_1_UP.png");
+            img_remocon[5] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_1_DOWN.png");
+            img_remocon[8] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_2_UP.png");
+            img_remocon[9] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_2_DOWN.png");
+            img_remocon[10] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_3_UP.png");
+            img_remocon[11] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_3_DOWN.png");
+            img_remocon[6] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_4_UP.png");
+            img_remocon[7] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_4_DOWN.png");
+            img_remocon[12] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_R_BTNUP.png");
+            img_remocon[13] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_R_BTNDOWN.png");
+            img_remocon[14] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_R2_BTNUP.png");
+            img_remocon[15] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_R2_BTNDOWN.png");
+            img_remocon[16] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_5_UP.png");
+            img_remocon[17] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_5_DOWN.png");
+            img_remocon[22] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_7_UP.png");
+            img_remocon[23] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_7_DOWN.png");
+            img_remocon[18] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_8_UP.png");
+            img_remocon[19] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_8_DOWN.png");
+            img_remocon[20] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_6_UP.png");
+            img_remocon[21] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_6_DOWN.png");
             #endregion
 
             #region <10key remocon> begin
@@ -136,32 +136,32 @@ namespace ChipsDialogue {
 
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.SetBounds(0, 0, 330, 400);
-            this.BackgroundImage = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\BTRemoconKey_Set_DlgBG.png");
+            this.BackgroundImage = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/BTRemoconKey_Set_DlgBG.png");
 
             this.pic_OK.SetBounds(103, 338, 102, 39);
             this.pic_Cancel.SetBounds(215, 338, 102, 39);
 
             #region Image list
-            img_remocon[0] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_L1_BTNUP.png");
-            img_remocon[1] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_L1_BTNDOWN.png");
-            img_remocon[4] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_UP_BTNUP.png");
-            img_remocon[5] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_UP_BTNDOWN.png");
-            img_remocon[8] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_DOWN_BTNUP.png");
-            img_remocon[9] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_DOWN_BTNDOWN.png");
-            img_remocon[10] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_LEFT_BTNUP.png");
-            img_remocon[11] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_LEFT_BTNDOWN.png");
-            img_remocon[6] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_RIGHT_BTNUP.png");
-            img_remocon[7] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_RIGHT_BTNDOWN.png");
-            img_remocon[12] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_R1_BTNUP.png");
-            img_remocon[13] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_R1_BTNDOWN.png");
-            img_remocon[16] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_V_BTNUP.png");
-            img_remocon[17] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_V_BTNDOWN.png");
-            img_remocon[22] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_E_BTNUP.png");
-            img_remocon[23] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_E_BTNDOWN.png");
-            img_remocon[18] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_O_BTNUP.png");
-            img_remocon[19] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_O_BTNDOWN.png");
-            img_remocon[20] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_X_BTNUP.png");
-            img_remocon[21] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Remocon_BT_X_BTNDOWN.png");
+            img_remocon[0] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_L1_BTNUP.png");
+            img_remocon[1] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_L1_BTNDOWN.png");
+            img_remocon[4] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_UP_BTNUP.png");
+            img_remocon[5] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_UP_BTNDOWN.png");
+            img_remocon[8] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_DOWN_BTNUP.png");
+            img_remocon[9] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_DOWN_BTNDOWN.png");
+            img_remocon[10] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_LEFT_BTNUP.png");
+            img_remocon[11] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_LEFT_BTNDOWN.png");
+            img_remocon[6] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_RIGHT_BTNUP.png");
+            img_remocon[7] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_RIGHT_BTNDOWN.png");
+            img_remocon[12] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_R1_BTNUP.png");
+            img_remocon[13] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_R1_BTNDOWN.png");
+            img_remocon[16] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_V_BTNUP.png");
+            img_remocon[17] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_V_BTNDOWN.png");
+            img_remocon[22] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_E_BTNUP.png");
+            img_remocon[23] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_E_BTNDOWN.png");
+            img_remocon[18] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_O_BTNUP.png");
+            img_remocon[19] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_O_BTNDOWN.png");
+            img_remocon[20] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_X_BTNUP.png");
+            img_remocon[21] = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Remocon_BT_X_BTNDOWN.png");
             #endregion
             #region <10key remocon> begin
             this.picBtnL1.Image = img_remocon[0];

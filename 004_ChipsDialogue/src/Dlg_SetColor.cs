@@ -8,7 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using NewGarvoro;
+using NewRogic;
 
 namespace ChipsDialogue
 {
@@ -43,7 +43,7 @@ namespace ChipsDialogue
 			StartPosition = FormStartPosition.CenterParent;
 
 			SetBounds(0,0,240,206);
-			BackgroundImage  = Image.FromFile(MainFrame.mPath+MainFrame.mChipImgPath+"\\Color_SetDlg_BG.png");
+			BackgroundImage  = Image.FromFile(MainFrame.mPath+MainFrame.mChipImgPath+"/Color_SetDlg_BG.png");
 
 			pic_OK.SetBounds(14,149,102,39);
 			pic_Cancel.SetBounds(124,149,102,39);

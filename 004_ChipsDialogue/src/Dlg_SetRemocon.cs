@@ -11,7 +11,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Data;
 using System.Windows.Forms;
-using NewGarvoro;
+using NewRogic;
 
 namespace ChipsDialogue
 {
@@ -66,7 +66,7 @@ namespace ChipsDialogue
 			StartPosition = FormStartPosition.CenterParent;
 
 			SetBounds(0,0,330,400);
-			BackgroundImage  = Image.FromFile(MainFrame.mPath+MainFrame.mChipImgPath+"\\RemoconKey_Set_DlgBG.png");
+			BackgroundImage  = Image.FromFile(MainFrame.mPath+MainFrame.mChipImgPath+"/RemoconKey_Set_DlgBG.png");
 
 			pic_OK.SetBounds(103,338,102,39);
 			pic_Cancel.SetBounds(215,338,102,39);
@@ -78,16 +78,16 @@ namespace ChipsDialogue
 			com_remocon.KeyPress += new KeyPressEventHandler(CommboKeyPress);
 			this.Controls.Add(com_remocon);
 
-			img_remocon[0]  = Image.FromFile(MainFrame.mPath+MainFrame.mChipImgPath+"\\Remocon_BT_1_Up.png");
-			img_remocon[1]  = Image.FromFile(MainFrame.mPath+MainFrame.mChipImgPath+"\\Remocon_BT_1_Down.png");
-			img_remocon[2]  = Image.FromFile(MainFrame.mPath+MainFrame.mChipImgPath+"\\Remocon_BT_2_Up.png");
-			img_remocon[3]  = Image.FromFile(MainFrame.mPath+MainFrame.mChipImgPath+"\\Remocon_BT_2_Down.png");
-			img_remocon[4]  = Image.FromFile(MainFrame.mPath+MainFrame.mChipImgPath+"\\Remocon_BT_3_Up.png");
-			img_remocon[5]  = Image.FromFile(MainFrame.mPath+MainFrame.mChipImgPath+"\\Remocon_BT_3_Down.png");
-			img_remocon[6]  = Image.FromFile(MainFrame.mPath+MainFrame.mChipImgPath+"\\Remocon_BT_4_Up.png");
-			img_remocon[7]  = Image.FromFile(MainFrame.mPath+MainFrame.mChipImgPath+"\\Remocon_BT_4_Down.png");
-			img_remocon[8]  = Image.FromFile(MainFrame.mPath+MainFrame.mChipImgPath+"\\Remocon_BT_5_Up.png");
-			img_remocon[9]  = Image.FromFile(MainFrame.mPath+MainFrame.mChipImgPath+"\\Remocon_BT_5_Down.png");
+			img_remocon[0]  = Image.FromFile(MainFrame.mPath+MainFrame.mChipImgPath+"/Remocon_BT_1_Up.png");
+			img_remocon[1]  = Image.FromFile(MainFrame.mPath+MainFrame.mChipImgPath+"/Remocon_BT_1_Down.png");
+			img_remocon[2]  = Image.FromFile(MainFrame.mPath+MainFrame.mChipImgPath+"/Remocon_BT_2_Up.png");
+			img_remocon[3]  = Image.FromFile(MainFrame.mPath+MainFrame.mChipImgPath+"/Remocon_BT_2_Down.png");
+			img_remocon[4]  = Image.FromFile(MainFrame.mPath+MainFrame.mChipImgPath+"/Remocon_BT_3_Up.png");
+			img_remocon[5]  = Image.FromFile(MainFrame.mPath+MainFrame.mChipImgPath+"/Remocon_BT_3_Down.png");
+			img_remocon[6]  = Image.FromFile(MainFrame.mPath+MainFrame.mChipImgPath+"/Remocon_BT_4_Up.png");
+			img_remocon[7]  = Image.FromFile(MainFrame.mPath+MainFrame.mChipImgPath+"/Remocon_BT_4_Down.png");
+			img_remocon[8]  = Image.FromFile(MainFrame.mPath+MainFrame.mChipImgPath+"/Remocon_BT_5_Up.png");
+			img_remocon[9]  = Image.FromFile(MainFrame.mPath+MainFrame.mChipImgPath+"/Remocon_BT_5_Down.png");
 
 			// Every key starts in the up state with its flag cleared.
 			for(int i=0;i<5;i++)

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Drawing;
 using System.ComponentModel;
-using RogicAPIs;
 using NewRogic;
 using REMOCON8KEY;
 
@@ -128,7 +127,7 @@ namespace ChipsDialogue
 
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.SetBounds(0, 0, 330, 400);
-            this.BackgroundImage = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\" + "RemoconKey_Set_DlgBG.png");
+            this.BackgroundImage = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/" + "RemoconKey_Set_DlgBG.png");
 
             pic_OK.SetBounds(103, 338, 102, 39);
             pic_Cancel.SetBounds(215, 338, 102, 39);
@@ -145,7 +144,7 @@ namespace ChipsDialogue
 
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.SetBounds(0, 0, 330, 400);
-            this.BackgroundImage = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\" + "RemoconKey_Set_DlgBG.png");
+            this.BackgroundImage = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/" + "RemoconKey_Set_DlgBG.png");
 
             pic_OK.SetBounds(103, 338, 102, 39);
             pic_Cancel.SetBounds(215, 338, 102, 39);

@@ -56,7 +56,7 @@ namespace ChipsDialogue
         byte[] mRcvByte = new byte[3];
         #endregion
 
-        private Image Servo_Grid_Img = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Servo_Dlg_Grid.png");
+        private Image Servo_Grid_Img = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Servo_Dlg_Grid.png");
         System.Drawing.Graphics g;
 
         System.IO.Ports.SerialPort mPort;
@@ -73,7 +73,7 @@ namespace ChipsDialogue
             this.StartPosition = FormStartPosition.CenterParent;
             this.pic_OK.SetBounds(177, 240, 102, 39);                 //ok, cancel 버튼 위치 이동.
             this.pic_Cancel.SetBounds(329, 240, 102, 39);
-            this.BackgroundImage = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Servo_DlgBG_5PORT.png"); //배경스크린 바꿈
+            this.BackgroundImage = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Servo_DlgBG_5PORT.png"); //배경스크린 바꿈
 
             mPort = new System.IO.Ports.SerialPort();
             mPort.WriteTimeout = RECEIVE_TIME;
@@ -120,7 +120,7 @@ namespace ChipsDialogue
                 picturebox_plus[i] = new PictureBox();  //picturebox 타입 선언
                 picturebox_plus[i].SetBounds(26 + i * 115, 141, 12, 12);    //서보 간격 공백 +5  //yPos 143 -> 141
                 picturebox_plus[i].MouseDown += new MouseEventHandler(picturebox_plus_MouseDown);
-                picturebox_plus[i].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Plus.png");
+                picturebox_plus[i].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Plus.png");
                 picturebox_plus[i].Tag = i;
                 this.Controls.Add(this.picturebox_plus[i]);
                 #endregion
@@ -128,7 +128,7 @@ namespace ChipsDialogue
                 picturebox_minus[i] = new PictureBox();  //picturebox 타입 선언
                 picturebox_minus[i].SetBounds(96 + i * 115, 141, 12, 12);   //서보 간격 공백 +5  //yPos 143 -> 141
                 picturebox_minus[i].MouseDown += new MouseEventHandler(picturebox_minus_MouseDown);
-                picturebox_minus[i].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Minus.png");
+                picturebox_minus[i].Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Minus.png");
                 picturebox_minus[i].Tag = i;
                 this.Controls.Add(this.picturebox_minus[i]);
 
@@ -145,8 +145,8 @@ namespace ChipsDialogue
 
             #region UART 통신관련
 
-            mButtonImg[0] = Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + @"\Disconnection.png");
-            mButtonImg[1] = Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + @"\Connection.png");
+            mButtonImg[0] = Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + @"/Disconnection.png");
+            mButtonImg[1] = Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + @"/Connection.png");
             mConnectionBtn.FlatStyle = FlatStyle.Flat;
             mConnectionBtn.ForeColor = Color.FromArgb(111, 179, 240);
             mConnectionBtn.BackColor = Color.FromArgb(111, 179, 240);

@@ -93,8 +93,8 @@ namespace ChipsDialogue
 			InitializeComponent();
 			StartPosition = FormStartPosition.CenterParent;	
 			SetBounds(0, 0, 240, 191);
-			BackgroundImage = Image.FromFile(MainFrame.mPath+MainFrame.mChipImgPath+"\\Var_Set_DlgBG.png");
-			pic_name.Image = Image.FromFile(MainFrame.mPath+MainFrame.mChipImgPath+"\\Var_Set_New.png");
+			BackgroundImage = Image.FromFile(MainFrame.mPath+MainFrame.mChipImgPath+"/Var_Set_DlgBG.png");
+			pic_name.Image = Image.FromFile(MainFrame.mPath+MainFrame.mChipImgPath+"/Var_Set_New.png");
 			
 			com_var.DropDownStyle = ComboBoxStyle.DropDownList;
 			com_var.SetBounds(32,66,83,20);

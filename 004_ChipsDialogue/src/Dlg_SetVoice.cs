@@ -9,7 +9,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Data;
 using System.Windows.Forms;
-using NewGarvoro;
+using NewRogic;
 
 namespace ChipsDialogue
 {
@@ -33,7 +33,7 @@ namespace ChipsDialogue
 			StartPosition = FormStartPosition.CenterParent;
 
 			SetBounds(0,0,240,191);
-			this.BackgroundImage  = Image.FromFile(MainFrame.mPath+MainFrame.mChipImgPath+"\\Voice_Set_DlgBG_5PORT.png");
+			this.BackgroundImage  = Image.FromFile(MainFrame.mPath+MainFrame.mChipImgPath+"/Voice_Set_DlgBG_5PORT.png");
 			pic_OK.SetBounds(11,132,102,39);
 			pic_Cancel.SetBounds(130,132,102,39);
 			// DropDownList limits the choice to the listed ports, and index 0, the first port, is

@@ -8,7 +8,6 @@
  * dialog with MainFrame.mChip, calls FunctionDlgRenew and closes.
  */
 using NewRogic;
-using Rogic;
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -27,16 +26,16 @@ namespace ChipsDialogue
 			// 220-pixel form.
 			this.pic_OK.SetBounds(14, 167, 102, 39);
 			this.pic_Cancel.SetBounds(121, 167, 102, 39);
-			base.BackgroundImage = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\While_DlgBG.png");
+			base.BackgroundImage = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/While_DlgBG.png");
 			// Array positions must match mFlag values 0 to 6, because OnLoad and
 			// pic_while_MouseDown map between them directly.
-			this.img_while[0] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Comp_UnLimit.png");
-			this.img_while[1] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Comp_Equal.png");
-			this.img_while[2] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Comp_NotEq.png");
-			this.img_while[3] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Comp_RB.png");
-			this.img_while[4] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Comp_RBE.png");
-			this.img_while[5] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Comp_LB.png");
-			this.img_while[6] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Comp_LBE.png");
+			this.img_while[0] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Comp_UnLimit.png");
+			this.img_while[1] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Comp_Equal.png");
+			this.img_while[2] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Comp_NotEq.png");
+			this.img_while[3] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Comp_RB.png");
+			this.img_while[4] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Comp_RBE.png");
+			this.img_while[5] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Comp_LB.png");
+			this.img_while[6] = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Comp_LBE.png");
 			this.pic_while.Image = this.img_while[0];
 			this.pic_while.SetBounds(95, 65, 50, 50);
 			base.Controls.Add(this.pic_while);

@@ -9,7 +9,7 @@ using System.Windows.Forms;
 
 using Virtual;
 using IPressCounter;
-using NewGarvoro;
+using NewRogic;
 
 namespace ChipsDialogue
 {

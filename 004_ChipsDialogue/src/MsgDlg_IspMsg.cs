@@ -50,7 +50,7 @@ namespace ChipsDialogue
 
             this.FormBorderStyle = FormBorderStyle.None;
 
-            this.BackgroundImage = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\ispErrMsg.png");
+            this.BackgroundImage = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/ispErrMsg.png");
 
             this.StartPosition = FormStartPosition.CenterParent;
             // The size must be set before the buttons and the corner arcs below read
@@ -59,13 +59,13 @@ namespace ChipsDialogue
             this.Size = new Size(300, 200);
 
             this.pic_OK.SetBounds(40, this.ClientRectangle.Bottom - 60, 102, 39);
-            this.pic_OK.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\OK_Button_Gray_Up.png");
+            this.pic_OK.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/OK_Button_Gray_Up.png");
             this.pic_OK.MouseDown += new MouseEventHandler(pic_OK_MouseDown);
             this.pic_OK.MouseUp += new MouseEventHandler(pic_OK_MouseUp);
             this.pic_OK.Click += new EventHandler(pic_OK_Click);
             
             this.pic_Cancel.SetBounds( 163, this.ClientRectangle.Bottom - 60, 102, 39 );
-            this.pic_Cancel.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Cancel_Button_Gray_Up.png");
+            this.pic_Cancel.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Cancel_Button_Gray_Up.png");
             this.pic_Cancel.MouseDown += new MouseEventHandler(pic_Cancel_MouseDown);
             this.pic_Cancel.MouseUp += new MouseEventHandler(pic_Cancel_MouseUp);
             this.pic_Cancel.Click += new EventHandler(pic_Cancel_Click);
@@ -137,24 +137,24 @@ namespace ChipsDialogue
         /// </summary>
         protected override void pic_OK_MouseDown(Object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            this.pic_OK.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\OK_Button_Gray_Down.png");
+            this.pic_OK.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/OK_Button_Gray_Down.png");
             Result(true);
         }
 
         protected override void pic_OK_MouseUp(Object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            this.pic_OK.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\OK_Button_Gray_Up.png");
+            this.pic_OK.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/OK_Button_Gray_Up.png");
         }
 
         protected override void pic_Cancel_MouseDown(Object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            this.pic_Cancel.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Cancel_Button_Gray_Down.png");
+            this.pic_Cancel.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Cancel_Button_Gray_Down.png");
             Result(false);
         }
 
         protected override void pic_Cancel_MouseUp(Object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            this.pic_Cancel.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"\Cancel_Button_Gray_Up.png");
+            this.pic_Cancel.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/Cancel_Button_Gray_Up.png");
         }
 
         /// <summary>

@@ -8,18 +8,10 @@ using System.Resources;
 using System.Drawing.Imaging;
 using System.Diagnostics;
 using System.Text;
-using Rogic.FixedArea.Menu;
 using Garvoro.ClientArea.BaseChip;
-using Garvoro.ClientArea.Sequence;
-using Garvoro.ClientArea.Sensors;
-using Garvoro.ClientArea.ClientIO;
-using Garvoro.ClientArea.Sensors.Condition;
-using Garvoro.ClientArea.Sensors.Condition.AllCondition;
-using Garvoro.ClientArea.Delay.RPlayer;
 using Garvoro.FixedAreaCtrls.Button;
-using Garvoro.FixedAreaCtrls.Chips;
 using ChipsDialogue;
-using ISPDownLoader;
+using ISPDownload;
 using RogicHelper;
 
 namespace NewRogic
@@ -45,19 +37,19 @@ namespace NewRogic
 				Stop.Enabled = false;
 				Web.Enabled = false;
 				Exit.Enabled = false;
-				Download.NormalImg = System.Drawing.Image.FromFile(mPath + mChipImgPath + "\\Download_Down.png");
-				Run.NormalImg = System.Drawing.Image.FromFile(mPath + mChipImgPath + "\\Run_Down.png");
-				Stop.NormalImg = System.Drawing.Image.FromFile(mPath + mChipImgPath + "\\Stop_Down.png");
-				Web.NormalImg = System.Drawing.Image.FromFile(mPath + mChipImgPath + "\\WWW_Down.png");
-				Exit.NormalImg = System.Drawing.Image.FromFile(mPath + mChipImgPath + "\\Exit_Down.png");
+				Download.NormalImg = System.Drawing.Image.FromFile(mPath + mChipImgPath + "/Download_Down.png");
+				Run.NormalImg = System.Drawing.Image.FromFile(mPath + mChipImgPath + "/Run_Down.png");
+				Stop.NormalImg = System.Drawing.Image.FromFile(mPath + mChipImgPath + "/Stop_Down.png");
+				Web.NormalImg = System.Drawing.Image.FromFile(mPath + mChipImgPath + "/WWW_Down.png");
+				Exit.NormalImg = System.Drawing.Image.FromFile(mPath + mChipImgPath + "/Exit_Down.png");
 			}
 			else
 			{
-				Download.NormalImg = System.Drawing.Image.FromFile(mPath + mChipImgPath + "\\Download_Up.png");
-				Run.NormalImg = System.Drawing.Image.FromFile(mPath + mChipImgPath + "\\Run_Up.png");
-				Stop.NormalImg = System.Drawing.Image.FromFile(mPath + mChipImgPath + "\\Stop_Up.png");
-				Web.NormalImg = System.Drawing.Image.FromFile(mPath + mChipImgPath + "\\WWW_Up.png");
-				Exit.NormalImg = System.Drawing.Image.FromFile(mPath + mChipImgPath + "\\Exit_Up.png");
+				Download.NormalImg = System.Drawing.Image.FromFile(mPath + mChipImgPath + "/Download_Up.png");
+				Run.NormalImg = System.Drawing.Image.FromFile(mPath + mChipImgPath + "/Run_Up.png");
+				Stop.NormalImg = System.Drawing.Image.FromFile(mPath + mChipImgPath + "/Stop_Up.png");
+				Web.NormalImg = System.Drawing.Image.FromFile(mPath + mChipImgPath + "/WWW_Up.png");
+				Exit.NormalImg = System.Drawing.Image.FromFile(mPath + mChipImgPath + "/Exit_Up.png");
 				Download.Enabled = true;
 				Run.Enabled = true;
 				Stop.Enabled = true;

@@ -3,12 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Management;
 using Garvoro.ClientArea.BaseChip;
-using Rogic.FixedArea;
-using Rogic.ChipsDialogue;
-using Rogic;
-using ISPDownloader;
-using RogicAPIs;
-using Rogic.ExecuteEnvironment;
+using ISPDownload;
 
 namespace NewRogic
 {

@@ -4,7 +4,6 @@ using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using Rogic;
 using RogicHelper;
 using ChipsDialogue;
 using Garvoro.ClientArea.BaseChip;

@@ -11,11 +11,9 @@ using System.Threading;
 using System.Globalization;
 using System.Management;
 
-using Rogic.FixedArea.ControlOnCommandbar;
 using Garvoro.ClientArea.BaseChip;
-using Garvoro.ClientArea.BaseChip.Stream;
 
-using ISPDownloader;
+using ISPDownload;
 
 namespace NewRogic {
 	public partial class MainFrame : System.Windows.Forms.Form {
@@ -253,7 +251,7 @@ namespace NewRogic {
         #endregion
 
         #region FunctionSelectRenew
-        private void FunctionSelectRenew(BaseChip selectChip, BaseChip selectedPreChip)
+        internal static void FunctionSelectRenew(BaseChip selectChip, BaseChip selectedPreChip)
         {
             BaseChip sChip;
             BaseChip sedChip;
@@ -375,7 +373,7 @@ namespace NewRogic {
                             return resultChip;
                         }
 
-                        this.Cursor = new Cursor(MainFrame.mPath + "\\RogicRes\\H_SELECT.CUR");
+                        this.Cursor = new Cursor(MainFrame.mPath + "/RogicRes/H_SELECT.CUR");
                             mChip = subChip;
                         mDlgFlag = true;
                         resultChip = subChip;
@@ -416,7 +414,7 @@ namespace NewRogic {
                                 return resultChip;
                             }
 
-                            this.Cursor = new Cursor(MainFrame.mPath + "\\RogicRes\\H_SELECT.CUR");
+                            this.Cursor = new Cursor(MainFrame.mPath + "/RogicRes/H_SELECT.CUR");
                             mChip = subChip;
                             mDlgFlag = true;
                             resultChip = subChip;

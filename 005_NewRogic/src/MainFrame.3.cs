@@ -42,7 +42,7 @@ namespace NewRogic
                 if (!isSave)
                 {
                     fileFolder  = dlg_FileSave.FileName.Substring(0, dlg_FileSave.FileName.Length - 4);
-                    getDot      = dlg_FileSave.FileName.LastIndexOf("\\");
+                    getDot      = dlg_FileSave.FileName.LastIndexOf(Path.DirectorySeparatorChar);
                     getForder   = "\\" + dlg_FileSave.FileName.Substring(getDot + 1);
 
                     System.IO.Directory.CreateDirectory(fileFolder);
@@ -140,7 +140,7 @@ namespace NewRogic
             StreamWriter sw     = null;
 
             int headerfileType  = 4;
-            int getDot          = filename.LastIndexOf("\\");
+            int getDot          = filename.LastIndexOf(Path.DirectorySeparatorChar);
 
             string apsFileName      = filename.Substring( 0, filename.Length - 4 ) + ".aps";
             string projectName      = filename.Substring(getDot + 1, filename.Length - headerfileType - getDot - 1);
@@ -200,7 +200,7 @@ namespace NewRogic
         private void SaveAWS()
         {
             StreamWriter sw     = null; 
-            int getDot          = filename.LastIndexOf("\\");
+            int getDot          = filename.LastIndexOf(Path.DirectorySeparatorChar);
 
             string avrFileName      = filename.Substring( 0, filename.Length - 4 ) + ".aws";
             

@@ -73,12 +73,12 @@ namespace NewRogic
             mGraphic.DrawPath(mUserPathPen, mUserPath1);
             if (mSelectButton != null)
                 VisibleChip(mSelectButton);
-            mGraphic.DrawImage(Image.FromFile(mPath + mBaseImgPath + "\\TrashCan.png"), ClientRectangle.Left + 32, ClientRectangle.Bottom - 120, 92, 92);
-            mGraphic.DrawImage(Image.FromFile(mPath + mBaseImgPath + "\\Blank_Up.png"), new Rectangle(ClientRectangle.Left + 25, ClientRectangle.Top + 4, 60, 60), new Rectangle(0, 0, 60, 60), GraphicsUnit.Pixel);
-            mGraphic.DrawImage(Image.FromFile(mPath + mBaseImgPath + "\\Edge.png"), new Point(ClientRectangle.Left + 2, ClientRectangle.Top + 2));
-            mGraphic.DrawImage(Image.FromFile(mPath + mBaseImgPath + "\\Edge.png"), new Point(ClientRectangle.Right - 24, ClientRectangle.Top + 2));
-            mGraphic.DrawImage(Image.FromFile(mPath + mBaseImgPath + "\\Edge.png"), new Point(ClientRectangle.Right - 24, ClientRectangle.Bottom - 24));
-            mGraphic.DrawImage(Image.FromFile(mPath + mBaseImgPath + "\\Edge.png"), new Point(ClientRectangle.Left + 2, ClientRectangle.Bottom - 24));
+            mGraphic.DrawImage(Image.FromFile(mPath + mBaseImgPath + "/TrashCan.png"), ClientRectangle.Left + 32, ClientRectangle.Bottom - 120, 92, 92);
+            mGraphic.DrawImage(Image.FromFile(mPath + mBaseImgPath + "/Blank_Up.png"), new Rectangle(ClientRectangle.Left + 25, ClientRectangle.Top + 4, 60, 60), new Rectangle(0, 0, 60, 60), GraphicsUnit.Pixel);
+            mGraphic.DrawImage(Image.FromFile(mPath + mBaseImgPath + "/Edge.png"), new Point(ClientRectangle.Left + 2, ClientRectangle.Top + 2));
+            mGraphic.DrawImage(Image.FromFile(mPath + mBaseImgPath + "/Edge.png"), new Point(ClientRectangle.Right - 24, ClientRectangle.Top + 2));
+            mGraphic.DrawImage(Image.FromFile(mPath + mBaseImgPath + "/Edge.png"), new Point(ClientRectangle.Right - 24, ClientRectangle.Bottom - 24));
+            mGraphic.DrawImage(Image.FromFile(mPath + mBaseImgPath + "/Edge.png"), new Point(ClientRectangle.Left + 2, ClientRectangle.Bottom - 24));
             mGraphic.DrawLine(mTopPen1, new Point(mRect.Left, mRect.Top), new Point(mRect.Right, mRect.Top));
             mGraphic.DrawLine(mTopPen2, new Point(mRect.Left, mRect.Top + 1), new Point(mRect.Right, mRect.Top + 1));
             mGraphic.DrawLine(mRightPen1, new Point(mRect.Right, mRect.Top + 2), new Point(mRect.Right, mRect.Bottom));
@@ -122,7 +122,7 @@ namespace NewRogic
                 return;
             }
 
-            userBgImg = new Bitmap(Image.FromFile(mPath + mBaseImgPath + "\\UserBG.png"));
+            userBgImg = new Bitmap(Image.FromFile(mPath + mBaseImgPath + "/UserBG.png"));
 
             if (mBgImg != null)
             {
@@ -180,13 +180,13 @@ namespace NewRogic
             mGraphic.DrawPath(mUserPathPen, mUserPath1);
             VisibleChip(mSelectButton);
 
-            mGraphic.DrawImage(Image.FromFile(mPath + mBaseImgPath + "\\TrashCan.png"), ClientRectangle.Left + 32, ClientRectangle.Bottom - 120, 92, 92);
+            mGraphic.DrawImage(Image.FromFile(mPath + mBaseImgPath + "/TrashCan.png"), ClientRectangle.Left + 32, ClientRectangle.Bottom - 120, 92, 92);
             mTrashRect = new Rectangle(ClientRectangle.Left + 32, ClientRectangle.Bottom - 120, 92, 92);
-            mGraphic.DrawImage(Image.FromFile(mPath + mBaseImgPath + "\\Blank_Up.png"), new Rectangle(ClientRectangle.Left + 25, ClientRectangle.Top + 4, 60, 60), new Rectangle(0, 0, 60, 60), GraphicsUnit.Pixel);
-            mGraphic.DrawImage(Image.FromFile(mPath + mBaseImgPath + "\\Edge.png"), new Point(ClientRectangle.Left + 2, ClientRectangle.Top + 2));
-            mGraphic.DrawImage(Image.FromFile(mPath + mBaseImgPath + "\\Edge.png"), new Point(ClientRectangle.Right - 24, ClientRectangle.Top + 2));
-            mGraphic.DrawImage(Image.FromFile(mPath + mBaseImgPath + "\\Edge.png"), new Point(ClientRectangle.Right - 24, ClientRectangle.Bottom - 24));
-            mGraphic.DrawImage(Image.FromFile(mPath + mBaseImgPath + "\\Edge.png"), new Point(ClientRectangle.Left + 2, ClientRectangle.Bottom - 24));
+            mGraphic.DrawImage(Image.FromFile(mPath + mBaseImgPath + "/Blank_Up.png"), new Rectangle(ClientRectangle.Left + 25, ClientRectangle.Top + 4, 60, 60), new Rectangle(0, 0, 60, 60), GraphicsUnit.Pixel);
+            mGraphic.DrawImage(Image.FromFile(mPath + mBaseImgPath + "/Edge.png"), new Point(ClientRectangle.Left + 2, ClientRectangle.Top + 2));
+            mGraphic.DrawImage(Image.FromFile(mPath + mBaseImgPath + "/Edge.png"), new Point(ClientRectangle.Right - 24, ClientRectangle.Top + 2));
+            mGraphic.DrawImage(Image.FromFile(mPath + mBaseImgPath + "/Edge.png"), new Point(ClientRectangle.Right - 24, ClientRectangle.Bottom - 24));
+            mGraphic.DrawImage(Image.FromFile(mPath + mBaseImgPath + "/Edge.png"), new Point(ClientRectangle.Left + 2, ClientRectangle.Bottom - 24));
             if (mSelectchipFlag)
                 DrawSelectedChip();
             mGraphic.DrawLine(mTopPen1, new Point(mRect.Left, mRect.Top), new Point(mRect.Right, mRect.Top));
@@ -301,9 +301,9 @@ namespace NewRogic
         public void ConnectDraw()
         {
             if (mConnectFlag)
-                mGraphic.DrawImage(Image.FromFile(mPath + mChipImgPath + "\\232-Connect.png"), new Point(mHorizontalScroll.Right + 1, mRect.Bottom - 20));
+                mGraphic.DrawImage(Image.FromFile(mPath + mChipImgPath + "/232-Connect.png"), new Point(mHorizontalScroll.Right + 1, mRect.Bottom - 20));
             else
-                mGraphic.DrawImage(Image.FromFile(mPath + mChipImgPath + "\\232-Disconnect.png"), new Point(mHorizontalScroll.Right + 1, mRect.Bottom - 20));
+                mGraphic.DrawImage(Image.FromFile(mPath + mChipImgPath + "/232-Disconnect.png"), new Point(mHorizontalScroll.Right + 1, mRect.Bottom - 20));
 
             Invalidate();
         }

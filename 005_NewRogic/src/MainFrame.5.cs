@@ -9,7 +9,6 @@
  */
 namespace NewRogic
 {
-    using Rogic.Common;
     using System;
     using System.Drawing;
     using System.Windows.Forms;
@@ -289,8 +288,8 @@ namespace NewRogic
             this.HelpMenu.MouseClick += new MouseEventHandler(this.HelpMenu_MouseClick);
             this.Run.BackColor = Color.Transparent;
             this.Run.Name = "Run";
-            this.Run.NormalImg = Image.FromFile(mPath + mChipImgPath + @"\Run_Up.png");
-            this.Run.PressImg = Image.FromFile(mPath + mChipImgPath + @"\Run_Down.png");
+            this.Run.NormalImg = Image.FromFile(mPath + mChipImgPath + @"/Run_Up.png");
+            this.Run.PressImg = Image.FromFile(mPath + mChipImgPath + @"/Run_Down.png");
             this.Run.Size = new Size(0x3e, 0x3e);
             this.Run.State = Garvoro.FixedAreaCtrls.Button.Button.ButtonState.NORAL;
             this.Run.TabStop = false;
@@ -298,8 +297,8 @@ namespace NewRogic
             this.Run.MouseClick += new MouseEventHandler(this.Run_MouseClick);
             this.Stop.BackColor = Color.Transparent;
             this.Stop.Name = "Stop";
-            this.Stop.NormalImg = Image.FromFile(mPath + mChipImgPath + @"\Stop_Up.png");
-            this.Stop.PressImg = Image.FromFile(mPath + mChipImgPath + @"\Stop_Down.png");
+            this.Stop.NormalImg = Image.FromFile(mPath + mChipImgPath + @"/Stop_Up.png");
+            this.Stop.PressImg = Image.FromFile(mPath + mChipImgPath + @"/Stop_Down.png");
             this.Stop.Size = new Size(0x3e, 0x3e);
             this.Stop.State = Garvoro.FixedAreaCtrls.Button.Button.ButtonState.NORAL;
             this.Stop.TabStop = false;
@@ -307,8 +306,8 @@ namespace NewRogic
             this.Stop.MouseClick += new MouseEventHandler(this.Stop_MouseClick);
             this.Download.BackColor = Color.Transparent;
             this.Download.Name = "Download";
-            this.Download.NormalImg = Image.FromFile(mPath + mChipImgPath + @"\Download_Up.png");
-            this.Download.PressImg = Image.FromFile(mPath + mChipImgPath + @"\Download_Down.png");
+            this.Download.NormalImg = Image.FromFile(mPath + mChipImgPath + @"/Download_Up.png");
+            this.Download.PressImg = Image.FromFile(mPath + mChipImgPath + @"/Download_Down.png");
             this.Download.Size = new Size(0x3e, 0x3e);
             this.Download.State = Garvoro.FixedAreaCtrls.Button.Button.ButtonState.NORAL;
             this.Download.TabStop = false;
@@ -316,8 +315,8 @@ namespace NewRogic
             this.Download.MouseClick += new MouseEventHandler(this.Download_MouseClick);
             this.Web.BackColor = Color.Transparent;
             this.Web.Name = "Web";
-            this.Web.NormalImg = Image.FromFile(mPath + mChipImgPath + @"\WWW_Up.png");
-            this.Web.PressImg = Image.FromFile(mPath + mChipImgPath + @"\WWW_Down.png");
+            this.Web.NormalImg = Image.FromFile(mPath + mChipImgPath + @"/WWW_Up.png");
+            this.Web.PressImg = Image.FromFile(mPath + mChipImgPath + @"/WWW_Down.png");
             this.Web.Size = new Size(0x3e, 0x3e);
             this.Web.State = Garvoro.FixedAreaCtrls.Button.Button.ButtonState.NORAL;
             this.Web.TabStop = false;
@@ -325,8 +324,8 @@ namespace NewRogic
             this.Web.MouseClick += new MouseEventHandler(this.WWW_MouseClick);
             this.Exit.BackColor = Color.Transparent;
             this.Exit.Name = "Exit";
-            this.Exit.NormalImg = Image.FromFile(mPath + mChipImgPath + @"\Exit_Up.png");
-            this.Exit.PressImg = Image.FromFile(mPath + mChipImgPath + @"\Exit_Down.png");
+            this.Exit.NormalImg = Image.FromFile(mPath + mChipImgPath + @"/Exit_Up.png");
+            this.Exit.PressImg = Image.FromFile(mPath + mChipImgPath + @"/Exit_Down.png");
             this.Exit.Size = new Size(0x3e, 0x3e);
             this.Exit.State = Garvoro.FixedAreaCtrls.Button.Button.ButtonState.NORAL;
             this.Exit.TabStop = false;
@@ -413,7 +412,7 @@ namespace NewRogic
             this.AllowDrop = true;
             base.FormBorderStyle = FormBorderStyle.Sizable;
             this.Text = PRODUCT_NAME + " " + PRODUCT_VERSION;
-            base.Icon = new Icon(mPath + @"\RogicRes\RRE.ico");
+            base.Icon = new Icon(mPath + @"/RogicRes/RRE.ico");
             base.MinimumSize = new Size(800, 600);
             base.Name = "MainFrame";
             base.StartPosition = FormStartPosition.Manual;

@@ -11,7 +11,6 @@ using System.Threading;
 using System.Windows.Forms;
 
 using ChipsDialogue;
-using Garvoro.ClientArea.Misc;
 using Garvoro.ClientArea.BaseChip;
 using Garvoro.ClientArea.BaseChip.SubChips;
 using Garvoro.ClientArea.Comment;
@@ -20,10 +19,11 @@ using Garvoro.FixedAreaCtrls.BaseChipImg;
 using Garvoro.FixedAreaCtrls.Button;
 using Garvoro.FixedAreaCtrls.Menu;
 using RogicHelper;
-using RogicInterface;
 
 namespace NewRogic
 {
+    using SUBCHIPKIND = Garvoro.ClientArea.BaseChip.BaseChip.SUBCHIPKIND;
+
     /// <summary>
     /// MainFrame의 요약 설명입니다.
     /// </summary>
@@ -124,7 +124,7 @@ namespace NewRogic
         {
             Process currentProc = Process.GetCurrentProcess();
             String procName = currentProc.ProcessName;
-            string path = Application.ExecutablePath.Substring(0, System.Windows.Forms.Application.ExecutablePath.LastIndexOf("\\"));
+            string path = Path.GetDirectoryName(Application.ExecutablePath);
             
             //이름, 버전
             PRODUCT_NAME = this.ProductName;
@@ -188,7 +188,7 @@ namespace NewRogic
 		{
             Process currentProc = Process.GetCurrentProcess();
             String procName = currentProc.ProcessName;
-            string path = Application.ExecutablePath.Substring(0, System.Windows.Forms.Application.ExecutablePath.LastIndexOf("\\"));
+            string path = Path.GetDirectoryName(Application.ExecutablePath);
             
             //이름, 버전
             PRODUCT_NAME = this.ProductName;
@@ -537,7 +537,7 @@ namespace NewRogic
                     Rectangle dlgRect = new Rectangle(rect.Right - 15, rect.Top + 3, 12, 12);
                     if (dlgRect.Contains(e.X, e.Y) && chipImg.Name.Length > 0)
                     {
-                        this.Cursor = new Cursor(mPath + "\\RogicRes\\H_SELECT.CUR");
+                        this.Cursor = new Cursor(mPath + "/RogicRes/H_SELECT.CUR");
                         return;
                     }
                 }
@@ -560,7 +560,7 @@ namespace NewRogic
 							{
 								return;
 							}
-							this.Cursor = new Cursor(mPath + "\\RogicRes\\H_SELECT.CUR");
+							this.Cursor = new Cursor(mPath + "/RogicRes/H_SELECT.CUR");
 							mChip = baseChip;
 							mDlgFlag = true;
 							return;
@@ -654,7 +654,7 @@ namespace NewRogic
 							{
 								return;
 							}
-							this.Cursor = new Cursor(mPath + "\\RogicRes\\H_SELECT.CUR");
+							this.Cursor = new Cursor(mPath + "/RogicRes/H_SELECT.CUR");
 							mChip = baseChip;
 							mDlgFlag = true;
 							return;
@@ -742,7 +742,7 @@ namespace NewRogic
                 }
                 else
                 {
-                    this.Cursor = new Cursor(mPath + "\\RogicRes\\H_MOVE.CUR");
+                    this.Cursor = new Cursor(mPath + "/RogicRes/H_MOVE.CUR");
                     if (Math.Abs(oldPoint.X - position.X) >= 2 || Math.Abs(oldPoint.Y - position.Y) >= 2)
                     {
                         oldPoint.X = position.X;

@@ -10,9 +10,7 @@ using System.Threading;
 using System.Management;
 using Microsoft.Win32;
 using Garvoro.ClientArea.Comment;
-using Rogic.UI.ContextMenu;
 using Garvoro.ClientArea.BaseChip;
-using Download;
 using RogicHelper;
 using System.Collections.Generic;
 
@@ -36,9 +34,9 @@ namespace NewRogic
             }
             else
             {
-                for (int i = 1; i < this.mLinkedChipArray.Count; i++)
+                for (int i = 1; i < mLinkedChipArray.Count; i++)
                 {
-                    currentChip = (BaseChip)this.mLinkedChipArray[i];
+                    currentChip = (BaseChip)mLinkedChipArray[i];
                     if (currentChip.SelectFlag == true)
                     {
                         if (this.mDragRange[0] == 0)
@@ -61,27 +59,27 @@ namespace NewRogic
                         this.mDragRange[1] = this.mDragRange[0];
                     }
 
-                    currentChip = (BaseChip)this.mLinkedChipArray[this.mDragRange[0]];
+                    currentChip = (BaseChip)mLinkedChipArray[this.mDragRange[0]];
                     tmpChip = currentChip.PreChip;
 
-                    if ((this.mLinkedChipArray.Count - 1) == this.mDragRange[1])
+                    if ((mLinkedChipArray.Count - 1) == this.mDragRange[1])
                     {
-                        currentChip = (BaseChip)this.mLinkedChipArray[this.mDragRange[1]];
+                        currentChip = (BaseChip)mLinkedChipArray[this.mDragRange[1]];
                     }
                     else
                     {
-                        currentChip = (BaseChip)this.mLinkedChipArray[this.mDragRange[1] + 1];
+                        currentChip = (BaseChip)mLinkedChipArray[this.mDragRange[1] + 1];
                     }
 
                     currentChip.PreChip = tmpChip;
-                    this.mLinkedChipArray.RemoveRange(this.mDragRange[0], (this.mDragRange[1] - this.mDragRange[0]) + 1);
+                    mLinkedChipArray.RemoveRange(this.mDragRange[0], (this.mDragRange[1] - this.mDragRange[0]) + 1);
                 }
 
-                if (this.mUnLinkedChipArray.Count > 0)
+                if (mUnLinkedChipArray.Count > 0)
                 {
-                    for (int i = 0; i < this.mUnLinkedChipArray.Count; i++)
+                    for (int i = 0; i < mUnLinkedChipArray.Count; i++)
                     {
-                        currentChip = (BaseChip)this.mUnLinkedChipArray[i];
+                        currentChip = (BaseChip)mUnLinkedChipArray[i];
                         if (currentChip.SelectFlag == true)
                         {
                             if (this.mDragRange[0] == 0 && flag2 == false)
@@ -102,12 +100,12 @@ namespace NewRogic
                         {
                             this.mDragRange[1] = this.mDragRange[0];
                         }
-                        this.mUnLinkedChipArray.RemoveRange(this.mDragRange[0], (this.mDragRange[1] - this.mDragRange[0]) + 1);
+                        mUnLinkedChipArray.RemoveRange(this.mDragRange[0], (this.mDragRange[1] - this.mDragRange[0]) + 1);
                     }
                 }
                 flag = true;
-                RePosition(this.mLinkedChipArray);
-                RePosition(this.mUnLinkedChipArray);
+                RePosition(mLinkedChipArray);
+                RePosition(mUnLinkedChipArray);
             }
 
             if (flag == true)
@@ -211,13 +209,13 @@ namespace NewRogic
 
                             if (isDeleted == true)
                             {
-                                RogicHelper.RogicAPI.UpdateUserFunction(this.mUserFunctionArray, linkedChip);
-                                RogicHelper.RogicAPI.UpdateUserFunctionOfLink(this.mLinkedChipArray, linkedChip);
-                                RogicHelper.RogicAPI.UpdateUserFunctionOfLink(this.mUnLinkedChipArray, linkedChip);
+                                RogicHelper.RogicAPI.UpdateUserFunction(mUserFunctionArray, linkedChip);
+                                RogicHelper.RogicAPI.UpdateUserFunctionOfLink(mLinkedChipArray, linkedChip);
+                                RogicHelper.RogicAPI.UpdateUserFunctionOfLink(mUnLinkedChipArray, linkedChip);
 
                                 mCopyArray.Clear();
-                                RePosition(this.mLinkedChipArray);
-                                RePosition(this.mUnLinkedChipArray);
+                                RePosition(mLinkedChipArray);
+                                RePosition(mUnLinkedChipArray);
                                 ReDraw();
                             }
                         }
@@ -225,25 +223,25 @@ namespace NewRogic
                         {
                             linkedChip = FindFunctionOfChip(showDialogChip);
                             isDeleted = RogicHelper.RogicAPI.DeleteChip(linkedChip.FirstArray);
-                            RogicHelper.RogicAPI.UpdateUserFunction(this.mUserFunctionArray, linkedChip);
-                            RogicHelper.RogicAPI.UpdateUserFunctionOfLink(this.mLinkedChipArray, linkedChip);
-                            RogicHelper.RogicAPI.UpdateUserFunctionOfLink(this.mUnLinkedChipArray, linkedChip);
+                            RogicHelper.RogicAPI.UpdateUserFunction(mUserFunctionArray, linkedChip);
+                            RogicHelper.RogicAPI.UpdateUserFunctionOfLink(mLinkedChipArray, linkedChip);
+                            RogicHelper.RogicAPI.UpdateUserFunctionOfLink(mUnLinkedChipArray, linkedChip);
 
                             mCopyArray.Clear();
-                            RePosition(this.mLinkedChipArray);
-                            RePosition(this.mUnLinkedChipArray);
+                            RePosition(mLinkedChipArray);
+                            RePosition(mUnLinkedChipArray);
                             ReDraw();
                         }
                     }
 
 
 
-                    isDeleted = RogicHelper.RogicAPI.DeleteChip(this.mLinkedChipArray);
+                    isDeleted = RogicHelper.RogicAPI.DeleteChip(mLinkedChipArray);
 
                     if (isDeleted == true)
                     {
                         mCopyArray.Clear();
-                        RePosition(this.mLinkedChipArray);
+                        RePosition(mLinkedChipArray);
                         ReDraw();
                         mSnapShot.PushUnDo();
                         if (RogicEditor.mSrcEditor.ReadOnly == true)
@@ -256,11 +254,11 @@ namespace NewRogic
                         return true;
                     }
 
-                    isDeleted = RogicHelper.RogicAPI.DeleteChip(this.mUnLinkedChipArray);
+                    isDeleted = RogicHelper.RogicAPI.DeleteChip(mUnLinkedChipArray);
 
                     if (isDeleted == true)
                     {
-                        this.RePosition(this.mUnLinkedChipArray);
+                        this.RePosition(mUnLinkedChipArray);
                         mCopyArray.Clear();
                         this.isDrawBgImg = false;
                         this.mImageInitailizeFlag = false;
@@ -279,8 +277,8 @@ namespace NewRogic
                 {
                     if (this.mSelectchipFlag == true)
                     {
-                        MessageBox.Show(this.mResource.GetString("STR_MAIN_CANCEL"),
-                                        this.mResource.GetString("STR_INFORMATION"),
+                        MessageBox.Show(mResource.GetString("STR_MAIN_CANCEL"),
+                                        mResource.GetString("STR_INFORMATION"),
                                         MessageBoxButtons.OK, MessageBoxIcon.Information);
                         return false;
                     }
@@ -327,7 +325,7 @@ namespace NewRogic
 
                     if (mSelectedChipArray.Count > 0)
                     {
-                        RogicHelper.RogicAPI.DrawSelectedChipToBuffer(ref this.mGraphic, new RogicHelper.RogicAPI.delegateComplicateMoveDraw(ComplicateMoveDraw), ref this.selectedChipBufferImg,
+                        RogicHelper.RogicAPI.DrawSelectedChipToBuffer(ref mGraphic, new RogicHelper.RogicAPI.delegateComplicateMoveDraw(ComplicateMoveDraw), ref this.selectedChipBufferImg,
                             this.ClientRectangle.Width, this.ClientRectangle.Height, mSelectedChipArray);
                     }
                 }
@@ -458,7 +456,7 @@ namespace NewRogic
                     {
                         if (this.mSelectedChipArray.Count > 0)
                         {
-                            RogicHelper.RogicAPI.DrawSelectedChipToBuffer(ref this.mGraphic, new RogicHelper.RogicAPI.delegateComplicateMoveDraw(ComplicateMoveDraw), ref this.selectedChipBufferImg,
+                            RogicHelper.RogicAPI.DrawSelectedChipToBuffer(ref mGraphic, new RogicHelper.RogicAPI.delegateComplicateMoveDraw(ComplicateMoveDraw), ref this.selectedChipBufferImg,
                                 this.ClientRectangle.Width, this.ClientRectangle.Height, mSelectedChipArray);
                         }
                     }
@@ -486,7 +484,7 @@ namespace NewRogic
 
                     if (this.mDlgFlag == true)
                     {
-                        ChipsDialogue.BaseForm.CopyChip = (BaseChip)this.mChip.Clone();
+                        ChipsDialogue.BaseForm.CopyChip = (BaseChip)mChip.Clone();
                         dlgResult = ((Form)ChipsDialogue.BaseForm.CopyChip.GetDialog).ShowDialog();
                         if (dlgResult == DialogResult.OK)
                         {
@@ -502,8 +500,8 @@ namespace NewRogic
                         this.mDragFlag = false;
                         this.BringToFront();
 
-                        RePosition(this.mLinkedChipArray);
-                        RePosition(this.mUnLinkedChipArray);
+                        RePosition(mLinkedChipArray);
+                        RePosition(mUnLinkedChipArray);
                     }
                     else if (mVisibleFlag == true)  //when you are a visible
                     {
@@ -534,8 +532,8 @@ namespace NewRogic
                             }
                         }
 
-                        RePosition(this.mLinkedChipArray);
-                        RePosition(this.mUnLinkedChipArray);
+                        RePosition(mLinkedChipArray);
+                        RePosition(mUnLinkedChipArray);
                     }
                     else
                     {
@@ -555,7 +553,7 @@ namespace NewRogic
 
                         DrawMoveBgImage();
 
-                        RogicHelper.RogicAPI.DrawSelectedChipToBuffer(ref this.mGraphic, new RogicHelper.RogicAPI.delegateComplicateMoveDraw(ComplicateMoveDraw), ref this.selectedChipBufferImg,
+                        RogicHelper.RogicAPI.DrawSelectedChipToBuffer(ref mGraphic, new RogicHelper.RogicAPI.delegateComplicateMoveDraw(ComplicateMoveDraw), ref this.selectedChipBufferImg,
                             this.ClientRectangle.Width, this.ClientRectangle.Height, mSelectedChipArray);
                         this.isDrawBgImg = true;
                     }
@@ -565,8 +563,8 @@ namespace NewRogic
                 }
                 else if (mTrashRect.Contains(mDownPt) && (mSelectchipFlag == true))
                 {
-                    dlgResult = MessageBox.Show(this.mResource.GetString("STR_MAIN_DELETE_CHIP"),
-                                                this.mResource.GetString("STR_DELETE_CHIP"),
+                    dlgResult = MessageBox.Show(mResource.GetString("STR_MAIN_DELETE_CHIP"),
+                                                mResource.GetString("STR_DELETE_CHIP"),
                                                 MessageBoxButtons.OKCancel,
                                                 MessageBoxIcon.Question);
                     if (dlgResult == DialogResult.OK)
@@ -625,15 +623,15 @@ namespace NewRogic
             if (mSaveFlag == false)
             {
                 this.mSaveFlag = true;
-                DialogResult dlgResult = MessageBox.Show(this.mResource.GetString("STR_CONTROL_SAVE"), this.mResource.GetString("STR_SAVE"), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                DialogResult dlgResult = MessageBox.Show(mResource.GetString("STR_CONTROL_SAVE"), mResource.GetString("STR_SAVE"), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 if (dlgResult == DialogResult.Yes)
                 {
                     this.Menu_File_Save(true);
                 }
             }
-            if (this.mGraphic != null)
+            if (mGraphic != null)
             {
-                this.mGraphic.Dispose();
+                mGraphic.Dispose();
             }
         }
 
@@ -689,7 +687,7 @@ namespace NewRogic
                     return;
                 }
 
-                dlgResult = MessageBox.Show(this.mResource.GetString("STR_RECENT"), this.mResource.GetString("STR_INFORMATION"), MessageBoxButtons.YesNo, MessageBoxIcon.Information);
+                dlgResult = MessageBox.Show(mResource.GetString("STR_RECENT"), mResource.GetString("STR_INFORMATION"), MessageBoxButtons.YesNo, MessageBoxIcon.Information);
 
                 if (dlgResult == DialogResult.Yes)
                 {
@@ -720,10 +718,10 @@ namespace NewRogic
                     }
 
                     List_Tail = str_list.Count;
-                    current_list = this.mLinkedChipArray;
+                    current_list = mLinkedChipArray;
                     this.Parsing_Alingment();
-                    this.RePosition(this.mLinkedChipArray);
-                    this.RePosition(this.mUnLinkedChipArray);
+                    this.RePosition(mLinkedChipArray);
+                    this.RePosition(mUnLinkedChipArray);
 
                     CLanguage.mCreateProc = new Thread(new ThreadStart(mCLanguage.CreateCLanguage));
                     CLanguage.mCreateProc.IsBackground = true;
@@ -773,43 +771,43 @@ namespace NewRogic
             {
                 reg_path = @"Software\Galbetro\Rogic";
                 Reg = Reg.OpenSubKey(reg_path, RegistryKeyPermissionCheck.Default);
-                this.mStrLanguage = (string)Reg.GetValue("Language", "");
+                mStrLanguage = (string)Reg.GetValue("Language", "");
                 if( mKORFalg == true)
                 {
-                    mBaseImgPath = @"\BaseImg\KOR";
-                    mChipImgPath = @"\ChipImg\KOR";
+                    mBaseImgPath = @"/BaseImg/KOR";
+                    mChipImgPath = @"/ChipImg/KOR";
                     mResource = new ResourceManager("NewRogic.KOR", typeof(KOR).Assembly);
                 }
-                else if (this.mStrLanguage == RUS)
+                else if (mStrLanguage == RUS)
                 {
-                    mBaseImgPath = @"\BaseImg\RUS";
-                    mChipImgPath = @"\ChipImg\RUS";
+                    mBaseImgPath = @"/BaseImg/RUS";
+                    mChipImgPath = @"/ChipImg/RUS";
                     mResource = new ResourceManager("NewRogic.RUS", typeof(RUS).Assembly);
                 }
-                else if (this.mStrLanguage == CN)
+                else if (mStrLanguage == CN)
                 {
-                    mBaseImgPath = @"\BaseImg\CN";
-                    mChipImgPath = @"\ChipImg\CN";
+                    mBaseImgPath = @"/BaseImg/CN";
+                    mChipImgPath = @"/ChipImg/CN";
                     mResource = new ResourceManager("NewRogic.CN", typeof(ResourceStrings).Assembly);
                 }
-                else if (this.mStrLanguage == ENG)
+                else if (mStrLanguage == ENG)
                 {
-                    mBaseImgPath = @"\BaseImg\ENG";
-                    mChipImgPath = @"\ChipImg\ENG";
+                    mBaseImgPath = @"/BaseImg/ENG";
+                    mChipImgPath = @"/ChipImg/ENG";
                     mResource = new ResourceManager("NewRogic.ENG", typeof(ENG).Assembly);
                 }
                 else
                 {
-                    mBaseImgPath = @"\BaseImg\ENG";
-                    mChipImgPath = @"\ChipImg\ENG";
+                    mBaseImgPath = @"/BaseImg/ENG";
+                    mChipImgPath = @"/ChipImg/ENG";
                     mResource = new ResourceManager("NewRogic.ENG", typeof(ENG).Assembly);
                 }
             }
             catch (NullReferenceException e)
             {
                 e.ToString();
-                mBaseImgPath = @"\BaseImg\ENG";
-                mChipImgPath = @"\ChipImg\ENG";
+                mBaseImgPath = @"/BaseImg/ENG";
+                mChipImgPath = @"/ChipImg/ENG";
                 mResource = new ResourceManager("NewRogic.ENG", typeof(ENG).Assembly);
             }
         }
@@ -838,14 +836,14 @@ namespace NewRogic
             char[] seperator = { ' ' };
             string values = null;
             string line;
-            OpenFileDialog fileDLG;
+            System.Windows.Forms.OpenFileDialog fileDLG;
             int cnt;
             Comment commentClass;
             char tmp;
             int ExtSize, LastIndex;
             string FileTitle, SrcFileName;
 
-            fileDLG = new OpenFileDialog();
+            fileDLG = new System.Windows.Forms.OpenFileDialog();
             fileDLG.Filter = "Rogic Files (*.rpj) |*.rpj|All Files (*.*) |*.*";
 
             if (fileDLG.ShowDialog() == DialogResult.OK)
@@ -854,22 +852,22 @@ namespace NewRogic
                 this.Text = string.Format("{0} {1} - {2}", PRODUCT_NAME, PRODUCT_VERSION, filename);
                 coordinate_fileSR = new StreamReader(fileDLG.FileName);
 
-                this.mLinkedChipArray.Clear();
-                this.mUnLinkedChipArray.Clear();
-                this.mVarArray.Clear();
-                this.mCommentIndex = 0;
+                mLinkedChipArray.Clear();
+                mUnLinkedChipArray.Clear();
+                mVarArray.Clear();
+                mCommentIndex = 0;
 
-                for (cnt = 0; cnt < this.mCommentArray.Count; cnt++)
+                for (cnt = 0; cnt < mCommentArray.Count; cnt++)
                 {
-                    commentClass = (Comment)this.mCommentArray[cnt];
+                    commentClass = (Comment)mCommentArray[cnt];
                     commentClass.Dispose();
                 }
-                this.mCommentArray.Clear();
+                mCommentArray.Clear();
                 foreach (ArrayList array in mUserFunctionArray)
                 {
                     array.Clear();
                 }
-                this.mFunctionCnt[0] = 1;
+                mFunctionCnt[0] = 1;
                 ButtonFunction.GetbasechipArray.RemoveRange(1, ButtonFunction.GetbasechipArray.Count - 1);
                 current_list.Clear();
                 list_kind.Clear();
@@ -901,11 +899,11 @@ namespace NewRogic
 
                 List_Tail = str_list.Count;
 
-                current_list = this.mLinkedChipArray;
+                current_list = mLinkedChipArray;
                 this.Parsing_Alingment();
 
-                this.RePosition(this.mLinkedChipArray);
-                this.RePosition(this.mUnLinkedChipArray);
+                this.RePosition(mLinkedChipArray);
+                this.RePosition(mUnLinkedChipArray);
                 mSnapShot.PushUnDo();
 
                 CLanguage.mCreateProc = new Thread(new ThreadStart(mCLanguage.CreateCLanguage));
@@ -945,22 +943,22 @@ namespace NewRogic
             this.Text = string.Format("{0} {1} - {2}", PRODUCT_NAME, PRODUCT_VERSION, filename);
             coordinate_fileSR = new StreamReader(openPath);
 
-            this.mLinkedChipArray.Clear();
-            this.mUnLinkedChipArray.Clear();
-            this.mVarArray.Clear();
-            this.mCommentIndex = 0;
+            mLinkedChipArray.Clear();
+            mUnLinkedChipArray.Clear();
+            mVarArray.Clear();
+            mCommentIndex = 0;
 
-            for (cnt = 0; cnt < this.mCommentArray.Count; cnt++)
+            for (cnt = 0; cnt < mCommentArray.Count; cnt++)
             {
-                commentClass = (Comment)this.mCommentArray[cnt];
+                commentClass = (Comment)mCommentArray[cnt];
                 commentClass.Dispose();
             }
-            this.mCommentArray.Clear();
+            mCommentArray.Clear();
             foreach (ArrayList array in mUserFunctionArray)
             {
                 array.Clear();
             }
-            this.mFunctionCnt[0] = 1;
+            mFunctionCnt[0] = 1;
             ButtonFunction.GetbasechipArray.RemoveRange(1, ButtonFunction.GetbasechipArray.Count - 1);
             current_list.Clear();
             list_kind.Clear();
@@ -992,7 +990,7 @@ namespace NewRogic
 
             List_Tail = str_list.Count;
 
-            current_list = this.mLinkedChipArray;
+            current_list = mLinkedChipArray;
             this.Parsing_Alingment();
 
             {
@@ -1005,8 +1003,8 @@ namespace NewRogic
                             ReSortingFunction(chip.FirstArray, chip.Name.ToString());
                         }
                     }
-                    this.RePosition(this.mLinkedChipArray);
-                    this.RePosition(this.mUnLinkedChipArray);
+                    this.RePosition(mLinkedChipArray);
+                    this.RePosition(mUnLinkedChipArray);
 
                     mImageInitailizeFlag = false;
                     this.Invalidate();

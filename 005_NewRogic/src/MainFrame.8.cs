@@ -12,19 +12,12 @@ using System.Drawing.Imaging;
 using System.Globalization;
 
 using Garvoro.ClientArea;
-using Rogic.FixedArea;
-using Rogic.FixedArea.Dlg;
-using Rogic.FixedArea.ToolBar;
 using Garvoro.ClientArea.BaseChip;
-using Garvoro.ClientArea.Branch;
 using Garvoro.ClientArea.Comment;
 using Garvoro.ClientArea.BaseChip.SubChips;
 using Garvoro.FixedAreaCtrls.Button;
 using Garvoro.FixedAreaCtrls.BaseChipImg;
-using ISPDownloader;
-using Switchbit_LIbrary;
-using COMMON_RESOURCE_TABLE;
-using AndroidEmulation;
+using ISPDownload;
 using Microsoft.Win32;
 
 
@@ -691,19 +684,19 @@ namespace NewRogic
             switch (mSubChip_DotMatrix.GetMatrixDlg.FlagRotate)
             {
                 case ((int)ENUM_ROTATE.ROTATE_90):
-                    mSubChip_DotMatrix.GetMatrixDlg.PicMatrix.Image = Image.FromFile(mPath + mChipImgPath + "\\Matrix_1.png"); // Left
+                    mSubChip_DotMatrix.GetMatrixDlg.PicMatrix.Image = Image.FromFile(mPath + mChipImgPath + "/Matrix_1.png"); // Left
                     break;
 
                 case ((int)ENUM_ROTATE.ROTATE_270):
-                    mSubChip_DotMatrix.GetMatrixDlg.PicMatrix.Image = Image.FromFile(mPath + mChipImgPath + "\\Matrix_2.png"); //Right
+                    mSubChip_DotMatrix.GetMatrixDlg.PicMatrix.Image = Image.FromFile(mPath + mChipImgPath + "/Matrix_2.png"); //Right
                     break;
 
                 case ((int)ENUM_ROTATE.ROTATE_0):
-                    mSubChip_DotMatrix.GetMatrixDlg.PicMatrix.Image = Image.FromFile(mPath + mChipImgPath + "\\Matrix_3.png"); //Up
+                    mSubChip_DotMatrix.GetMatrixDlg.PicMatrix.Image = Image.FromFile(mPath + mChipImgPath + "/Matrix_3.png"); //Up
                     break;
 
                 case ((int)ENUM_ROTATE.ROTATE_180):
-                    mSubChip_DotMatrix.GetMatrixDlg.PicMatrix.Image = Image.FromFile(mPath + mChipImgPath + "\\Matrix_4.png"); //Down
+                    mSubChip_DotMatrix.GetMatrixDlg.PicMatrix.Image = Image.FromFile(mPath + mChipImgPath + "/Matrix_4.png"); //Down
                     break;
             }
 

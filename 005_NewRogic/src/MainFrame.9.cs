@@ -8,9 +8,8 @@ using System.Drawing.Drawing2D;
 using System.Globalization;
 
 
-using ISPDownloader;
+using ISPDownload;
 
-using RogicAPIs;
 
 using Garvoro.ClientArea.BaseChip;
 using Garvoro.ClientArea.BaseChip.SubChips;

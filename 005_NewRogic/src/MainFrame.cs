@@ -17,19 +17,9 @@ using System.Runtime.InteropServices;
 using RogicHelper;
 using Garvoro.ClientArea.BaseChip;
 using Garvoro.ClientArea.BaseChip.SubChips;
-using Garvoro.ClientArea.Chips;
-using Garvoro.ClientArea.Chips.OutPut;
-using Garvoro.ClientArea.Chips.Sensors;
-using Garvoro.ClientArea.Chips.Actions;
-using Garvoro.ClientArea.Chips.Actions.ExtendActions;
 using Garvoro.FixedAreaCtrls.Button;
-using Garvoro.FixedAreaCtrls.Label;
 using Garvoro.FixedAreaCtrls.Menu;
-using Garvoro.FixedAreaCtrls.Menu.MenuItems;
-using Rogic.Properties;
-using Rogic.ProgramAPI;
-using ISPDownloader;
-using AVRProForm;
+using ISPDownload;
 using ChipsDialogue;
 
 
@@ -220,13 +210,10 @@ namespace NewRogic
 		
 		#region 파일에 대한 작업을 하는 함수에 대한 Deletegate
 		
-        private delegate void DelegateDownload();
         private static DelegateDownload DownloadCallback = null;
 
-        private delegate void DelegateRun();
         private static DelegateRun RunCallback = null;
 
-        private delegate void DelegateStop();
         private static DelegateStop StopCallback = null;
 		
 		#endregion

@@ -109,9 +109,9 @@ namespace NewRogic
 
             // Image.FromFile throws if any of these files is missing under MainFrame.mPath plus
             // mBaseImgPath, which stops construction.
-            mStripSaveBtn.Image = Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "\\Editor_Save.png");
-            mStripBuildBtn.Image = Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "\\Editor_Build.png");
-            mStripDownBtn.Image = Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "\\Editor_Download.png");
+            mStripSaveBtn.Image = Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "/Editor_Save.png");
+            mStripBuildBtn.Image = Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "/Editor_Build.png");
+            mStripDownBtn.Image = Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "/Editor_Download.png");
 
             // The index is set before the handler is attached, so construction does not run the
             // Viewer branch and does not start the background thread.
@@ -326,7 +326,7 @@ namespace NewRogic
             // Path pieces traced for filename C:\p\robot.abc: projectPath C:\p, defaultPath
             // C:\p\default, sourcePath C:\p\robot.c, noExtendName robot, downloadName
             // C:\p\robot.hex.
-            int filenameIdx = mParent.filename.LastIndexOf("\\");
+            int filenameIdx = mParent.filename.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
             string projectPath = mParent.filename.Substring(0, filenameIdx);
             projectPath.Replace("\\", "/");
 

@@ -1541,19 +1541,19 @@ namespace NewRogic
             {
                 case 0:
                     tempChip.GetMatrixDlg.PicMatrix.Image = Image.FromFile(MainFrame.mPath
-                        + MainFrame.mChipImgPath + "\\Matrix_1.png");
+                        + MainFrame.mChipImgPath + "/Matrix_1.png");
                     break;
                 case 1:
                     tempChip.GetMatrixDlg.PicMatrix.Image = Image.FromFile(MainFrame.mPath
-                        + MainFrame.mChipImgPath + "\\Matrix_2.png");
+                        + MainFrame.mChipImgPath + "/Matrix_2.png");
                     break;
                 case 2:
                     tempChip.GetMatrixDlg.PicMatrix.Image = Image.FromFile(MainFrame.mPath
-                        + MainFrame.mChipImgPath + "\\Matrix_3.png");
+                        + MainFrame.mChipImgPath + "/Matrix_3.png");
                     break;
                 case 3:
                     tempChip.GetMatrixDlg.PicMatrix.Image = Image.FromFile(MainFrame.mPath
-                        + MainFrame.mChipImgPath + "\\Matrix_4.png");
+                        + MainFrame.mChipImgPath + "/Matrix_4.png");
                     break;
             }
             mListHead++;

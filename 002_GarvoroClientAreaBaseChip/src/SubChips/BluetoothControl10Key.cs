@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 using ChipsDialogue;
-using NewGarvoro;
+using NewRogic;
 
 namespace Garvoro.ClientArea.BaseChip.SubChips
 {

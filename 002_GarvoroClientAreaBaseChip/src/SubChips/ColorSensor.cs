@@ -2,7 +2,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Collections;
 using ChipsDialogue;
-using NewGarvoro;
+using NewRogic;
 
 namespace Garvoro.ClientArea.BaseChip.SubChips
 {
@@ -32,16 +32,16 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
 			//ޗ\ ˆU‘‚³·ă̄ƒC™fޓƒUƒCƒY‚ðݒ蟽‚½
 			mSize = new Size(82,56);
 			//L‰œbԐ Šº¯™fޓœtƒa£[ƒWކǤ“Ç‚Ý‰ޤž³
-			mLinkImg = new Bitmap(System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\" + "Link_Ver.png"));
-			mVisibleImg = new Bitmap(System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\" + "Chips_Sensor_Show.png"));
-			mInvisibleImg = new Bitmap(System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\" + "Chips_Sensor_Hide.png"));
+			mLinkImg = new Bitmap(System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/" + "Link_Ver.png"));
+			mVisibleImg = new Bitmap(System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/" + "Chips_Sensor_Show.png"));
+			mInvisibleImg = new Bitmap(System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/" + "Chips_Sensor_Hide.png"));
 			mUnLinkImg = new Bitmap(41, 6);
 			//˜fޓˆêޝӉޒa£[ƒWކǤ“Ç‚Ý‰ޤÊtƒ¯ޝˆژ^
 			mBgImg = new Bitmap(mSize.Width,mSize.Height);
 			//˜fޓˆêޝӉޒaO‚³݁Æމ¯Gޓ¯ލ¹¬
 			mBaseGr = Graphics.FromImage(mBgImg);
 			//ޓŒ»ޔWݒŽgޗp‚·ޔø‰œޝɩۆjߥ\ޓæǤ“Ç‚Ý‰ޤž³
-			mChipImg = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Chips_ColorSensor.png");
+			mChipImg = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Chips_ColorSensor.png");
 			//ޙbax̵ޒ‰œbԨÀ²½‚ðûÂ½
 			mChipDlg = new ChipsDialogue.Dlg_SetColor();
 			///<summary>‰Þ事ޓڲ²½Š’eޓوe¯ލ¹¬‚³݂ÜÆ‚³‚÷
@@ -77,16 +77,16 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
 			//ޓޒ‰œbԐ †=Ó¯ލ¹¬
 			mSize = new Size(82,56);
 			//L‰œbԐ Šº¯™fޓœtޗ\ „ڞ‰¹Ð»£[ƒWކǤޓÇ‚Ý‰ޤž³
-			mLinkImg = new Bitmap(System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\" + "Link_Ver.png"));
-			mVisibleImg = new Bitmap(System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\" + "Chips_Sensor_Show.png"));
-			mInvisibleImg = new Bitmap(System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\" + "Chips_Sensor_Hide.png"));
+			mLinkImg = new Bitmap(System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/" + "Link_Ver.png"));
+			mVisibleImg = new Bitmap(System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/" + "Chips_Sensor_Show.png"));
+			mInvisibleImg = new Bitmap(System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/" + "Chips_Sensor_Hide.png"));
 			mUnLinkImg = new Bitmap(41, 6);
 			//à¯×ó¢˜fޓˆêޝӉޒa£[ƒWކǤޗ\ „äÛ²ÛŒøޓæ’°¯ˆ“ž³
 			mBgImg = new Bitmap(mSize.Width,mSize.Height);
 			//˜fޓˆêޝӉޒaO‚³݁Æމ¯Gޓ¯ލ¹¬
 			mBaseGr = Graphics.FromImage(mBgImg);
 			//ޓŒ»ޔWݒŽgޗp‚·ޔø‰œޝɩۆjߥ\ޓæǤޓÇ‚Ý‰ޤž³
-			mChipImg = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Chips_ColorSensor.png");
+			mChipImg = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Chips_ColorSensor.png");
 			//ޔޜh݋µª˜fޓŒ^”
 			mBelongFunction = origin.mBelongFunction;
 			//ޓޱ¨ž£ƒà‚ð‹â
@@ -219,7 +219,7 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
 			//˜fޓˆêޝӉޒaO‚³݁Æމ¯Gޓ¯ލ¹¬
 			mBaseGr = Graphics.FromImage(mBgImg);
 			//ޓŒ»ޔWݒŽgޗp‚·ޔø‰œޝɩۆjߥ\ޓæǤ“Ç‚Ý‰ޤž³
-			mChipImg = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Chips_SensorEnd.png");
+			mChipImg = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Chips_SensorEnd.png");
 		}
 
 
@@ -243,7 +243,7 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
 			//˜fޓˆêޝӉޒaO‚³݁Æމ¯Gޓ¯ލ¹¬
 			mBaseGr = Graphics.FromImage(mBgImg);
 			//ޓŒ»ޔWݒŽgޗp‚·ޔø‰œޝɩۆjߥ\ޓæǤޓÇ‚Ý‰ޤž³
-			mChipImg = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\Chips_SensorEnd.png");
+			mChipImg = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Chips_SensorEnd.png");
 		}
 
 		/// <summary>

@@ -9,7 +9,7 @@ using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 
 using ChipsDialogue;
-using NewGarvoro;
+using NewRogic;
 
 namespace Garvoro.ClientArea.BaseChip.SubChips
 {
@@ -53,15 +53,15 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
 
             this.mSize = new Size(174, 45);
 
-            this.mLinkImg = new Bitmap(Image.FromFile(NewGarvoro.MainFrame.mPath + NewGarvoro.MainFrame.mChipImgPath + "/Link_Ver.png"));
-            this.mVisibleImg = new Bitmap(Image.FromFile(NewGarvoro.MainFrame.mPath + NewGarvoro.MainFrame.mChipImgPath + "/Chips_If_Show.png"));
-            this.mInvisibleImg = new Bitmap(Image.FromFile(NewGarvoro.MainFrame.mPath + NewGarvoro.MainFrame.mChipImgPath + "/Chips_If_Hide.png"));
+            this.mLinkImg = new Bitmap(Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Link_Ver.png"));
+            this.mVisibleImg = new Bitmap(Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_If_Show.png"));
+            this.mInvisibleImg = new Bitmap(Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_If_Hide.png"));
             this.mUnLinkImg = new Bitmap(41, 6);
             this.mBgImg = new Bitmap(mSize.Width, mSize.Height);
 
             this.mBaseGr = Graphics.FromImage(this.mBgImg);
 
-            this.mChipImg = Image.FromFile(NewGarvoro.MainFrame.mPath + NewGarvoro.MainFrame.mChipImgPath + "/Chips_If.png");
+            this.mChipImg = Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_If.png");
 
             this.mChipDlg = new Dlg_SetIfElse();
             this.mChipDlg.DlgParentChip = this;
@@ -97,15 +97,15 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
 
             this.mSize = new Size(174, 45);
 
-            this.mLinkImg = new Bitmap(Image.FromFile(NewGarvoro.MainFrame.mPath + NewGarvoro.MainFrame.mChipImgPath + "/Link_Ver.png"));
-            this.mVisibleImg = new Bitmap(Image.FromFile(NewGarvoro.MainFrame.mPath + NewGarvoro.MainFrame.mChipImgPath + "/Chips_If_Show.png"));
-            this.mInvisibleImg = new Bitmap(Image.FromFile(NewGarvoro.MainFrame.mPath + NewGarvoro.MainFrame.mChipImgPath + "/Chips_If_Hide.png"));
+            this.mLinkImg = new Bitmap(Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Link_Ver.png"));
+            this.mVisibleImg = new Bitmap(Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_If_Show.png"));
+            this.mInvisibleImg = new Bitmap(Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_If_Hide.png"));
             this.mUnLinkImg = new Bitmap(41, 6);
             this.mBgImg = new Bitmap(mSize.Width, mSize.Height);
 
             this.mBaseGr = Graphics.FromImage(this.mBgImg);
 
-            this.mChipImg = Image.FromFile(NewGarvoro.MainFrame.mPath + NewGarvoro.MainFrame.mChipImgPath + "/Chips_If.png");
+            this.mChipImg = Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_If.png");
 
             //복사시 새로 생성해준다.
             this.mBelongFunction = new StringBuilder(origin.BelongFunction.ToString());
@@ -451,7 +451,7 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             this.mBgImg = new Bitmap(mSize.Width, mSize.Height);
             this.mBaseGr = Graphics.FromImage(this.mBgImg);
 
-            this.mChipImg = Image.FromFile(NewGarvoro.MainFrame.mPath + NewGarvoro.MainFrame.mChipImgPath + "/Chips_IfEnd.png");
+            this.mChipImg = Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_IfEnd.png");
         }
 
         // -----------------------------------------------
@@ -521,7 +521,7 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             this.mBgImg = new Bitmap(mSize.Width, mSize.Height);
             this.mBaseGr = Graphics.FromImage(this.mBgImg);
 
-            this.mChipImg = Image.FromFile(NewGarvoro.MainFrame.mPath + NewGarvoro.MainFrame.mChipImgPath + "/Chips_IfEnd.png");
+            this.mChipImg = Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_IfEnd.png");
         }
 
         // -----------------------------------------------

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Windows.Forms;
 using System.Drawing;
 
-using NewGarvoro;
+using NewRogic;
 using ChipsDialogue;
 using Garvoro.ClientArea.BaseChip;
 

@@ -6,10 +6,8 @@ using System.Text;
 using System.Windows.Forms;
 
 using ChipsDialogue;
-using NewGarvoro;
+using NewRogic;
 using Garvoro;
-using GarvoroAPIs;
-using REMOCON8KEY;
 
 namespace Garvoro.ClientArea.BaseChip.SubChips
 {

@@ -5,7 +5,7 @@ using System.Text;
 using System.Drawing;
 
 using ChipsDialogue;
-using NewGarvoro;
+using NewRogic;
 using Garvoro.ClientArea;
 
 namespace Garvoro.ClientArea.BaseChip.SubChips

@@ -1,8 +1,7 @@
 using System.Windows.Forms;
 using System.Collections;
 using System.Drawing;
-using NewGarvoro;
-using Remocon8Key;
+using NewRogic;
 using GarvoroHelper;
 using ChipsDialogue;
 using System.Text;

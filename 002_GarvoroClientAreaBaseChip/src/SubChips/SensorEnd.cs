@@ -26,7 +26,7 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             // 조각의 배경이미지
             this.mBgImg = new Bitmap(this.mSize.Width, this.mSize.Height);
             this.mBaseGr = Graphics.FromImage(this.mBgImg);
-            this.mChipImg = Image.FromFile(NewGarvoro.MainFrame.mPath + NewGarvoro.MainFrame.mChipImgPath + "\\Chips_SensorEnd.png");
+            this.mChipImg = Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_SensorEnd.png");
         }
 
         /// <summary>
@@ -46,7 +46,7 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             // 조각의 배경이미지
             this.mBgImg = new Bitmap(this.mSize.Width, this.mSize.Height);
             this.mBaseGr = Graphics.FromImage(this.mBgImg);
-            this.mChipImg = Image.FromFile(NewGarvoro.MainFrame.mPath + NewGarvoro.MainFrame.mChipImgPath + "\\Chips_SensorEnd.png");
+            this.mChipImg = Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_SensorEnd.png");
         }
         #endregion
 

@@ -3,7 +3,6 @@ using System.Text;
 using System.Collections;
 using System.Drawing;
 using System.Windows.Forms;
-using RemoconLib;
 using ChipsDialogue;
 
 using NewRogic;
@@ -471,6 +470,20 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
 
     public class While : BaseChip
     {
+        /// <summary>
+        /// Comparison of the While dialog's Flag: 0 loops for ever, 1 to 6 are ==, &lt;&gt;, &lt;, &lt;=, &gt;, &gt;=
+        /// </summary>
+        public enum WHILEFLAG
+        {
+            FLAG_INFINITE = 0,
+            FLAG_EQUAL = 1,
+            FLAG_NOTEQUAL = 2,
+            FLAG_SMALER = 3,
+            FLAG_SMALEREQUAL = 4,
+            FLAG_BIGGER = 5,
+            FLAG_BIGGEREQUAL = 6
+        }
+
         #region Constructor
         public While()
         {

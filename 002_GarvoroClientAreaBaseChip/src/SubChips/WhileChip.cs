@@ -9,7 +9,7 @@ using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 
 using ChipsDialogue;
-using NewGarvoro;
+using NewRogic;
 
 namespace Garvoro.ClientArea.BaseChip.SubChips
 {
@@ -50,15 +50,15 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             this.mEnable = true;
             this.mSize = new Size(82, 56);
 
-            this.mLinkImg = new Bitmap(Image.FromFile(NewGarvoro.MainFrame.mPath + NewGarvoro.MainFrame.mChipImgPath + "/Link_Ver.png"));
-            this.mVisibleImg = new Bitmap(Image.FromFile(NewGarvoro.MainFrame.mPath + NewGarvoro.MainFrame.mChipImgPath + "/Chips_While_Show.png"));
-            this.mInvisibleImg = new Bitmap(Image.FromFile(NewGarvoro.MainFrame.mPath + NewGarvoro.MainFrame.mChipImgPath + "/Chips_While_Hide.png"));
+            this.mLinkImg = new Bitmap(Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Link_Ver.png"));
+            this.mVisibleImg = new Bitmap(Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_While_Show.png"));
+            this.mInvisibleImg = new Bitmap(Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_While_Hide.png"));
             this.mUnLinkImg = new Bitmap(41,6);
 
             this.mBgImg = new Bitmap(mSize.Width, mSize.Height);
             this.mBaseGr = Graphics.FromImage(this.mBgImg);
 
-            this.mChipImg = Image.FromFile(NewGarvoro.MainFrame.mPath + NewGarvoro.MainFrame.mChipImgPath + "/Chips_Loop.png");
+            this.mChipImg = Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_Loop.png");
 
             this.mChipDlg = new Dlg_SetLoop();
             this.mChipDlg.DlgParentChip = this;
@@ -84,15 +84,15 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             this.mEnable = true;
             this.mSize = new Size(82, 56);
 
-            this.mLinkImg = new Bitmap(Image.FromFile(NewGarvoro.MainFrame.mPath + NewGarvoro.MainFrame.mChipImgPath + "/Link_Ver.png"));
-            this.mVisibleImg = new Bitmap(Image.FromFile(NewGarvoro.MainFrame.mPath + NewGarvoro.MainFrame.mChipImgPath + "/Chips_While_Show.png"));
-            this.mInvisibleImg = new Bitmap(Image.FromFile(NewGarvoro.MainFrame.mPath + NewGarvoro.MainFrame.mChipImgPath + "/Chips_While_Hide.png"));
+            this.mLinkImg = new Bitmap(Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Link_Ver.png"));
+            this.mVisibleImg = new Bitmap(Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_While_Show.png"));
+            this.mInvisibleImg = new Bitmap(Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_While_Hide.png"));
             this.mUnLinkImg = new Bitmap(41, 6);
 
             this.mBgImg = new Bitmap(mSize.Width, mSize.Height);
             this.mBaseGr = Graphics.FromImage(this.mBgImg);
 
-            this.mChipImg = Image.FromFile(NewGarvoro.MainFrame.mPath + NewGarvoro.MainFrame.mChipImgPath + "/Chips_Loop.png");
+            this.mChipImg = Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_Loop.png");
 
             //복사시 새로 생성해준다.
             this.mBelongFunction = new StringBuilder(origin.BelongFunction.ToString());
@@ -255,7 +255,7 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             this.mBgImg = new Bitmap(mSize.Width, mSize.Height);
             this.mBaseGr = Graphics.FromImage(this.mBgImg);
 
-            this.mChipImg = Image.FromFile(NewGarvoro.MainFrame.mPath + NewGarvoro.MainFrame.mChipImgPath + "/Chips_WhileEnd.png");
+            this.mChipImg = Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_WhileEnd.png");
         }
 
         // -----------------------------------------------

@@ -24,7 +24,7 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             this.mBgImg = new Bitmap(mSize.Width, mSize.Height);
             this.mBaseGr = Graphics.FromImage(this.mBgImg);
 
-            this.mChipImg = Image.FromFile(NewGarvoro.MainFrame.mPath + NewGarvoro.MainFrame.mChipImgPath + "/Chips_WhileEnd.png");
+            this.mChipImg = Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_WhileEnd.png");
         }
 
         // -----------------------------------------------

@@ -9,7 +9,7 @@
 using System.Collections.Generic;
 using System.Text;
 using System.Drawing;
-using NewGarvoro;
+using NewRogic;
 
 namespace Garvoro.FixedAreaCtrls.BaseChipImg
 {
@@ -129,135 +129,135 @@ namespace Garvoro.FixedAreaCtrls.BaseChipImg
             {
                 case 10:
                     {
-                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "\\" + "Dlg_Sub_NewFunction.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
+                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "/" + "Dlg_Sub_NewFunction.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
                         break;
                     }
                 case 20:
                     {
-                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "\\" + "Dlg_Sub_Direction.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
+                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "/" + "Dlg_Sub_Direction.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
                         break;
                     }
                 case 30:
                     {
-                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "\\" + "Dlg_Sub_Servo.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
+                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "/" + "Dlg_Sub_Servo.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
                         break;
                     }
                 case 40:
                     {
-                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "\\" + "Dlg_Sub_Voice.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
+                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "/" + "Dlg_Sub_Voice.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
                         break;
                     }
                 case 50:
                     {
-                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "\\" + "Dlg_Sub_LDM.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
+                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "/" + "Dlg_Sub_LDM.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
                         break;
                     }
                 case 60:
                     {
-                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "\\" + "Dlg_Sub_ON.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
+                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "/" + "Dlg_Sub_ON.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
                         break;
                     }
                 case 70:
                     {
-                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "\\" + "Dlg_Sub_OFF.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
+                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "/" + "Dlg_Sub_OFF.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
                         break;
                     }
                 case 80:
                     {
-                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "\\" + "Dlg_Sub_Var.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
+                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "/" + "Dlg_Sub_Var.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
                         break;
                     }
                 case 90:
                     {
-                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "\\" + "Dlg_Sub_Calculate.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
+                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "/" + "Dlg_Sub_Calculate.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
                         break;
                     }
                 case 100:
                     {
-                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "\\" + "Dlg_Sub_Delay.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
+                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "/" + "Dlg_Sub_Delay.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
                         break;
                     }
                 case 110:
                     {
-                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "\\" + "Dlg_Sub_While.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
+                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "/" + "Dlg_Sub_While.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
                         break;
                     }
                 case 120:
                     {
-                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "\\" + "Dlg_Sub_While_Break.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
+                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "/" + "Dlg_Sub_While_Break.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
                         break;
                     }
                 case 130:
                     {
-                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "\\" + "Dlg_Sub_Loop.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
+                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "/" + "Dlg_Sub_Loop.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
                         break;
                     }
                 case 140:
                     {
-                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "\\" + "Dlg_Sub_IfElse.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
+                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "/" + "Dlg_Sub_IfElse.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
                         break;
                     }
                 case 150:
                     {
-                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "\\" + "Dlg_Sub_RemoconKey.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
+                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "/" + "Dlg_Sub_RemoconKey.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
                         break;
                     }
                 case 151:
                     {
-                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "\\" + "Dlg_Sub_Remocon_8Key.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
+                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "/" + "Dlg_Sub_Remocon_8Key.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
                         break;
                     }
                 // Remote-key kinds use the codes 150 to 153, and sensor kinds use 160 to 164.
                 case 152:
                     {
-                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "\\" + "Dlg_Sub_BT_Remocon.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
+                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "/" + "Dlg_Sub_BT_Remocon.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
                         break;
                     }
                 case 153:
                     {
-                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "\\" + "Dlg_Sub_BT_Remocon10.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
+                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "/" + "Dlg_Sub_BT_Remocon10.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
                         break;
                     }
                 case 160:
                     {
-                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "\\" + "Dlg_Sub_IRSensor.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
+                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "/" + "Dlg_Sub_IRSensor.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
                         break;
                     }
                 case 161:
                     {
-                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "\\" + "Dlg_Sub_MagneticSensor.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
+                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "/" + "Dlg_Sub_MagneticSensor.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
                         break;
                     }
                 case 162:
                     {
-                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "\\" + "Dlg_Sub_PIRSensor.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
+                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "/" + "Dlg_Sub_PIRSensor.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
                         break;
                     }
                 case 163:
                     {
-                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "\\" + "Dlg_Sub_TiltSensor.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
+                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "/" + "Dlg_Sub_TiltSensor.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
                         break;
                     }
                 case 164:
                     {
-                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "\\" + "Dlg_Sub_ColorSensor.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
+                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "/" + "Dlg_Sub_ColorSensor.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
                         break;
                     }
                 case 170:
                     {
-                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "\\" + "Dlg_Sub_Contact.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
+                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "/" + "Dlg_Sub_Contact.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
                         break;
                     }
                 case 180:
                     {
-                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "\\" + "Dlg_Sub_Rand.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
+                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "/" + "Dlg_Sub_Rand.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
                         break;
                     }
                 // 190 is the kind that Draw later marks with the rename letter and the delete
                 // cross.
                 case 190:
                     {
-                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "\\" + "Dlg_Sub_Function.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
+                        mGraphic.DrawImage(Image.FromFile(MainFrame.mPath + MainFrame.mBaseImgPath + "/" + "Dlg_Sub_Function.png"), new Rectangle(0, 0, this.mSize.Width, this.mSize.Height), new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
                         break;
                     }
                 default: break;

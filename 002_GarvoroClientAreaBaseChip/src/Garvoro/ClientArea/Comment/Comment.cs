@@ -2,13 +2,11 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using Garvoro;
-using NewGarvoro;
+using NewRogic;
 
 using System.Drawing.Printing;
 
 
-using GarvoroProtocol;
-using GarvoroUtility;
 
 namespace Garvoro.ClientArea.Comment
 {

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using NewGarvoro;
+using NewRogic;
 
 
 namespace Garvoro.ClientArea.Comment
@@ -46,12 +46,12 @@ namespace Garvoro.ClientArea.Comment
 			this.ShowInTaskbar = false;
 			this.BackColor = Color.FromArgb(120,120,120);
 			pic_OK.SetBounds(7,ClientRectangle.Bottom - 49,103,39);
-			pic_OK.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\" + "OK_Button_Gray_Up.png");
+			pic_OK.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/" + "OK_Button_Gray_Up.png");
 			pic_OK.MouseDown += new MouseEventHandler(pic_OK_MouseDown);
 			pic_OK.MouseUp += new MouseEventHandler(pic_OK_MouseUp);
 			pic_OK.MouseClick += new MouseEventHandler(pic_OK_Click);
 			pic_Cancel.SetBounds(pic_OK.ClientRectangle.Right + 7,ClientRectangle.Bottom - 49,103,39);
-			pic_Cancel.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\" + "Cancel_Button_Gray_Up.png");
+			pic_Cancel.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/" + "Cancel_Button_Gray_Up.png");
 			pic_Cancel.MouseDown += new MouseEventHandler(pic_Cancel_MouseDown);
 			pic_Cancel.MouseUp += new MouseEventHandler(pic_Cancel_MouseUp);
 			pic_Cancel.MouseClick += new MouseEventHandler(pic_Cancel_Click);
@@ -145,7 +145,7 @@ namespace Garvoro.ClientArea.Comment
 		/// <param name="e"></param>
 		private void pic_OK_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			pic_OK.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\" + "OK_Button_Gray_Down.png");
+			pic_OK.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/" + "OK_Button_Gray_Down.png");
 		}
 		/// <summary>
 		/// “dذž²ž²½Ä OKۯ¹ÄžÂé¯ÜÄÏ؏üÄË°¸æ¢‰pxi¶ÄŽ̉Ȃ¯ß‰“dإ¯Ä
@@ -154,7 +154,7 @@ namespace Garvoro.ClientArea.Comment
 		/// <param name="e"></param>
 		private void pic_OK_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			pic_OK.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\" + "OK_Button_Gray_Up.png");
+			pic_OK.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/" + "OK_Button_Gray_Up.png");
 		}
 		/// <summary>
 		/// Ȃ¯ß³ÄCancelۯ¹ÄžÂé¯ÜÎ؏üÄË°¸æpxޜ«¸qޙޓˆ͔ȳ“Ɲ½º
@@ -163,7 +163,7 @@ namespace Garvoro.ClientArea.Comment
 		/// <param name="e"></param>
 		private void pic_Cancel_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			pic_Cancel.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\" + "Cancel_Button_Gray_Down.png");
+			pic_Cancel.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/" + "Cancel_Button_Gray_Down.png");
 		}
 		/// <summary>
 		/// “dذž²ž²½Ä Cancelۯ¹ÄžÂé¯ÜÄÏ؏üÄË°¸æ¢‰pxޜ«¸qޙޓˆ͔Ȉˀۯ¹²ÝÉ­³
@@ -172,7 +172,7 @@ namespace Garvoro.ClientArea.Comment
 		/// <param name="e"></param>
 		private void pic_Cancel_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			pic_Cancel.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "\\" + "Cancel_Button_Gray_Up.png");
+			pic_Cancel.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/" + "Cancel_Button_Gray_Up.png");
 		}
 		/// <summary>
 		/// .NetÔ²Š޸ۯº„pxޙޓˆ͔޸Ф·з
