@@ -124,7 +124,7 @@ namespace NewRogic
         {
             Process currentProc = Process.GetCurrentProcess();
             String procName = currentProc.ProcessName;
-            string path = Path.GetDirectoryName(Application.ExecutablePath);
+            string path = Path.GetDirectoryName(typeof(MainFrame).Assembly.Location);
             
             //이름, 버전
             PRODUCT_NAME = this.ProductName;
@@ -188,7 +188,7 @@ namespace NewRogic
 		{
             Process currentProc = Process.GetCurrentProcess();
             String procName = currentProc.ProcessName;
-            string path = Path.GetDirectoryName(Application.ExecutablePath);
+            string path = Path.GetDirectoryName(typeof(MainFrame).Assembly.Location);
             
             //이름, 버전
             PRODUCT_NAME = this.ProductName;
