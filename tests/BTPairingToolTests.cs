@@ -176,6 +176,10 @@ namespace Tests
     /// </summary>
     class ModuleRig : IDisposable
     {
+        /// <summary>
+        /// A module as the tool expects it: ATL1/ATL4/ATL5 give 9600/57600/115200 (the tool's baud
+        /// box) and ATZ0 returns it to 19200 (the tool reconnects at 19200 after ATZ0).
+        /// </summary>
         public class Module
         {
             public const string NoPeer = "0000-00-000000";
@@ -210,7 +214,7 @@ namespace Tests
         readonly int mMaster, mSlave;
         readonly string mPath;
         readonly Thread mUi, mModuleThread, mPump, mWatcher;
-        volatile bool mStop;
+        volatile bool mStop, mStopWatcher;
 
         public ModuleRig()
         {
@@ -319,7 +323,11 @@ namespace Tests
             }
         }
 
-        /// <summary>Stands in for DataReceived: calls the tool's handler while bytes wait.</summary>
+        /// <summary>
+        /// Stands in for DataReceived: calls the tool's handler while bytes wait, on the UI thread,
+        /// as Mono's forms crash (libgdiplus double free) when the handler resizes a label from
+        /// another thread while the UI thread lays it out.
+        /// </summary>
         void RunPump()
         {
             var handler = typeof(ATCommunications).GetMethod("mPort_DataReceived", BindingFlags.NonPublic | BindingFlags.Instance);
@@ -331,7 +339,7 @@ namespace Tests
                     if (port.IsOpen && port.BytesToRead > 3)
                     {
                         Thread.Sleep(20);
-                        handler.Invoke(Comm, new object[] { port, null });
+                        Form.Invoke((Action)(() => handler.Invoke(Comm, new object[] { port, null })));
                         continue;
                     }
                 }
@@ -346,7 +354,7 @@ namespace Tests
             var seen = new HashSet<Form>();
             var textField = typeof(MessageBox).GetNestedType("MessageBoxForm", BindingFlags.NonPublic)
                 .GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-            while (!mStop)
+            while (!mStopWatcher)
             {
                 Thread.Sleep(50);
                 try
@@ -371,12 +379,13 @@ namespace Tests
             var worker = (Thread)Field(Comm, "mSquenceProcess");
             if (worker != null && worker.IsAlive) worker.Abort();
             ((SerialPort)Field(Comm, "mPort")).Close();
-            Form.BeginInvoke((Action)Form.Close);
-            mUi.Join(5000);
             mStop = true;
-            mWatcher.Join(2000);
             mPump.Join(2000);
             mModuleThread.Join(2000);
+            Form.BeginInvoke((Action)Form.Close);
+            mUi.Join(5000);
+            mStopWatcher = true;
+            mWatcher.Join(2000);
             close(mSlave);
             close(mMaster);
         }
