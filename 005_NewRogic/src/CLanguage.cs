@@ -473,11 +473,11 @@ namespace NewRogic
                 flag = false;
                 if (mSaveTempChip.DirectionFalg[1])
                 {
-                    this.mStrLanguage.AppendLine(str + "motor(2, DIR_CW, " + mSaveTempChip.Commbo1.Text + ");");
+                    this.mStrLanguage.AppendLine(str + "motor(2, DIR_CW, " + mSaveTempChip.Commbo2.Text + ");");
                 }
                 else
                 {
-                    this.mStrLanguage.AppendLine(str + "motor(2, DIR_CCW, " + mSaveTempChip.Commbo1.Text + ");");
+                    this.mStrLanguage.AppendLine(str + "motor(2, DIR_CCW, " + mSaveTempChip.Commbo2.Text + ");");
                 }
             }
             if (mSaveTempChip.Check3.Checked)
@@ -485,11 +485,11 @@ namespace NewRogic
                 flag = false;
                 if (mSaveTempChip.DirectionFalg[2])
                 {
-                    this.mStrLanguage.AppendLine(str + "motor(4, DIR_CW, " + mSaveTempChip.Commbo1.Text + ");");
+                    this.mStrLanguage.AppendLine(str + "motor(4, DIR_CW, " + mSaveTempChip.Commbo3.Text + ");");
                 }
                 else
                 {
-                    this.mStrLanguage.AppendLine(str + "motor(4, DIR_CCW, " + mSaveTempChip.Commbo1.Text + ");");
+                    this.mStrLanguage.AppendLine(str + "motor(4, DIR_CCW, " + mSaveTempChip.Commbo3.Text + ");");
                 }
             }
             if (mSaveTempChip.Check4.Checked)
@@ -497,11 +497,11 @@ namespace NewRogic
                 flag = false;
                 if (mSaveTempChip.DirectionFalg[3])
                 {
-                    this.mStrLanguage.AppendLine(str + "motor(6, DIR_CW, " + mSaveTempChip.Commbo1.Text + ");");
+                    this.mStrLanguage.AppendLine(str + "motor(6, DIR_CW, " + mSaveTempChip.Commbo4.Text + ");");
                 }
                 else
                 {
-                    this.mStrLanguage.AppendLine(str + "motor(6, DIR_CCW, " + mSaveTempChip.Commbo1.Text + ");");
+                    this.mStrLanguage.AppendLine(str + "motor(6, DIR_CCW, " + mSaveTempChip.Commbo4.Text + ");");
                 }
             }
             if (flag)
