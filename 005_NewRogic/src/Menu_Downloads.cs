@@ -2549,12 +2549,14 @@ namespace NewRogic
         }
 
         /// <summary>
-        /// Tries every listed serial device with Version_Check and leaves the first one that
-        /// answers open, with the connect flag set. It reports a missing controller when the list
-        /// is empty or no device answers.
+        /// Tries every listed serial device (in forced mode only the chosen one) with Version_Check
+        /// and leaves the first one that answers open, with the connect flag set. It reports a
+        /// missing controller when the list is empty or no device answers.
         /// </summary>
         private void PortDetect()
         {
+            // A Stop leaves the flag set from its version check; with no port tried it would pass.
+            bDownloadStat = false;
             ManagementObjectSearcher manage = RogicHelper.RogicAPI.GetDeviceList();
 
             // Get() runs the device query. An empty result means there is no candidate port at
@@ -2572,6 +2574,9 @@ namespace NewRogic
                 int nEndIdx = szPath.IndexOf(')');
                 // Same name parsing as DownloadProcess: "Device (COM3)" yields "COM3".
                 String szPortNumber = szPath.Substring(nStartIdx + 1, szPath.Length - nStartIdx - 1 - 1);
+                // A port chosen in the Setting menu (forced mode) is the only one tried.
+                if (MainFrame.mForcedPortOpen && szPortNumber != mPort.PortName)
+                    continue;
                 try
                 {
                     mPort.PortName = szPortNumber;
@@ -2605,8 +2610,8 @@ namespace NewRogic
                 }
             }
 
-            // bDownloadStat holds the result of the last Version_Check, so false means no device
-            // answered.
+            // bDownloadStat is set only by a Version_Check here that got its reply, so false means
+            // no device answered.
             if (bDownloadStat == false)
             {
                 MessageBox.Show(MainFrame.mResource.GetString("STR_PORT_NOT_CONNECTED"), MainFrame.mResource.GetString("STR_INFORMATION"), MessageBoxButtons.OK, MessageBoxIcon.Information);
