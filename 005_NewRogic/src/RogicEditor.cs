@@ -1365,7 +1365,7 @@ namespace NewRogic
                         this.Select(comentBegin, comentend - comentBegin);
                         this.SelectionColor = Color.Green;
                     }
-                    else
+                    else if (wi.Word != "\n") // Mono throws colouring the line break of an empty line
                     {
                         Color color = SetWordColor(wi.Word);
 
