@@ -71,8 +71,8 @@ namespace ChipsDialogue
 		protected override void WndProc(ref Message m)
 		{
 			base.WndProc (ref m);
-			// WM_NCHITTEST
-			if(m.Msg == 0x84 && mCloseFlag)
+			// WM_NCHITTEST; WM_SETCURSOR, which follows it, where Mono sends no WM_NCHITTEST
+			if((m.Msg == 0x84 || m.Msg == 0x20) && mCloseFlag)
 			{
 				Close();
 			}

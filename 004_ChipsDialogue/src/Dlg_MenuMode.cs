@@ -151,10 +151,12 @@ namespace ChipsDialogue
                         Process.Start(dlUtilpath + "\\FirmDownload.exe"); //solution version이 포함되어 있으므로,예외처리 추가
                     }
                     catch{
-                        Process.Start(Environment.CurrentDirectory + "\\FirmDownLoad\\FirmDownload.exe");
+                        Process.Start(Environment.CurrentDirectory + "\\FirmDownload\\FirmDownload.exe");
                     }
                     
                 }
+                // The release went to the ISP prompt: close the menu here (see pic_Menu_MouseUp)
+                Close();
             }
             else if (lst_Menu.IndexOf((System.Windows.Forms.PictureBox)sender) == 1)
             {
@@ -211,6 +213,8 @@ namespace ChipsDialogue
                 Dlg_VirtualRemocon10 dlg = new Dlg_VirtualRemocon10(dlg_MainFrame);
                 dlg.ShowDialog();
 			}
+            // WM_WINDOWPOSCHANGING closes the menu on Windows only: close it after any item
+            Close();
         }
     }
 }

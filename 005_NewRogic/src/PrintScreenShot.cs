@@ -35,6 +35,7 @@ namespace NewRogic
         {
             mParent = parent;           
             mPrintDoc.PrintPage +=new PrintPageEventHandler(mPrintDoc_PrintPage);
+            mPrintDoc.BeginPrint += delegate { mPrintCount = mPrintedPageCount = mAdjustmentMargin = mCommentDrawIndex = 0; };
             mPrintDoc.DocumentName = "Rogic";
 
             mPrintDlg.Document = mPrintDoc;
@@ -220,7 +221,7 @@ namespace NewRogic
                     else if (chip.GetSubChipKind > 180) mAdjustmentMargin += 30;
                     else if (chip.GetSubChipKind == 140) mAdjustmentMargin += 11;
                     
-                    if (i != 0 && i % VerticalCnt == 0) break;
+                    if ((i + 1) % VerticalCnt == 0) break;
                 }
             }
 
@@ -246,7 +247,7 @@ namespace NewRogic
 
                 chip.PrintDraw(e.Graphics, drawPoint, chip);
 
-                if (i != 0 && i % VerticalCnt == 0)
+                if ((i + 1) % VerticalCnt == 0)
                 {
                     mPrintCount =  i + 1;
                     break;
