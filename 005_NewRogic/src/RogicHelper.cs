@@ -328,10 +328,20 @@ namespace RogicHelper
 
         /// <summary>
         /// The copied chips keep the order in which the selection found them, which is their
-        /// order in the chip lists.
+        /// order in the chip lists; the copies come unlinked, so each is linked after the entry
+        /// before it (a container's end chip stays linked inside its container).
         /// </summary>
         public static void SortChipArray(ref ArrayList chipArray)
         {
+            for (int i = 1; i < chipArray.Count; i++)
+            {
+                BaseChip chip = (BaseChip)chipArray[i];
+                if (chip.GetSubChipKind < 190)
+                {
+                    chip.PreChip = (BaseChip)chipArray[i - 1];
+                    chip.PreChip.NextChip = chip;
+                }
+            }
         }
 
         /// <summary>

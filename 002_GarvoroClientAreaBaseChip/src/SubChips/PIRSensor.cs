@@ -36,14 +36,14 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             this.mEnable = true;
             this.mSize = new Size(82, 56);
 
-            this.mLinkImg = new Bitmap(Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + @"\" + @"Link_Ver.png"));
-            this.mVisibleImg = new Bitmap(Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + @"\" + @"Chips_Sensor_Show.png"));
-            this.mInvisibleImg = new Bitmap(Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + @"\" + @"Chips_Sensor_Hide.png"));
+            this.mLinkImg = new Bitmap(Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + @"/" + @"Link_Ver.png"));
+            this.mVisibleImg = new Bitmap(Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + @"/" + @"Chips_Sensor_Show.png"));
+            this.mInvisibleImg = new Bitmap(Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + @"/" + @"Chips_Sensor_Hide.png"));
             this.mUnLinkImg = new Bitmap(41, 6);
             // 조각의 배경이미지
             this.mBgImg = new Bitmap(this.mSize.Width, this.mSize.Height);
             this.mBaseGr = Graphics.FromImage(this.mBgImg);
-            this.mChipImg = Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + @"\" + @"Chips_PIRSensor.png");
+            this.mChipImg = Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + @"/" + @"Chips_PIRSensor.png");
 
             this.mChipDlg = new Dlg_SetIR();
             this.mChipDlg.DlgParentChip = this;
@@ -74,14 +74,14 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             this.mEnable = true;
             this.mSize = new Size(82, 56);
 
-            this.mLinkImg = new Bitmap(Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + @"\" + @"Link_Ver.png"));
-            this.mVisibleImg = new Bitmap(Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + @"\" + @"Chips_Sensor_Show.png"));
-            this.mInvisibleImg = new Bitmap(Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + @"\" + @"Chips_Sensor_Hide.png"));
+            this.mLinkImg = new Bitmap(Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + @"/" + @"Link_Ver.png"));
+            this.mVisibleImg = new Bitmap(Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + @"/" + @"Chips_Sensor_Show.png"));
+            this.mInvisibleImg = new Bitmap(Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + @"/" + @"Chips_Sensor_Hide.png"));
             this.mUnLinkImg = new Bitmap(41, 6);
             // 조각의 배경이미지
             this.mBgImg = new Bitmap(this.mSize.Width, this.mSize.Height);
             this.mBaseGr = Graphics.FromImage(this.mBgImg);
-            this.mChipImg = Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + @"\" + @"Chips_PIRSensor.png");
+            this.mChipImg = Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + @"/" + @"Chips_PIRSensor.png");
 
             this.mBelongFunction = origin.mBelongFunction;
             this.mParentChip = origin.mParentChip;

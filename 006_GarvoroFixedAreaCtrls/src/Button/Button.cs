@@ -158,6 +158,12 @@ namespace Garvoro.FixedAreaCtrls.Button
             {
                 e.Graphics.DrawImage(img, new Rectangle(0, 0, Width, Height));
             }
+            else if (mKind != ButtonKind.None)
+            {
+                // The form gives the palette buttons no picture: they show their category name.
+                e.Graphics.FillRectangle(mState == ButtonState.Pressed ? Brushes.DarkGray : Brushes.Gainsboro, ClientRectangle);
+                TextRenderer.DrawText(e.Graphics, mKind.ToString().Substring(4), Font, ClientRectangle, Color.Black);
+            }
         }
 
         protected override void OnMouseDown(MouseEventArgs e)
