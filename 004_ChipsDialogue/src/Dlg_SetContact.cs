@@ -1,105 +1,29 @@
 /*
- * Lets the user pick the input port (one of seven) of a contact switch chip and
- * the state that runs the chip's body: "ON" or "OFF". Both item texts are single words because the
- * .rpj writer puts the selected item into the file, and the readers map "ON" to index 0 and any
- * other word to index 1. OK and Return register this dialog on MainFrame.mChip, run
- * FunctionDlgRenew and close. Escape closes without any of those steps. Callers read and set both
- * choices through ComContact.
+ * Lets the user pick the input port (one of seven) of a contact switch chip and the state that
+ * runs the chip's body, "ON" or "OFF": the IR sensor dialog's choices on its own background.
+ * Callers read and set both choices through ComContact.
  */
-using System;
-using System.ComponentModel;
-using System.Drawing;
 using System.Windows.Forms;
-
-using NewRogic;
 
 namespace ChipsDialogue
 {
-	public class Dlg_SetContact : BaseForm
+	public class Dlg_SetContact : Dlg_SetIR
 	{
-		private IContainer components;
-
 		/// <summary>
 		/// [0] input port, [1] state ("ON" or "OFF").
 		/// </summary>
-		private ComboBox[] com_contact = new ComboBox[2];
-
 		public ComboBox[] ComContact
 		{
-			get { return com_contact; }
+			get { return ComIr; }
 		}
 
-		public Dlg_SetContact()
+		public Dlg_SetContact() : base("Contact_DlgBG.png")
 		{
-			InitializeComponent();
-			StartPosition = FormStartPosition.CenterParent;
-
-			SetBounds(0, 0, 240, 206);
-			BackgroundImage = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Contact_DlgBG.png");
-			pic_OK.SetBounds(14, 149, 102, 39);
-			pic_Cancel.SetBounds(124, 149, 102, 39);
-
-			for (int i = 0; i < 2; i++)
-			{
-				com_contact[i] = new ComboBox();
-				com_contact[i].DropDownStyle = ComboBoxStyle.DropDownList;
-				com_contact[i].KeyPress += new KeyPressEventHandler(CommboKeyPress);
-				com_contact[i].SetBounds(130, 65 + i * 37, 80, 20);
-				Controls.Add(com_contact[i]);
-			}
-			com_contact[0].Items.AddRange(new object[] {MainFrame.mResource.GetString("STR_PORT1"),MainFrame.mResource.GetString("STR_PORT2"),MainFrame.mResource.GetString("STR_PORT3"),MainFrame.mResource.GetString("STR_PORT4"),MainFrame.mResource.GetString("STR_PORT5"),MainFrame.mResource.GetString("STR_PORT6"),MainFrame.mResource.GetString("STR_PORT7")});
-			com_contact[1].Items.AddRange(new object[] { "ON", "OFF" });
-			com_contact[0].SelectedIndex = 0;
-			com_contact[1].SelectedIndex = 0;
-		}
-
-		private void CommboKeyPress(object sender, KeyPressEventArgs e)
-		{
-			// Typed characters do not change the selection.
-			e.Handled = true;
-		}
-
-		protected override void pic_OK_Click(object sender, EventArgs e)
-		{
-			this.DialogResult = DialogResult.OK;
-			MainFrame.mChip.GetDialog = this;
-			FunctionDlgRenew(MainFrame.mChip);
-			Close();
-		}
-
-		protected override void form_keydown(object sender, KeyEventArgs e)
-		{
-			if (e.KeyCode == Keys.Return)
-			{
-				pic_OK_Click(sender, EventArgs.Empty);
-			}
-			else if (e.KeyCode == Keys.Escape)
-			{
-				Close();
-			}
 		}
 
 		public override object Clone()
 		{
-			// A new dialog with the first port and "ON"; ElementOrder of the chip copies the
-			// selections.
 			return new Dlg_SetContact();
-		}
-
-		protected override void Dispose(bool disposing)
-		{
-			if (disposing && components != null)
-			{
-				components.Dispose();
-			}
-			base.Dispose(disposing);
-		}
-
-		private void InitializeComponent()
-		{
-			this.components = new Container();
-			this.AutoScaleMode = AutoScaleMode.None;
-			this.Text = "Dlg_SetContact";
 		}
 	}
 }

@@ -26,13 +26,26 @@ namespace ChipsDialogue
 			get { return txt_delay; }
 		}
 
-		public Dlg_SetDelay()
+		/// <summary>
+		/// STR_DELAY_OUT_RANGE here; Dlg_SetRandom names its own.
+		/// </summary>
+		private string mRangeMessage;
+
+		public Dlg_SetDelay() : this("Delay_DlgBG.png", "STR_DELAY_OUT_RANGE")
 		{
+		}
+
+		/// <summary>
+		/// Dlg_SetRandom takes the same seconds on its own background, with its own range message.
+		/// </summary>
+		protected Dlg_SetDelay(string background, string rangeMessage)
+		{
+			mRangeMessage = rangeMessage;
 			InitializeComponent();
 			StartPosition = FormStartPosition.CenterParent;
 
 			SetBounds(0, 0, 240, 191);
-			BackgroundImage = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Delay_DlgBG.png");
+			BackgroundImage = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/" + background);
 			pic_OK.SetBounds(11, 132, 102, 39);
 			pic_Cancel.SetBounds(130, 132, 102, 39);
 
@@ -66,7 +79,7 @@ namespace ChipsDialogue
 			if (!double.TryParse(txt_delay.Text, NumberStyles.AllowDecimalPoint, nfi, out value) || value > 25.5 || value < 0.0)
 			{
 				txt_delay.Text = "0.0";
-				MessageBox.Show(MainFrame.mResource.GetString("STR_DELAY_OUT_RANGE"), MainFrame.mResource.GetString("STR_INFORMATION"), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+				MessageBox.Show(MainFrame.mResource.GetString(mRangeMessage), MainFrame.mResource.GetString("STR_INFORMATION"), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				return false;
 			}
 			txt_delay.Text = value.ToString("F1", nfi);

@@ -29,13 +29,20 @@ namespace ChipsDialogue
 			get { return com_ir; }
 		}
 
-		public Dlg_SetIR()
+		public Dlg_SetIR() : this("IR_DlgBG.png")
+		{
+		}
+
+		/// <summary>
+		/// Dlg_SetContact shows the same choices on its own background.
+		/// </summary>
+		protected Dlg_SetIR(string background)
 		{
 			InitializeComponent();
 			StartPosition = FormStartPosition.CenterParent;
 
 			SetBounds(0, 0, 240, 206);
-			BackgroundImage = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/IR_DlgBG.png");
+			BackgroundImage = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/" + background);
 			pic_OK.SetBounds(14, 149, 102, 39);
 			pic_Cancel.SetBounds(124, 149, 102, 39);
 

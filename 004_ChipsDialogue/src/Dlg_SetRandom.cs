@@ -1,123 +1,26 @@
 /*
  * Lets the user set the time of a Rand chip in seconds with one decimal, "." as separator, from
- * 0.0 to 25.5 (the byte code stores the value times ten in one byte). OK and Return check the
- * range, write the value back as "0.0" text, register this dialog on MainFrame.mChip, run
- * FunctionDlgRenew and close. Escape closes without any of those steps. Callers read and set the
- * value through TxtRandom.
+ * 0.0 to 25.5 (the byte code stores the value times ten in one byte): the Delay dialog's checks on
+ * its own background, with STR_RANDOM_OUT_RANGE. Callers read and set the value through TxtRandom.
  */
-using System;
-using System.ComponentModel;
-using System.Drawing;
-using System.Globalization;
 using System.Windows.Forms;
-
-using NewRogic;
 
 namespace ChipsDialogue
 {
-	public class Dlg_SetRandom : BaseForm
+	public class Dlg_SetRandom : Dlg_SetDelay
 	{
-		private IContainer components;
-
-		private TextBox txt_random = new TextBox();
-
 		public TextBox TxtRandom
 		{
-			get { return txt_random; }
+			get { return TxtDelay; }
 		}
 
-		public Dlg_SetRandom()
+		public Dlg_SetRandom() : base("Random_DlgBG.png", "STR_RANDOM_OUT_RANGE")
 		{
-			InitializeComponent();
-			StartPosition = FormStartPosition.CenterParent;
-
-			SetBounds(0, 0, 240, 191);
-			BackgroundImage = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Random_DlgBG.png");
-			pic_OK.SetBounds(11, 132, 102, 39);
-			pic_Cancel.SetBounds(130, 132, 102, 39);
-
-			// Four characters hold the largest value, "25.5".
-			txt_random.Text = "1.0";
-			txt_random.MaxLength = 4;
-			txt_random.TextAlign = HorizontalAlignment.Right;
-			txt_random.SetBounds(137, 70, 69, 20);
-			txt_random.KeyPress += new KeyPressEventHandler(txt_random_KeyPress);
-			Controls.Add(txt_random);
-		}
-
-		private void txt_random_KeyPress(object sender, KeyPressEventArgs e)
-		{
-			// Only digits, the decimal point and Backspace reach the box.
-			if (!char.IsDigit(e.KeyChar) && e.KeyChar != '.' && e.KeyChar != Convert.ToChar(Keys.Back))
-			{
-				e.Handled = true;
-			}
-		}
-
-		/// <summary>
-		/// Checks 0.0 to 25.5 and rewrites the text with one decimal; a wrong value is reset to
-		/// 0.0 with the range message and the dialog stays open.
-		/// </summary>
-		private bool ValueCheck()
-		{
-			NumberFormatInfo nfi = new CultureInfo("en-US", false).NumberFormat;
-			double value;
-
-			if (!double.TryParse(txt_random.Text, NumberStyles.AllowDecimalPoint, nfi, out value) || value > 25.5 || value < 0.0)
-			{
-				txt_random.Text = "0.0";
-				MessageBox.Show(MainFrame.mResource.GetString("STR_RANDOM_OUT_RANGE"), MainFrame.mResource.GetString("STR_INFORMATION"), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-				return false;
-			}
-			txt_random.Text = value.ToString("F1", nfi);
-			return true;
-		}
-
-		protected override void pic_OK_Click(object sender, EventArgs e)
-		{
-			if (!ValueCheck())
-			{
-				return;
-			}
-			this.DialogResult = DialogResult.OK;
-			MainFrame.mChip.GetDialog = this;
-			FunctionDlgRenew(MainFrame.mChip);
-			Close();
-		}
-
-		protected override void form_keydown(object sender, KeyEventArgs e)
-		{
-			if (e.KeyCode == Keys.Return)
-			{
-				e.Handled = true;
-				pic_OK_Click(sender, EventArgs.Empty);
-			}
-			else if (e.KeyCode == Keys.Escape)
-			{
-				Close();
-			}
 		}
 
 		public override object Clone()
 		{
-			// A new dialog with the default value; ElementOrder of the chip copies the text.
 			return new Dlg_SetRandom();
-		}
-
-		protected override void Dispose(bool disposing)
-		{
-			if (disposing && components != null)
-			{
-				components.Dispose();
-			}
-			base.Dispose(disposing);
-		}
-
-		private void InitializeComponent()
-		{
-			this.components = new Container();
-			this.AutoScaleMode = AutoScaleMode.None;
-			this.Text = "Dlg_SetRandom";
 		}
 	}
 }
