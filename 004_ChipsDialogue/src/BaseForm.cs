@@ -212,7 +212,7 @@ namespace ChipsDialogue
             // Esc キャンセル
             if (e.KeyData == Keys.Escape)
             {
-                CopyChip.GetDialog.DialogResult = DialogResult.Cancel;
+                DialogResult = DialogResult.Cancel;
                 this.Close();
                 return;
             }

@@ -210,7 +210,7 @@ namespace ChipsDialogue
 
 					dlg_MainFrame.InitFuncButtonImgInfo();
 					// 시작 칩 생성.
-					BaseChip myBaseChip = new Garvoro.ClientArea.BaseChip.SubChips.Start();
+					BaseChip myBaseChip = dlg_MainFrame.mStartChip = new Garvoro.ClientArea.BaseChip.SubChips.Start();
 
 
 					dlg_MainFrame.mVerticalScroll.Value = 0;
@@ -228,7 +228,7 @@ namespace ChipsDialogue
 					MainFrame.mFunctionCnt[0] = 1;
 
 					// 저장된 파일의 경로 초기화	
-					dlg_MainFrame.FileName = String.Empty;
+					dlg_MainFrame.FileName = null;
 
 					// 배경 이미지 삭제
 					dlg_MainFrame.IsDrawBgImg = false;
@@ -287,9 +287,8 @@ namespace ChipsDialogue
 					// 저장할 것인지를 물어봄.
 					dlg_MainFrame.SaveFlag = true;
 					DialogResult result = MessageBox.Show(MainFrame.mResource.GetString("STR_CONTROL_SAVE"), MainFrame.mResource.GetString("STR_SAVE"), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
-					if (result == DialogResult.Yes)
+					if (result == DialogResult.Yes && !dlg_MainFrame.Menu_File_Save(true))
 					{
-						dlg_MainFrame.Menu_File_Save(true);
 						break;
 					}
 
@@ -305,6 +304,8 @@ namespace ChipsDialogue
 				default:
 					break;
 			}
+			// WM_WINDOWPOSCHANGING closes the menu on Windows only: close it after any item
+			this.Close();
 		}
 	}
 }

@@ -292,12 +292,9 @@ namespace NewRogic
 			}
 			else
 			{
+				mSaveFlag = true;
 				dialog_result = MessageBox.Show(mResource.GetString("STR_CONTROL_SAVE"), mResource.GetString("STR_SAVE"), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
-				if (DialogResult.Yes == dialog_result)
-				{
-					Menu_File_Save(true);
-				}
-				else
+				if (DialogResult.Yes != dialog_result || Menu_File_Save(true))
 				{
 					DialogResult dialog_result1 = MessageBox.Show(mResource.GetString("STR_CONTROL_EXIT"), mResource.GetString("STR_EXIT"), MessageBoxButtons.YesNo, MessageBoxIcon.Hand);
 					if (DialogResult.Yes == dialog_result1)

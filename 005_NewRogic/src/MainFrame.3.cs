@@ -43,7 +43,7 @@ namespace NewRogic
                 {
                     fileFolder  = dlg_FileSave.FileName.Substring(0, dlg_FileSave.FileName.Length - 4);
                     getDot      = dlg_FileSave.FileName.LastIndexOf(Path.DirectorySeparatorChar);
-                    getForder   = "\\" + dlg_FileSave.FileName.Substring(getDot + 1);
+                    getForder   = Path.DirectorySeparatorChar + dlg_FileSave.FileName.Substring(getDot + 1);
 
                     System.IO.Directory.CreateDirectory(fileFolder);
                     System.IO.Directory.CreateDirectory(fileFolder + @"\default");
@@ -655,7 +655,7 @@ namespace NewRogic
                 }
                 else if ( temp.ComCal[0].SelectedIndex == 1 && temp.ComCal[1].SelectedIndex >= 2 )
                 {
-                    sw.Write( "{0} = {1} {2} {3}", temp.ComCal[2].Text, temp.TxtCal[0].Text, tempComboString, temp.TxtCal[1].Text );  
+                    sw.Write( "{0} = {1} {2} {3}", temp.ComCal[2].Text, temp.TxtCal[0].Text, tempComboString, temp.ComCal[1].Text );  
                 }
                 else if ( temp.ComCal[0].SelectedIndex >= 2 && temp.ComCal[1].SelectedIndex == 1 )
                 {
@@ -884,7 +884,7 @@ namespace NewRogic
             Dlg_SetColor temp = new Dlg_SetColor();
             temp = (Dlg_SetColor)tempChip.GetDialog;
 
-            sw.WriteLine( "    Color_SENSOR (INPUT_PORT {0}) {1}", temp.ComboPort.SelectedIndex+1, ((ComboBox)temp.ComboColor).SelectedItem );
+            sw.WriteLine( "    Color_SENSOR (INPUT_PORT {0}) {1}", temp.ComboPort.SelectedIndex+1, new[] { "White", "Yellow", "Red", "Green", "Blue", "Black" }[temp.ComboColor.SelectedIndex] );
             sw.WriteLine( "    {" );
         }
 

@@ -317,8 +317,8 @@ namespace NewRogic
 				comment.Location = new Point(mMousePt.X, mMousePt.Y);
 				comment.PrintLocation = new Point(mMousePt.X + WHEELXRATE * mHorizontalScroll.Value, mMousePt.Y + WHEELYRATE * mVerticalScroll.Value);
 				comment.Visible = true;
-				Controls.Add(comment);
 				mCommentArray.Add(comment);
+				Controls.Add(comment);
 				mSnapShot.PushUnDo();
 			}
 		}

@@ -718,6 +718,7 @@ namespace NewRogic
                     }
 
                     List_Tail = str_list.Count;
+                    mLinkedChipArray.Clear();
                     current_list = mLinkedChipArray;
                     this.Parsing_Alingment();
                     this.RePosition(mLinkedChipArray);
@@ -913,7 +914,7 @@ namespace NewRogic
                 // File명으로 분리하기.
 
                 ExtSize = 4; // 확장자 .rpj
-                LastIndex = filename.LastIndexOf(@"\");
+                LastIndex = filename.LastIndexOf(Path.DirectorySeparatorChar);
 
                 FileTitle = filename.Substring(LastIndex + 1, filename.Length - ExtSize - LastIndex - 1);
                 SrcFileName = FileTitle + ".c";

@@ -912,7 +912,7 @@ namespace NewRogic
                         mSubChip_Calculate.GetCalculateDlg.TxtCal[(int)ENUM_VAR.FIRST].Text = str_list[List_Head];
                         mSubChip_Calculate.GetCalculateDlg.ComCal[(int)ENUM_VAR.FIRST].SelectedIndex = 1;
 
-                        if (str_list[List_Head + 2][0] >= '1' && str_list[List_Head + 2][0] <= '9')
+                        if (str_list[List_Head + 2][0] >= '0' && str_list[List_Head + 2][0] <= '9')
                         {
                             mSubChip_Calculate.GetCalculateDlg.TxtCal[(int)ENUM_VAR.SECOND].Enabled = true;
                             mSubChip_Calculate.GetCalculateDlg.TxtCal[(int)ENUM_VAR.SECOND].Text = str_list[List_Head + 2];

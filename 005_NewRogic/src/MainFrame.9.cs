@@ -52,6 +52,10 @@ namespace NewRogic
                     List_Head++;
                     tem_ifelse.GetIfElseDlg.ComIfElse[0].SelectedIndex = Convert.ToInt16(str_list[List_Head]) - 1;
                 }
+                else if (str_list[List_Head] == "{") // a bare IF: the variable form with no condition chosen
+                {
+                    tem_ifelse.GetIfElseDlg.ChkFlag = true;
+                }
                 else
                 {
                     tem_ifelse.GetIfElseDlg.ChkFlag = true;

@@ -423,7 +423,7 @@ namespace NewRogic
             {
                 if (tempDlg.ChkFlag[i])
                 {
-                    mStrSnapShot.Append(i + 1);
+                    mStrSnapShot.Append(" " + (i + 1));
                 }
             }
             mStrSnapShot.AppendLine("");
@@ -438,7 +438,7 @@ namespace NewRogic
             {
                 if (tempDlg.ChkFlag[i])
                 {
-                    mStrSnapShot.Append(i + 1);
+                    mStrSnapShot.Append(" " + (i + 1));
                 }
             }
             mStrSnapShot.AppendLine("");
@@ -485,7 +485,7 @@ namespace NewRogic
                 }
                 else if ((tempDlg.ComCal[0].SelectedIndex == 1) && ((tempDlg.ComCal[1].SelectedIndex >= 2)))
                 {
-                    mStrSnapShot.Append(tempDlg.ComCal[2].Text + " = " + tempDlg.TxtCal[0].Text + " " + _calculator + " " + tempDlg.TxtCal[1].Text);
+                    mStrSnapShot.Append(tempDlg.ComCal[2].Text + " = " + tempDlg.TxtCal[0].Text + " " + _calculator + " " + tempDlg.ComCal[1].Text);
                 }
                 else if ((tempDlg.ComCal[0].SelectedIndex >= 2) && ((tempDlg.ComCal[1].SelectedIndex == 1)))
                 {
@@ -600,7 +600,7 @@ namespace NewRogic
             {
                 if (tempDlg.ImgFlag[i])
                 {
-                    mStrSnapShot.Append(i + 1);
+                    mStrSnapShot.Append(" " + (i + 1));
                 }
             }
             mStrSnapShot.AppendLine("");
@@ -617,7 +617,7 @@ namespace NewRogic
             {
                 if (tempDlg.getPressedKey(i))
                 {
-                    mStrSnapShot.Append(i + 1);
+                    mStrSnapShot.Append(" " + (i + 1));
                 }
             }
             mStrSnapShot.AppendLine("");
@@ -634,7 +634,7 @@ namespace NewRogic
             {
                 if (tempDlg.ImgFlag[i])
                 {
-                    mStrSnapShot.Append(i + 1);
+                    mStrSnapShot.Append(" " + (i + 1));
                 }
             }
             mStrSnapShot.AppendLine("");
@@ -651,7 +651,7 @@ namespace NewRogic
             {
                 if (tempDlg.ImgFlag[i])
                 {
-                    mStrSnapShot.Append(i + 1);
+                    mStrSnapShot.Append(" " + (i + 1));
                 }
             }
             mStrSnapShot.AppendLine("");
@@ -695,7 +695,7 @@ namespace NewRogic
         {
             Dlg_SetColor tempDlg = new Dlg_SetColor();
             tempDlg = (Dlg_SetColor)mSaveTempChip.GetDialog;
-            mStrSnapShot.AppendLine("    Color_SENSOR (INPUT_PORT " + ((tempDlg.ComboPort.SelectedIndex) + 1).ToString() + ") " + tempDlg.ComboColor.SelectedItem.ToString());
+            mStrSnapShot.AppendLine("    Color_SENSOR (INPUT_PORT " + ((tempDlg.ComboPort.SelectedIndex) + 1).ToString() + ") " + new[] { "White", "Yellow", "Red", "Green", "Blue", "Black" }[tempDlg.ComboColor.SelectedIndex]);
             mStrSnapShot.AppendLine("    {");
         }
 
@@ -1960,6 +1960,10 @@ namespace NewRogic
                     tempChip.GetIfElseDlg.ChkFlag = false;
                     mListHead++;
                     tempChip.GetIfElseDlg.ComIfElse[0].SelectedIndex = Convert.ToInt16(mStrParsedList[mListHead]) - 1;
+                }
+                else if (mStrParsedList[mListHead] == "{") // a bare IF: the variable form with no condition chosen
+                {
+                    tempChip.GetIfElseDlg.ChkFlag = true;
                 }
                 else
                 {

@@ -256,6 +256,7 @@ namespace Garvoro.ClientArea.Comment
 					mParent.IsDrawBgImg = false;
 
 					this.Location = new Point(this.Location.X + e.X - mMousePt.X, this.Location.Y + e.Y - mMousePt.Y);
+					mPrintLocation.Offset(e.X - mMousePt.X, e.Y - mMousePt.Y);
 				}
 			}
 		}
