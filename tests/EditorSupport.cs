@@ -21,6 +21,7 @@ namespace Tests
         /// <summary>Empties the static program and the last session, then builds and shows MainFrame.</summary>
         public static MainFrame StartEditor(string rpj = null)
         {
+            Collect();
             string dir = Path.GetDirectoryName(typeof(MainFrame).Assembly.Location);
             File.Delete(Path.Combine(dir, "recent"));
             MainFrame.mLinkedChipArray.Clear();
@@ -33,6 +34,16 @@ namespace Tests
             form.Show();
             Application.DoEvents();
             return form;
+        }
+
+        /// <summary>
+        /// Under Mono, fonts and images that the finalizer frees while this thread draws can corrupt
+        /// the native heap: the editor leaves many, so they are freed while nothing draws.
+        /// </summary>
+        public static void Collect()
+        {
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
         }
 
         /// <summary>

@@ -130,14 +130,18 @@ namespace Tests
                     if (f is Dlg_MenuMode) ModeItem(f, item);
                     else if (f is MsgDlg_IspMsg) EditorSupport.Call(f, "form_keydown", f, new KeyEventArgs(Keys.Return));
                 }), "the menu stayed open");
-                // Children of this process: pid, then the command line (mono and the .exe).
-                foreach (string proc in Directory.GetDirectories("/proc").Where(d => char.IsDigit(Path.GetFileName(d)[0])))
+                // Children of this process: pid, then the command line (mono and the .exe), once the child has started it.
+                for (int i = 0; i < 100 && !started.Any(p => p[1].EndsWith(program)); i++, System.Threading.Thread.Sleep(50))
                 {
-                    string stat = null;
-                    try { stat = File.ReadAllText(proc + "/stat"); } catch (IOException) { }
-                    if (stat == null || stat.Substring(stat.LastIndexOf(')') + 2).Split(' ')[1] != Process.GetCurrentProcess().Id.ToString()) continue;
-                    string[] cmd = File.ReadAllText(proc + "/cmdline").Split('\0');
-                    if (cmd.Length > 1 && cmd[1].EndsWith(".exe")) started.Add(new[] { Path.GetFileName(proc), cmd[1].Replace('\\', '/') });
+                    started.Clear();
+                    foreach (string proc in Directory.GetDirectories("/proc").Where(d => char.IsDigit(Path.GetFileName(d)[0])))
+                    {
+                        string stat = null;
+                        try { stat = File.ReadAllText(proc + "/stat"); } catch (IOException) { }
+                        if (stat == null || stat.Substring(stat.LastIndexOf(')') + 2).Split(' ')[1] != Process.GetCurrentProcess().Id.ToString()) continue;
+                        string[] cmd = File.ReadAllText(proc + "/cmdline").Split('\0');
+                        if (cmd.Length > 1 && cmd[1].EndsWith(".exe")) started.Add(new[] { Path.GetFileName(proc), cmd[1].Replace('\\', '/') });
+                    }
                 }
                 Assert.Equal(new[] { Path.Combine(dir, program) }, started.Select(p => p[1]));
             }

@@ -305,7 +305,7 @@ namespace ChipsDialogue
 							for(int i=0;i<MainFrame.mVarArray.Count;i++)
 							{
 								MainFrame.VarInformation vi = (MainFrame.VarInformation)MainFrame.mVarArray[i];
-								if(com_var.SelectedItem.ToString() == vi.mName)
+								if(com_var.SelectedItem.ToString() == vi.mName && mValue <= 127 && mValue >= -128)
 								{
 									vi.mValue = Convert.ToInt32(txt_var.Text);
 								}
@@ -424,7 +424,7 @@ namespace ChipsDialogue
 						for(int i=0;i<MainFrame.mVarArray.Count;i++)
 						{
 							MainFrame.VarInformation vi = (MainFrame.VarInformation)MainFrame.mVarArray[i];
-							if(com_var.SelectedItem.ToString() == vi.mName)
+							if(com_var.SelectedItem.ToString() == vi.mName && mValue <= 127 && mValue >= -128)
 							{
 								vi.mValue = Convert.ToInt32(txt_var.Text);
 							}

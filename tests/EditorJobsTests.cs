@@ -1,0 +1,407 @@
+/*
+ * The editor's jobs around the program, driven through MainFrame's own handlers the way a user
+ * reaches them: chip settings through the hover spot, user functions, variables, comments, the
+ * File menu (New, Open, Save As, Exit), the last session kept in `recent`, the C-code window and
+ * the language chosen by the registry.
+ */
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using ChipsDialogue;
+using Garvoro.ClientArea.BaseChip;
+using Garvoro.ClientArea.Comment;
+using Garvoro.FixedAreaCtrls.BaseChipImg;
+using Microsoft.Win32;
+using NewRogic;
+using Xunit;
+
+namespace Tests
+{
+    public class EditorJobsTests : IDisposable
+    {
+        MainFrame f;
+        readonly string dir = Path.Combine(Path.GetTempPath(), "EditorJobsTests");
+
+        public EditorJobsTests()
+        {
+            if (Directory.Exists(dir)) Directory.Delete(dir, true);
+            Directory.CreateDirectory(dir);
+            MainFrame.mEditorFlag = false;      // static: each new editor's C-code window starts hidden
+        }
+
+        public void Dispose()
+        {
+            WaitForCode();      // a C-code thread still running would Invoke into the disposed editor
+            if (f != null) f.Dispose();
+            EditorSupport.Collect();
+        }
+
+        static string Str(string key) { return MainFrame.mResource.GetString(key); }
+        static MouseEventArgs At(int x, int y, MouseButtons b = MouseButtons.Left) { return new MouseEventArgs(b, 1, x, y, 0); }
+        static object Call(object target, string name, params object[] args) { return EditorSupport.Call(target, name, args); }
+
+        void Click(int x, int y)
+        {
+            Call(f, "MainFrame_MouseMove", f, At(x, y));
+            Call(f, "MainFrame_MouseDown", f, At(x, y));
+            Call(f, "MainFrame_MouseUp", f, At(x, y));
+        }
+
+        BaseChipImg Tile(string palette, int index)
+        {
+            Call(f, palette, f, At(0, 0));
+            f.Refresh();
+            return (BaseChipImg)MainFrame.mSelectButton[index];
+        }
+
+        /// <summary>Takes the palette tile of the kind and drops it on the start chip; returns the chip.</summary>
+        BaseChip PlaceOnStart(string palette, int kind)
+        {
+            Tile(palette, 0);
+            foreach (BaseChipImg t in MainFrame.mSelectButton)
+                if (t.BaseChipKind == kind) Click(t.GetRect.X + 40, t.GetRect.Y + 20);
+            Click(310, 120);
+            WaitForCode();      // Save and New build the code on this thread and would wait for that one
+            return (BaseChip)MainFrame.mLinkedChipArray[1];
+        }
+
+        /// <summary>Hovers the settings spot at the chip's top right and clicks it.</summary>
+        List<string> Settings(BaseChip chip, params Action<Form>[] steps)
+        {
+            List<string> seen = Drive(() => Click(chip.GetRect.Right - 9, chip.GetRect.Top + 9), steps);
+            EditorSupport.Collect();
+            return seen;
+        }
+
+        static void WaitForCode()
+        {
+            for (int i = 0; i < 250 && CLanguage.mCreateProc != null && CLanguage.mCreateProc.IsAlive; i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            Application.DoEvents();
+        }
+
+        /// <summary>
+        /// Runs the action while each modal form it opens goes to the next step (a null or missing
+        /// step closes it); returns the message texts or form names seen, plus "stuck" for each form
+        /// still open after 5 seconds (then closed).
+        /// </summary>
+        static List<string> Drive(Action action, params Action<Form>[] steps)
+        {
+            var seen = new List<string>();
+            var before = new HashSet<Form>(Application.OpenForms.Cast<Form>());
+            var handled = new List<Form>();
+            DateTime until = DateTime.Now.AddSeconds(5);
+            var timer = new System.Windows.Forms.Timer { Interval = 20 };
+            timer.Tick += (s, e) =>
+            {
+                if (DateTime.Now > until)
+                {
+                    until = DateTime.MaxValue;
+                    foreach (Form g in handled.Where(g => !g.IsDisposed && g.Visible)) { seen.Add("stuck"); g.Close(); }
+                }
+                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(g => !before.Contains(g) && !handled.Contains(g) && g.Visible && g.Modal);
+                if (form == null) return;
+                handled.Add(form);
+                FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                seen.Add(text != null ? (string)text.GetValue(form) : form.GetType().Name);
+                Action<Form> step = handled.Count <= steps.Length && steps[handled.Count - 1] != null ? steps[handled.Count - 1] : g => g.Close();
+                form.BeginInvoke(step, form);
+            };
+            timer.Start();
+            try { action(); }
+            finally { timer.Stop(); timer.Dispose(); }
+            return seen;
+        }
+
+        static Action<Form> Answer(DialogResult result) { return g => { g.DialogResult = result; g.Close(); }; }
+        static void Ok(Form g) { Call(g, "pic_OK_Click", g, EventArgs.Empty); }
+
+        /// <summary>Puts the name in a function or comment name dialog and clicks OK.</summary>
+        static Action<Form> Name(string name)
+        {
+            return g => { g.GetType().GetProperty(g is Dlg_NewFunction ? "FunctionName" : "CommentName").SetValue(g, name); Ok(g); };
+        }
+
+        /// <summary>Types into the box as the keyboard does (one WM_CHAR a character), so its limits apply.</summary>
+        static void Type(TextBox box, string text)
+        {
+            MethodInfo wndProc = typeof(TextBox).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
+            box.SelectAll();
+            foreach (char c in text) wndProc.Invoke(box, new object[] { Message.Create(box.Handle, 0x0102, (IntPtr)c, IntPtr.Zero) });
+        }
+
+        /// <summary>Presses a button of a file dialog, after typing the file name when one is given.</summary>
+        static Action<Form> FileDialog(string button, string file = null)
+        {
+            return g =>
+            {
+                var all = new List<Control> { g };
+                for (int i = 0; i < all.Count; i++) all.AddRange(all[i].Controls.Cast<Control>());
+                if (file != null) all.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+                all.OfType<IButtonControl>().First(b => ((Control)b).Text.Replace("&", "") == button).PerformClick();
+            };
+        }
+
+        static Action<Form> MenuItem(int index)
+        {
+            return g => Call(g, "pic_Menu_MouseUp", ((PictureBox[])EditorSupport.Field(g, "pic_Menu"))[index], At(1, 1));
+        }
+
+        List<string> FileMenu(params Action<Form>[] steps)
+        {
+            return Drive(() => Call(f, "FileMenu_MouseClick", f, At(1, 1)), steps);
+        }
+
+        static int[] Kinds(System.Collections.ArrayList chips)
+        {
+            return chips.Cast<BaseChip>().Select(c => c.GetSubChipKind).ToArray();
+        }
+
+        static readonly Dictionary<int, string> dialogs = new Dictionary<int, string>
+        {
+            { 20, "Dlg_SetDirection" }, { 30, "Dlg_SetServo" }, { 40, "Dlg_SetVoice" }, { 50, "Dlg_SetMatrix" },
+            { 60, "Dlg_SetOnOff" }, { 70, "Dlg_SetOnOff" }, { 80, "Dlg_SetVar" }, { 90, "Dlg_Calculate" },
+            { 100, "Dlg_SetDelay" }, { 120, "Dlg_SetWhile" }, { 130, "Dlg_SetLoop" }, { 140, "Dlg_SetIfElse" },
+            { 150, "Dlg_SetRemocon" }, { 151, "Dlg_SetRemocon8Key" }, { 152, "Dlg_SetBluetoothRemocon" },
+            { 153, "Dlg_SetBluetoothRemocon10Key" }, { 160, "Dlg_SetIR" }, { 161, "Dlg_SetIR" }, { 162, "Dlg_SetIR" },
+            { 163, "Dlg_SetIR" }, { 164, "Dlg_SetColor" }, { 170, "Dlg_SetContact" }, { 180, "Dlg_SetRandom" },
+        };
+
+        [Fact]
+        public void EachChipOpensItsSettingsDialogFromTheHoverSpot()
+        {
+            f = EditorSupport.StartEditor();
+            var opened = new List<int>();
+            foreach (string palette in new[] { "BaseChips_MouseClick", "BaseDelay_MouseClick", "BaseWhile_MouseClick", "BaseCondition_MouseClick", "BaseSensors_MouseClick" })
+            {
+                Tile(palette, 0);
+                // every tile but Break, which has no settings
+                foreach (int kind in MainFrame.mSelectButton.Cast<BaseChipImg>().Select(t => t.BaseChipKind).Where(k => k != 120).ToArray())
+                {
+                    BaseChip chip = PlaceOnStart(palette, kind);
+                    Assert.Equal(new[] { dialogs[chip.GetSubChipKind] }, Settings(chip));
+                    opened.Add(chip.GetSubChipKind);
+                }
+            }
+            Assert.Equal(dialogs.Keys.OrderBy(k => k), opened.OrderBy(k => k));
+        }
+
+        [Fact]
+        public void UserFunctionIsMadePlacedRenamedAndDeleted()
+        {
+            f = EditorSupport.StartEditor();
+            BaseChipImg add = Tile("BaseFunction_MouseClick", 0);
+            Assert.Equal(new[] { "Dlg_NewFunction" }, Drive(() => Click(add.GetRect.X + 40, add.GetRect.Y + 25), Name("ABC")));
+            Click(500, 300);
+            BaseChip placed = (BaseChip)MainFrame.mUnLinkedChipArray[0];
+            Assert.Equal("ABC", placed.Name.ToString());
+
+            BaseChipImg tile = Tile("BaseFunction_MouseClick", 1);
+            Assert.Equal(new[] { "CommentNameDlg" }, Drive(() => Click(tile.GetRect.X + 5, tile.GetRect.Y + 5), Name("XYZ")));
+            tile = Tile("BaseFunction_MouseClick", 1);
+            Assert.Equal(new[] { "XYZ", "XYZ", "XYZ" }, new[] { tile.Name.ToString(), ((BaseChip)MainFrame.mUserFunctionArray[0][0]).Name.ToString(), placed.Name.ToString() });
+
+            Click(tile.GetRect.Right - 9, tile.GetRect.Y + 9);
+            Assert.Single(MainFrame.mSelectButton);
+            Assert.Empty(MainFrame.mUnLinkedChipArray);
+            Assert.Equal(1, MainFrame.mFunctionCnt[0]);
+        }
+
+        [Fact]
+        public void FunctionNameMistakesAreRefused()
+        {
+            f = EditorSupport.StartEditor();
+            BaseChipImg add = Tile("BaseFunction_MouseClick", 0);
+            Func<Action<Form>, List<string>> newFunction = step =>
+            {
+                List<string> seen = Drive(() => Click(add.GetRect.X + 40, add.GetRect.Y + 25), step);
+                Call(f, "ProcessCmdKey", new Message(), Keys.Escape);
+                return seen;
+            };
+            Assert.Equal(new[] { "Dlg_NewFunction", Str("STR_ENTER_FUNCTION_NAME") }, newFunction(g => { Name("")(g); g.Close(); }));
+            newFunction(g => { Type((TextBox)EditorSupport.Field(g, "mFunctionName"), "ABCDEFG"); Ok(g); });
+            Assert.Equal("ABCDEF", ((BaseChip)MainFrame.mUserFunctionArray[0][0]).Name.ToString());
+            Assert.Equal(new[] { "Dlg_NewFunction", Str("STR_FUNCTION_NAME_EXIST") }, newFunction(g => { Name("ABCDEF")(g); g.Close(); }));
+            for (int i = 2; i <= 15; i++) newFunction(Name("F" + i));
+            Assert.Equal(new[] { "Dlg_NewFunction", Str("STR_FUNCTION_COUNT_ERROR") }, newFunction(Name("F16")));
+            Assert.Equal(16, MainFrame.mFunctionCnt[0]);
+            Assert.Equal(16, MainFrame.mSelectButton.Count);
+        }
+
+        [Fact]
+        public void VariableIsMadeAndSetFromTheVariableChip()
+        {
+            f = EditorSupport.StartEditor();
+            BaseChip chip = PlaceOnStart("BaseChips_MouseClick", 80);
+            var seen = Settings(chip, g => { var d = (Dlg_SetVar)g; d.ComVar.SelectedIndex = 1; d.TxtVar.Text = "A1"; Ok(d); d.TxtVar.Text = "5"; Ok(d); }, Answer(DialogResult.Yes));
+            Assert.Equal(new[] { "Dlg_SetVar", Str("STR_NEW_VAR_DLG") }, seen);
+            var v = (MainFrame.VarInformation)Assert.Single(MainFrame.mVarArray);
+            Assert.Equal("A1 5", v.mName + " " + v.mValue);
+            WaitForCode();
+            Assert.Contains("char A1 = 5;", RogicEditor.mSrcEditor.Text);
+        }
+
+        [Fact]
+        public void VariableMistakesAreRefused()
+        {
+            f = EditorSupport.StartEditor();
+            BaseChip chip = PlaceOnStart("BaseChips_MouseClick", 80);
+            var seen = Settings(chip, g =>
+            {
+                var d = (Dlg_SetVar)g;
+                d.ComVar.SelectedIndex = 1;
+                foreach (string text in new[] { "1A", "ABC", "A1", "", "200" }) { d.TxtVar.Text = text; Ok(d); }
+                d.ComVar.SelectedIndex = 1;
+                d.TxtVar.Text = "A1";
+                Ok(d);
+                Call(d, "pic_Cancel_Click", d, EventArgs.Empty);
+            }, Answer(DialogResult.Yes), null, null, null, null, Answer(DialogResult.Yes));
+            Assert.Equal(new[] { "Dlg_SetVar", Str("STR_NEW_VAR_DLG"), Str("STR_VAR_WRONG_FORMAT"), Str("STR_VAR_MAXIMUM"), Str("STR_ENTER_VAR"),
+                Str("STR_VAR_OUT_RANGE"), Str("STR_NEW_VAR_DLG"), Str("STR_VAR_NAME_EXIST") }, seen);
+            var v = (MainFrame.VarInformation)Assert.Single(MainFrame.mVarArray);
+            Assert.Equal("A1 0", v.mName + " " + v.mValue);
+        }
+
+        [Fact]
+        public void CommentIsAddedRenamedMovedAndDeleted()
+        {
+            f = EditorSupport.StartEditor();
+            Call(f, "MainFrame_MouseMove", f, At(400, 300));
+            var menu = (ContextMenuStrip)EditorSupport.Field(f, "mStripMenu");
+            Drive(() => { Call(f, "mProgramViewerStripMenu_ItemClicked", menu, new ToolStripItemClickedEventArgs(menu.Items[2])); Application.DoEvents(); }, Name("Note1"));
+            var comment = (Comment)Assert.Single(MainFrame.mCommentArray);
+            Assert.Equal("Note1", comment.CommentName);
+            Assert.Equal(new Point(400, 300), comment.Location);
+
+            comment.Refresh();
+            Drive(() => Call(comment, "Comment_MouseClick", comment, At(comment.ClientRectangle.Right - 5, 8)), Name("Note2"));
+            Assert.Equal("Note2", comment.CommentName);
+
+            Control label = comment.Controls[0];
+            Call(comment, "mLabel_MouseDown", label, At(10, 10));
+            Call(comment, "mLabel_MouseMove", label, At(60, 40));
+            Call(comment, "mLabel_MouseUp", label, At(60, 40));
+            Assert.Equal(new Point(450, 330), comment.Location);
+
+            Drive(() => Call(comment, "mLabel_MouseDown", label, At(10, 10, MouseButtons.Right)), Answer(DialogResult.Yes));
+            Assert.Empty(MainFrame.mCommentArray);
+            Assert.True(comment.IsDisposed);
+        }
+
+        [Fact]
+        public void SaveAsWritesTheProjectFolderAndFileMenuNewAndOpenUseIt()
+        {
+            f = EditorSupport.StartEditor();
+            PlaceOnStart("BaseChips_MouseClick", 20);
+            string rpj = Path.Combine(dir, "prog", "prog.rpj");
+            ((SaveFileDialog)EditorSupport.Field(f, "dlg_FileSave")).FileName = Path.Combine(dir, "prog.rpj");
+
+            Assert.DoesNotContain("stuck", FileMenu(MenuItem(3), FileDialog("Cancel")));
+            Assert.Empty(Directory.GetFileSystemEntries(dir));
+
+            Assert.Equal(new[] { "Dlg_MenuFile", "DialogForm", Str("STR_SAVE") }, FileMenu(MenuItem(3), FileDialog("Save")));
+            Assert.Equal(new[] { "prog.aps", "prog.aws", "prog.c", "prog.rpj", "schoolkits.h" },
+                Directory.GetFiles(Path.GetDirectoryName(rpj)).Select(Path.GetFileName).OrderBy(n => n));
+            Assert.Contains("DIRECTION", File.ReadAllText(rpj));
+            Assert.Contains("motor(", File.ReadAllText(Path.ChangeExtension(rpj, ".c")));
+            Assert.Contains("<ProjectName>prog</ProjectName>", File.ReadAllText(Path.ChangeExtension(rpj, ".aps")));
+            Assert.Equal(rpj, EditorSupport.Field(f, "filename"));
+
+            Assert.Equal(new[] { "Dlg_MenuFile" }, FileMenu(MenuItem(0)));
+            Assert.Equal(new[] { 0 }, Kinds(MainFrame.mLinkedChipArray));
+
+            Assert.DoesNotContain("stuck", FileMenu(MenuItem(1), FileDialog("Open", rpj)));
+            Assert.Equal(new[] { 0, 20 }, Kinds(MainFrame.mLinkedChipArray));
+            Assert.Equal("prog.c", RogicEditor.mEditorSrcPage.Text);
+            File.Delete(rpj);
+            WaitForCode();
+            Assert.Equal(new[] { "Dlg_MenuFile", Str("STR_SAVE") }, FileMenu(MenuItem(2)));
+            Assert.Contains("DIRECTION", File.ReadAllText(rpj));
+        }
+
+        [Fact]
+        public void ExitWithUnsavedChangesAsksToSaveAndThenToExit()
+        {
+            f = EditorSupport.StartEditor();
+            PlaceOnStart("BaseChips_MouseClick", 20);
+            Assert.False(f.SaveFlag);
+            var seen = Drive(() => Call(f, "Exit_MouseClick", f, At(1, 1)), Answer(DialogResult.No), Answer(DialogResult.No));
+            Assert.Equal(new[] { Str("STR_CONTROL_SAVE"), Str("STR_CONTROL_EXIT") }, seen);
+            Assert.False(f.IsDisposed);
+
+            Action<Form> yesToExit = g => Answer((string)EditorSupport.Field(g, "msgbox_text") == Str("STR_CONTROL_EXIT") ? DialogResult.Yes : DialogResult.No)(g);
+            Assert.Contains(Str("STR_CONTROL_EXIT"), Drive(() => Call(f, "Exit_MouseClick", f, At(1, 1)), yesToExit, yesToExit, yesToExit));
+            Assert.True(f.IsDisposed);
+        }
+
+        [Fact]
+        public void CCodeWindowShowsTheProgramAndItsEditorModeSavesTheSource()
+        {
+            f = EditorSupport.StartEditor();
+            PlaceOnStart("BaseChips_MouseClick", 20);
+            var menu = (ContextMenuStrip)EditorSupport.Field(f, "mStripMenu");
+            var editor = (RogicEditor)EditorSupport.Field(f, "mRogicEditor");
+            var mode = (ToolStripComboBox)EditorSupport.Field(editor, "mStripComboBox");
+            string c = Path.Combine(dir, "prog", "prog.c");
+            ((SaveFileDialog)EditorSupport.Field(f, "dlg_FileSave")).FileName = Path.Combine(dir, "prog.rpj");
+
+            Call(f, "mProgramViewerStripMenu_ItemClicked", menu, new ToolStripItemClickedEventArgs(menu.Items[0]));
+            WaitForCode();
+            Assert.True(editor.Visible);
+            Assert.Contains("motor(", RogicEditor.mSrcEditor.Text);
+
+            mode.SelectedIndex = 1;
+            Assert.False(RogicEditor.mSrcEditor.ReadOnly);
+            RogicEditor.mSrcEditor.Text = "// mine\n" + RogicEditor.mSrcEditor.Text;
+            Drive(() => Call(editor, "mStripSaveBtn_Click", editor, EventArgs.Empty), FileDialog("Cancel"));
+            Assert.False(File.Exists(c));
+            Drive(() => Call(editor, "mStripSaveBtn_Click", editor, EventArgs.Empty), FileDialog("Save"));
+            Assert.StartsWith("// mine", File.ReadAllText(c));
+
+            mode.SelectedIndex = 0;
+            WaitForCode();
+            Assert.True(RogicEditor.mSrcEditor.ReadOnly);
+            Assert.StartsWith("#include", RogicEditor.mSrcEditor.Text);
+            Call(f, "mProgramViewerStripMenu_ItemClicked", menu, new ToolStripItemClickedEventArgs(menu.Items[0]));
+            Assert.False(editor.Visible);
+        }
+
+        [Fact]
+        public void LanguageComesFromTheRegistryOrAKoreanCulture()
+        {
+            const string path = @"Software\Galbetro\Rogic";
+            RegistryKey old = Registry.CurrentUser.OpenSubKey(path);
+            object kept = old == null ? null : old.GetValue("Language");
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                // A Korean culture wins over the value (with no Rogic key at all the editor falls back to English)
+                foreach (string[] c in new[] { new[] { null, "ENG" }, new[] { "1028", "CN" }, new[] { "ko-KR", "KOR" } })
+                {
+                    if (c[0] == null) Registry.CurrentUser.DeleteSubKeyTree(path, false);
+                    else if (c[0] == "ko-KR") Thread.CurrentThread.CurrentCulture = new CultureInfo(c[0]);
+                    else Registry.CurrentUser.CreateSubKey(path).SetValue("Language", c[0]);
+                    if (f != null) f.Dispose();
+                    f = EditorSupport.StartEditor();
+                    Assert.Equal(new[] { "NewRogic." + c[1], "/ChipImg/" + c[1], "/BaseImg/" + c[1] }, new[] { MainFrame.mResource.BaseName, MainFrame.mChipImgPath, MainFrame.mBaseImgPath });
+                }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+                MainFrame.mKORFalg = false;
+                if (kept != null) Registry.CurrentUser.CreateSubKey(path).SetValue("Language", kept);
+                else Registry.CurrentUser.DeleteSubKeyTree(path, false);
+            }
+        }
+    }
+}
