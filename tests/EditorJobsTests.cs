@@ -1,8 +1,8 @@
 /*
  * The editor's jobs around the program, driven through MainFrame's own handlers the way a user
  * reaches them: chip settings through the hover spot, user functions, variables, comments, the
- * File menu (New, Open, Save As, Exit), the last session kept in `recent`, the C-code window and
- * the language chosen by the registry.
+ * File menu (New, Open, Save As, Exit), a project file dropped on the window, the C-code window
+ * and the language chosen by the registry.
  */
 using System;
 using System.Collections.Generic;
@@ -326,6 +326,26 @@ namespace Tests
             WaitForCode();
             Assert.Equal(new[] { "Dlg_MenuFile", Str("STR_SAVE") }, FileMenu(MenuItem(2)));
             Assert.Contains("DIRECTION", File.ReadAllText(rpj));
+        }
+
+        [Fact]
+        public void DroppedProjectFileReplacesTheProgramAfterAskingToSave()
+        {
+            string rpj = Path.Combine(dir, "drop.rpj");
+            File.WriteAllText(rpj, "RogicCode\n004\nMAIN\n{\nDELAY    1.0\n}\n");
+            File.WriteAllText(Path.ChangeExtension(rpj, ".txt"), "");
+            f = EditorSupport.StartEditor();
+            PlaceOnStart("BaseChips_MouseClick", 20);
+            Func<string, List<string>> drop = file => Drive(() =>
+            {
+                Call(f, "OnDragDrop", new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { file }), 0, 0, 0, DragDropEffects.Move, DragDropEffects.Move));
+                WaitForCode();
+            }, Answer(DialogResult.No));
+
+            Assert.Empty(drop(Path.ChangeExtension(rpj, ".txt")));
+            Assert.Equal(new[] { 0, 20 }, Kinds(MainFrame.mLinkedChipArray));
+            Assert.Equal(new[] { Str("STR_CONTROL_SAVE") }, drop(rpj));
+            Assert.Equal(new[] { 0, 100 }, Kinds(MainFrame.mLinkedChipArray));
         }
 
         [Fact]
