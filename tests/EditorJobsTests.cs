@@ -74,7 +74,7 @@ namespace Tests
         /// <summary>Hovers the settings spot at the chip's top right and clicks it.</summary>
         List<string> Settings(BaseChip chip, params Action<Form>[] steps)
         {
-            List<string> seen = Drive(() => Click(chip.GetRect.Right - 9, chip.GetRect.Top + 9), steps);
+            List<string> seen = EditorSupport.Drive(() => Click(chip.GetRect.Right - 9, chip.GetRect.Top + 9), steps);
             EditorSupport.Collect();
             return seen;
         }
@@ -89,40 +89,6 @@ namespace Tests
             Application.DoEvents();
         }
 
-        /// <summary>
-        /// Runs the action while each modal form it opens goes to the next step (a null or missing
-        /// step closes it); returns the message texts or form names seen, plus "stuck" for each form
-        /// still open after 5 seconds (then closed).
-        /// </summary>
-        static List<string> Drive(Action action, params Action<Form>[] steps)
-        {
-            var seen = new List<string>();
-            var before = new HashSet<Form>(Application.OpenForms.Cast<Form>());
-            var handled = new List<Form>();
-            DateTime until = DateTime.Now.AddSeconds(5);
-            var timer = new System.Windows.Forms.Timer { Interval = 20 };
-            timer.Tick += (s, e) =>
-            {
-                if (DateTime.Now > until)
-                {
-                    until = DateTime.MaxValue;
-                    foreach (Form g in handled.Where(g => !g.IsDisposed && g.Visible)) { seen.Add("stuck"); g.Close(); }
-                }
-                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(g => !before.Contains(g) && !handled.Contains(g) && g.Visible && g.Modal);
-                if (form == null) return;
-                handled.Add(form);
-                FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                seen.Add(text != null ? (string)text.GetValue(form) : form.GetType().Name);
-                Action<Form> step = handled.Count <= steps.Length && steps[handled.Count - 1] != null ? steps[handled.Count - 1] : g => g.Close();
-                form.BeginInvoke(step, form);
-            };
-            timer.Start();
-            try { action(); }
-            finally { timer.Stop(); timer.Dispose(); }
-            return seen;
-        }
-
-        static Action<Form> Answer(DialogResult result) { return g => { g.DialogResult = result; g.Close(); }; }
         static void Ok(Form g) { Call(g, "pic_OK_Click", g, EventArgs.Empty); }
 
         /// <summary>Puts the name in a function or comment name dialog and clicks OK.</summary>
@@ -158,7 +124,7 @@ namespace Tests
 
         List<string> FileMenu(params Action<Form>[] steps)
         {
-            return Drive(() => Call(f, "FileMenu_MouseClick", f, At(1, 1)), steps);
+            return EditorSupport.Drive(() => Call(f, "FileMenu_MouseClick", f, At(1, 1)), steps);
         }
 
         static int[] Kinds(System.Collections.ArrayList chips)
@@ -200,13 +166,13 @@ namespace Tests
         {
             f = EditorSupport.StartEditor();
             BaseChipImg add = Tile("BaseFunction_MouseClick", 0);
-            Assert.Equal(new[] { "Dlg_NewFunction" }, Drive(() => Click(add.GetRect.X + 40, add.GetRect.Y + 25), Name("ABC")));
+            Assert.Equal(new[] { "Dlg_NewFunction" }, EditorSupport.Drive(() => Click(add.GetRect.X + 40, add.GetRect.Y + 25), Name("ABC")));
             Click(500, 300);
             BaseChip placed = (BaseChip)MainFrame.mUnLinkedChipArray[0];
             Assert.Equal("ABC", placed.Name.ToString());
 
             BaseChipImg tile = Tile("BaseFunction_MouseClick", 1);
-            Assert.Equal(new[] { "CommentNameDlg" }, Drive(() => Click(tile.GetRect.X + 5, tile.GetRect.Y + 5), Name("XYZ")));
+            Assert.Equal(new[] { "CommentNameDlg" }, EditorSupport.Drive(() => Click(tile.GetRect.X + 5, tile.GetRect.Y + 5), Name("XYZ")));
             tile = Tile("BaseFunction_MouseClick", 1);
             Assert.Equal(new[] { "XYZ", "XYZ", "XYZ" }, new[] { tile.Name.ToString(), ((BaseChip)MainFrame.mUserFunctionArray[0][0]).Name.ToString(), placed.Name.ToString() });
 
@@ -223,7 +189,7 @@ namespace Tests
             BaseChipImg add = Tile("BaseFunction_MouseClick", 0);
             Func<Action<Form>, List<string>> newFunction = step =>
             {
-                List<string> seen = Drive(() => Click(add.GetRect.X + 40, add.GetRect.Y + 25), step);
+                List<string> seen = EditorSupport.Drive(() => Click(add.GetRect.X + 40, add.GetRect.Y + 25), step);
                 Call(f, "ProcessCmdKey", new Message(), Keys.Escape);
                 return seen;
             };
@@ -242,7 +208,7 @@ namespace Tests
         {
             f = EditorSupport.StartEditor();
             BaseChip chip = PlaceOnStart("BaseChips_MouseClick", 80);
-            var seen = Settings(chip, g => { var d = (Dlg_SetVar)g; d.ComVar.SelectedIndex = 1; d.TxtVar.Text = "A1"; Ok(d); d.TxtVar.Text = "5"; Ok(d); }, Answer(DialogResult.Yes));
+            var seen = Settings(chip, g => { var d = (Dlg_SetVar)g; d.ComVar.SelectedIndex = 1; d.TxtVar.Text = "A1"; Ok(d); d.TxtVar.Text = "5"; Ok(d); }, EditorSupport.Answer(DialogResult.Yes));
             Assert.Equal(new[] { "Dlg_SetVar", Str("STR_NEW_VAR_DLG") }, seen);
             var v = (MainFrame.VarInformation)Assert.Single(MainFrame.mVarArray);
             Assert.Equal("A1 5", v.mName + " " + v.mValue);
@@ -264,7 +230,7 @@ namespace Tests
                 d.TxtVar.Text = "A1";
                 Ok(d);
                 Call(d, "pic_Cancel_Click", d, EventArgs.Empty);
-            }, Answer(DialogResult.Yes), null, null, null, null, Answer(DialogResult.Yes));
+            }, EditorSupport.Answer(DialogResult.Yes), null, null, null, null, EditorSupport.Answer(DialogResult.Yes));
             Assert.Equal(new[] { "Dlg_SetVar", Str("STR_NEW_VAR_DLG"), Str("STR_VAR_WRONG_FORMAT"), Str("STR_VAR_MAXIMUM"), Str("STR_ENTER_VAR"),
                 Str("STR_VAR_OUT_RANGE"), Str("STR_NEW_VAR_DLG"), Str("STR_VAR_NAME_EXIST") }, seen);
             var v = (MainFrame.VarInformation)Assert.Single(MainFrame.mVarArray);
@@ -277,13 +243,13 @@ namespace Tests
             f = EditorSupport.StartEditor();
             Call(f, "MainFrame_MouseMove", f, At(400, 300));
             var menu = (ContextMenuStrip)EditorSupport.Field(f, "mStripMenu");
-            Drive(() => { Call(f, "mProgramViewerStripMenu_ItemClicked", menu, new ToolStripItemClickedEventArgs(menu.Items[2])); Application.DoEvents(); }, Name("Note1"));
+            EditorSupport.Drive(() => { Call(f, "mProgramViewerStripMenu_ItemClicked", menu, new ToolStripItemClickedEventArgs(menu.Items[2])); Application.DoEvents(); }, Name("Note1"));
             var comment = (Comment)Assert.Single(MainFrame.mCommentArray);
             Assert.Equal("Note1", comment.CommentName);
             Assert.Equal(new Point(400, 300), comment.Location);
 
             comment.Refresh();
-            Drive(() => Call(comment, "Comment_MouseClick", comment, At(comment.ClientRectangle.Right - 5, 8)), Name("Note2"));
+            EditorSupport.Drive(() => Call(comment, "Comment_MouseClick", comment, At(comment.ClientRectangle.Right - 5, 8)), Name("Note2"));
             Assert.Equal("Note2", comment.CommentName);
 
             Control label = comment.Controls[0];
@@ -292,7 +258,7 @@ namespace Tests
             Call(comment, "mLabel_MouseUp", label, At(60, 40));
             Assert.Equal(new Point(450, 330), comment.Location);
 
-            Drive(() => Call(comment, "mLabel_MouseDown", label, At(10, 10, MouseButtons.Right)), Answer(DialogResult.Yes));
+            EditorSupport.Drive(() => Call(comment, "mLabel_MouseDown", label, At(10, 10, MouseButtons.Right)), EditorSupport.Answer(DialogResult.Yes));
             Assert.Empty(MainFrame.mCommentArray);
             Assert.True(comment.IsDisposed);
         }
@@ -336,11 +302,11 @@ namespace Tests
             File.WriteAllText(Path.ChangeExtension(rpj, ".txt"), "");
             f = EditorSupport.StartEditor();
             PlaceOnStart("BaseChips_MouseClick", 20);
-            Func<string, List<string>> drop = file => Drive(() =>
+            Func<string, List<string>> drop = file => EditorSupport.Drive(() =>
             {
                 Call(f, "OnDragDrop", new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { file }), 0, 0, 0, DragDropEffects.Move, DragDropEffects.Move));
                 WaitForCode();
-            }, Answer(DialogResult.No));
+            }, EditorSupport.Answer(DialogResult.No));
 
             Assert.Empty(drop(Path.ChangeExtension(rpj, ".txt")));
             Assert.Equal(new[] { 0, 20 }, Kinds(MainFrame.mLinkedChipArray));
@@ -354,12 +320,12 @@ namespace Tests
             f = EditorSupport.StartEditor();
             PlaceOnStart("BaseChips_MouseClick", 20);
             Assert.False(f.SaveFlag);
-            var seen = Drive(() => Call(f, "Exit_MouseClick", f, At(1, 1)), Answer(DialogResult.No), Answer(DialogResult.No));
+            var seen = EditorSupport.Drive(() => Call(f, "Exit_MouseClick", f, At(1, 1)), EditorSupport.Answer(DialogResult.No), EditorSupport.Answer(DialogResult.No));
             Assert.Equal(new[] { Str("STR_CONTROL_SAVE"), Str("STR_CONTROL_EXIT") }, seen);
             Assert.False(f.IsDisposed);
 
-            Action<Form> yesToExit = g => Answer((string)EditorSupport.Field(g, "msgbox_text") == Str("STR_CONTROL_EXIT") ? DialogResult.Yes : DialogResult.No)(g);
-            Assert.Contains(Str("STR_CONTROL_EXIT"), Drive(() => Call(f, "Exit_MouseClick", f, At(1, 1)), yesToExit, yesToExit, yesToExit));
+            Action<Form> yesToExit = g => EditorSupport.Answer((string)EditorSupport.Field(g, "msgbox_text") == Str("STR_CONTROL_EXIT") ? DialogResult.Yes : DialogResult.No)(g);
+            Assert.Contains(Str("STR_CONTROL_EXIT"), EditorSupport.Drive(() => Call(f, "Exit_MouseClick", f, At(1, 1)), yesToExit, yesToExit, yesToExit));
             Assert.True(f.IsDisposed);
         }
 
@@ -382,9 +348,9 @@ namespace Tests
             mode.SelectedIndex = 1;
             Assert.False(RogicEditor.mSrcEditor.ReadOnly);
             RogicEditor.mSrcEditor.Text = "// mine\n" + RogicEditor.mSrcEditor.Text;
-            Drive(() => Call(editor, "mStripSaveBtn_Click", editor, EventArgs.Empty), FileDialog("Cancel"));
+            EditorSupport.Drive(() => Call(editor, "mStripSaveBtn_Click", editor, EventArgs.Empty), FileDialog("Cancel"));
             Assert.False(File.Exists(c));
-            Drive(() => Call(editor, "mStripSaveBtn_Click", editor, EventArgs.Empty), FileDialog("Save"));
+            EditorSupport.Drive(() => Call(editor, "mStripSaveBtn_Click", editor, EventArgs.Empty), FileDialog("Save"));
             Assert.StartsWith("// mine", File.ReadAllText(c));
 
             mode.SelectedIndex = 0;

@@ -6,6 +6,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -47,29 +48,31 @@ namespace Tests
         }
 
         /// <summary>
-        /// Runs the action while a watcher answers each modal form it opens (message boxes and
-        /// dialogs other than the given ones) with the next answer; returns the texts of the
-        /// message boxes seen.
+        /// Runs the action while each modal form it opens (message boxes and dialogs) goes to the
+        /// next step, a null or missing step answering Cancel; returns the message texts or form
+        /// names seen, plus "stuck" for each form still open after 5 seconds (then closed).
         /// </summary>
-        public static List<string> Answering(Action action, params DialogResult[] answers)
+        public static List<string> Drive(Action action, params Action<Form>[] steps)
         {
             var seen = new List<string>();
-            var queue = new Queue<DialogResult>(answers);
-            var handled = new HashSet<Form>();
-            var before = new HashSet<Form>();
-            foreach (Form f in Application.OpenForms) before.Add(f);
-            var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            var before = new HashSet<Form>(Application.OpenForms.Cast<Form>());
+            var handled = new List<Form>();
+            DateTime until = DateTime.Now.AddSeconds(5);
+            var timer = new System.Windows.Forms.Timer { Interval = 20 };
             timer.Tick += (s, e) =>
             {
-                foreach (Form f in Application.OpenForms)
+                if (DateTime.Now > until)
                 {
-                    if (before.Contains(f) || handled.Contains(f) || !f.Visible || !f.Modal) continue;
-                    handled.Add(f);
-                    seen.Add(MessageText(f));
-                    DialogResult answer = queue.Count > 0 ? queue.Dequeue() : DialogResult.Cancel;
-                    f.BeginInvoke((Action)(() => { f.DialogResult = answer; f.Close(); }));
-                    break;
+                    until = DateTime.MaxValue;
+                    foreach (Form g in handled.Where(g => !g.IsDisposed && g.Visible)) { seen.Add("stuck"); g.Close(); }
                 }
+                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(g => !before.Contains(g) && !handled.Contains(g) && g.Visible && g.Modal);
+                if (form == null) return;
+                handled.Add(form);
+                FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                seen.Add(text != null ? (string)text.GetValue(form) : form.GetType().Name);
+                Action<Form> step = handled.Count <= steps.Length && steps[handled.Count - 1] != null ? steps[handled.Count - 1] : Answer(DialogResult.Cancel);
+                form.BeginInvoke(step, form);
             };
             timer.Start();
             try { action(); }
@@ -77,10 +80,12 @@ namespace Tests
             return seen;
         }
 
-        static string MessageText(Form f)
+        public static Action<Form> Answer(DialogResult result) { return g => { g.DialogResult = result; g.Close(); }; }
+
+        /// <summary>Drives the action, answering its modal forms in turn with the answers (then Cancel).</summary>
+        public static List<string> Answering(Action action, params DialogResult[] answers)
         {
-            FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-            return text != null ? (string)text.GetValue(f) : f.GetType().Name;
+            return Drive(action, answers.Select(Answer).ToArray());
         }
 
         /// <summary>Calls a non-public instance method of MainFrame (its event handlers).</summary>

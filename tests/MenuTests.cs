@@ -25,28 +25,12 @@ namespace Tests
         static readonly MouseEventArgs Left = new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0);
 
         /// <summary>
-        /// Runs the action while each new visible modal form is handed once to act; after 10 s the
-        /// forms still open are closed and false is returned.
+        /// Runs the action while each of the (at most two) modal forms it opens is handed to act,
+        /// which leaves the closing to the program; true when none was still open after 5 s.
         /// </summary>
         static bool Driving(Action action, Action<Form> act)
         {
-            var seen = new HashSet<Form>();
-            DateTime end = DateTime.Now.AddSeconds(10);
-            bool closedAll = true;
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (Form f in Application.OpenForms)
-                {
-                    if (!f.Visible || !f.Modal) continue;
-                    if (DateTime.Now > end) { closedAll = false; f.BeginInvoke((Action)f.Close); return; }
-                    if (seen.Add(f)) { f.BeginInvoke(act, f); return; }
-                }
-            };
-            timer.Start();
-            try { action(); }
-            finally { timer.Dispose(); }
-            return closedAll;
+            return !EditorSupport.Drive(action, act, act).Contains("stuck");
         }
 
         /// <summary>
