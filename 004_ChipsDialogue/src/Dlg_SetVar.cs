@@ -302,20 +302,20 @@ namespace ChipsDialogue
 						try
 						{
 							mValue = Convert.ToInt32(txt_var.Text);
-							for(int i=0;i<MainFrame.mVarArray.Count;i++)
-							{
-								MainFrame.VarInformation vi = (MainFrame.VarInformation)MainFrame.mVarArray[i];
-								if(com_var.SelectedItem.ToString() == vi.mName && mValue <= 127 && mValue >= -128)
-								{
-									vi.mValue = Convert.ToInt32(txt_var.Text);
-								}
-							}
 							if(mValue > 127 || mValue < -128)
 							{
 								MessageBox.Show(MainFrame.mResource.GetString("STR_VAR_OUT_RANGE"), MainFrame.mResource.GetString("STR_INFORMATION"), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 							}
 							else
 							{
+								for(int i=0;i<MainFrame.mVarArray.Count;i++)
+								{
+									MainFrame.VarInformation vi = (MainFrame.VarInformation)MainFrame.mVarArray[i];
+									if(com_var.SelectedItem.ToString() == vi.mName)
+									{
+										vi.mValue = Convert.ToInt32(txt_var.Text);
+									}
+								}
 								MainFrame.mChip.GetDialog = this;
 								FunctionDlgRenew(MainFrame.mChip);
 								Close();
@@ -421,14 +421,6 @@ namespace ChipsDialogue
 					try
 					{
 						mValue = Convert.ToInt32(txt_var.Text);
-						for(int i=0;i<MainFrame.mVarArray.Count;i++)
-						{
-							MainFrame.VarInformation vi = (MainFrame.VarInformation)MainFrame.mVarArray[i];
-							if(com_var.SelectedItem.ToString() == vi.mName && mValue <= 127 && mValue >= -128)
-							{
-								vi.mValue = Convert.ToInt32(txt_var.Text);
-							}
-						}
 						if(mValue > 127 || mValue < -128)
 						{
 							
@@ -436,6 +428,14 @@ namespace ChipsDialogue
 						}
 						else
 						{
+							for(int i=0;i<MainFrame.mVarArray.Count;i++)
+							{
+								MainFrame.VarInformation vi = (MainFrame.VarInformation)MainFrame.mVarArray[i];
+								if(com_var.SelectedItem.ToString() == vi.mName)
+								{
+									vi.mValue = Convert.ToInt32(txt_var.Text);
+								}
+							}
 							this.DialogResult = DialogResult.OK;
 
 							MainFrame.mChip.GetDialog = this;
