@@ -15,7 +15,7 @@ using NewRogic;
 
 namespace ChipsDialogue
 {
-	public class Dlg_SetDelay : BaseForm
+	public class Dlg_SetDelay : ChipSettingsForm
 	{
 		private IContainer components;
 
@@ -71,7 +71,7 @@ namespace ChipsDialogue
 		/// Checks 0.0 to 25.5 and rewrites the text with one decimal; a wrong value is reset to
 		/// 0.0 with the range message and the dialog stays open.
 		/// </summary>
-		private bool ValueCheck()
+		protected override bool ValueCheck()
 		{
 			NumberFormatInfo nfi = new CultureInfo("en-US", false).NumberFormat;
 			double value;
@@ -84,31 +84,6 @@ namespace ChipsDialogue
 			}
 			txt_delay.Text = value.ToString("F1", nfi);
 			return true;
-		}
-
-		protected override void pic_OK_Click(object sender, EventArgs e)
-		{
-			if (!ValueCheck())
-			{
-				return;
-			}
-			this.DialogResult = DialogResult.OK;
-			MainFrame.mChip.GetDialog = this;
-			FunctionDlgRenew(MainFrame.mChip);
-			Close();
-		}
-
-		protected override void form_keydown(object sender, KeyEventArgs e)
-		{
-			if (e.KeyCode == Keys.Return)
-			{
-				e.Handled = true;
-				pic_OK_Click(sender, EventArgs.Empty);
-			}
-			else if (e.KeyCode == Keys.Escape)
-			{
-				Close();
-			}
 		}
 
 		public override object Clone()

@@ -16,7 +16,7 @@ using NewRogic;
 
 namespace ChipsDialogue
 {
-	public class Dlg_SetDirection : BaseForm
+	public class Dlg_SetDirection : ChipSettingsForm
 	{
 		private IContainer components;
 
@@ -174,26 +174,6 @@ namespace ChipsDialogue
 		{
 			// Typed characters do not change the selection.
 			e.Handled = true;
-		}
-
-		protected override void pic_OK_Click(object sender, EventArgs e)
-		{
-			this.DialogResult = DialogResult.OK;
-			MainFrame.mChip.GetDialog = this;
-			FunctionDlgRenew(MainFrame.mChip);
-			Close();
-		}
-
-		protected override void form_keydown(object sender, KeyEventArgs e)
-		{
-			if (e.KeyCode == Keys.Return)
-			{
-				pic_OK_Click(sender, EventArgs.Empty);
-			}
-			else if (e.KeyCode == Keys.Escape)
-			{
-				Close();
-			}
 		}
 
 		public override object Clone()

@@ -18,7 +18,7 @@ using NewRogic;
 
 namespace ChipsDialogue
 {
-	public class Dlg_SetIfElse : BaseForm
+	public class Dlg_SetIfElse : ChipSettingsForm
 	{
 		private IContainer components;
 
@@ -207,7 +207,7 @@ namespace ChipsDialogue
 		/// Checks a constant against -128 to 127 when the comparison uses "Value"; a wrong value
 		/// is reset to 0 with the range message and the dialog stays open.
 		/// </summary>
-		private bool ValueCheck()
+		protected override bool ValueCheck()
 		{
 			int value;
 
@@ -223,31 +223,6 @@ namespace ChipsDialogue
 			}
 			txt_ifelse.Text = value.ToString();
 			return true;
-		}
-
-		protected override void pic_OK_Click(object sender, EventArgs e)
-		{
-			if (!ValueCheck())
-			{
-				return;
-			}
-			this.DialogResult = DialogResult.OK;
-			MainFrame.mChip.GetDialog = this;
-			FunctionDlgRenew(MainFrame.mChip);
-			Close();
-		}
-
-		protected override void form_keydown(object sender, KeyEventArgs e)
-		{
-			if (e.KeyCode == Keys.Return)
-			{
-				e.Handled = true;
-				pic_OK_Click(sender, EventArgs.Empty);
-			}
-			else if (e.KeyCode == Keys.Escape)
-			{
-				Close();
-			}
 		}
 
 		public override object Clone()

@@ -13,7 +13,7 @@ using NewRogic;
 
 namespace ChipsDialogue
 {
-	public class Dlg_SetLoop : BaseForm
+	public class Dlg_SetLoop : ChipSettingsForm
 	{
 		private IContainer components;
 
@@ -56,7 +56,7 @@ namespace ChipsDialogue
 		/// Checks 0 to 255; a wrong value is reset to 0 with the range message and the dialog
 		/// stays open.
 		/// </summary>
-		private bool ValueCheck()
+		protected override bool ValueCheck()
 		{
 			int value;
 
@@ -68,31 +68,6 @@ namespace ChipsDialogue
 			}
 			txt_loop.Text = value.ToString();
 			return true;
-		}
-
-		protected override void pic_OK_Click(object sender, EventArgs e)
-		{
-			if (!ValueCheck())
-			{
-				return;
-			}
-			this.DialogResult = DialogResult.OK;
-			MainFrame.mChip.GetDialog = this;
-			FunctionDlgRenew(MainFrame.mChip);
-			Close();
-		}
-
-		protected override void form_keydown(object sender, KeyEventArgs e)
-		{
-			if (e.KeyCode == Keys.Return)
-			{
-				e.Handled = true;
-				pic_OK_Click(sender, EventArgs.Empty);
-			}
-			else if (e.KeyCode == Keys.Escape)
-			{
-				Close();
-			}
 		}
 
 		public override object Clone()

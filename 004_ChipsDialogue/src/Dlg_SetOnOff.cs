@@ -15,7 +15,7 @@ using NewRogic;
 
 namespace ChipsDialogue
 {
-	public class Dlg_SetOnOff : BaseForm
+	public class Dlg_SetOnOff : ChipSettingsForm
 	{
 		private IContainer components;
 
@@ -90,26 +90,6 @@ namespace ChipsDialogue
 			if (index >= 0)
 			{
 				mChkFlag[index] = chk_port[index].Checked;
-			}
-		}
-
-		protected override void pic_OK_Click(object sender, EventArgs e)
-		{
-			this.DialogResult = DialogResult.OK;
-			MainFrame.mChip.GetDialog = this;
-			FunctionDlgRenew(MainFrame.mChip);
-			Close();
-		}
-
-		protected override void form_keydown(object sender, KeyEventArgs e)
-		{
-			if (e.KeyCode == Keys.Return)
-			{
-				pic_OK_Click(sender, EventArgs.Empty);
-			}
-			else if (e.KeyCode == Keys.Escape)
-			{
-				Close();
 			}
 		}
 
