@@ -6,7 +6,6 @@
  * value through TxtDelay.
  */
 using System;
-using System.ComponentModel;
 using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;
@@ -17,8 +16,6 @@ namespace ChipsDialogue
 {
 	public class Dlg_SetDelay : ChipSettingsForm
 	{
-		private IContainer components;
-
 		private TextBox txt_delay = new TextBox();
 
 		public TextBox TxtDelay
@@ -92,18 +89,8 @@ namespace ChipsDialogue
 			return new Dlg_SetDelay();
 		}
 
-		protected override void Dispose(bool disposing)
-		{
-			if (disposing && components != null)
-			{
-				components.Dispose();
-			}
-			base.Dispose(disposing);
-		}
-
 		private void InitializeComponent()
 		{
-			this.components = new Container();
 			this.AutoScaleMode = AutoScaleMode.None;
 			this.Text = "Dlg_SetDelay";
 		}

@@ -8,7 +8,6 @@
  * MainFrame.mChip, run FunctionDlgRenew and close. Escape closes without any of those steps.
  */
 using System;
-using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -18,8 +17,6 @@ namespace ChipsDialogue
 {
 	public class Dlg_SetDirection : ChipSettingsForm
 	{
-		private IContainer components;
-
 		private CheckBox[] chk_motor = new CheckBox[4];
 
 		private ComboBox[] com_speed = new ComboBox[4];
@@ -183,18 +180,8 @@ namespace ChipsDialogue
 			return new Dlg_SetDirection();
 		}
 
-		protected override void Dispose(bool disposing)
-		{
-			if (disposing && components != null)
-			{
-				components.Dispose();
-			}
-			base.Dispose(disposing);
-		}
-
 		private void InitializeComponent()
 		{
-			this.components = new Container();
 			this.AutoScaleMode = AutoScaleMode.None;
 			this.Text = "Dlg_SetDirection";
 		}

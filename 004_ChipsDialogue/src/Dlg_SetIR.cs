@@ -7,7 +7,6 @@
  * choices through ComIr.
  */
 using System;
-using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -17,8 +16,6 @@ namespace ChipsDialogue
 {
 	public class Dlg_SetIR : ChipSettingsForm
 	{
-		private IContainer components;
-
 		/// <summary>
 		/// [0] input port, [1] state ("ON" or "OFF").
 		/// </summary>
@@ -73,18 +70,8 @@ namespace ChipsDialogue
 			return new Dlg_SetIR();
 		}
 
-		protected override void Dispose(bool disposing)
-		{
-			if (disposing && components != null)
-			{
-				components.Dispose();
-			}
-			base.Dispose(disposing);
-		}
-
 		private void InitializeComponent()
 		{
-			this.components = new Container();
 			this.AutoScaleMode = AutoScaleMode.None;
 			this.Text = "Dlg_SetIR";
 		}

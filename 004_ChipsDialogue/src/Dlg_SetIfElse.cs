@@ -10,7 +10,6 @@
  * without any of those steps.
  */
 using System;
-using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -20,8 +19,6 @@ namespace ChipsDialogue
 {
 	public class Dlg_SetIfElse : ChipSettingsForm
 	{
-		private IContainer components;
-
 		/// <summary>
 		/// [0] input port, [1] left variable, [2] right operand ("Value" or a variable).
 		/// </summary>
@@ -232,18 +229,8 @@ namespace ChipsDialogue
 			return new Dlg_SetIfElse();
 		}
 
-		protected override void Dispose(bool disposing)
-		{
-			if (disposing && components != null)
-			{
-				components.Dispose();
-			}
-			base.Dispose(disposing);
-		}
-
 		private void InitializeComponent()
 		{
-			this.components = new Container();
 			this.AutoScaleMode = AutoScaleMode.None;
 			this.Text = "Dlg_SetIfElse";
 		}

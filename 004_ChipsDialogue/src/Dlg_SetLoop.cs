@@ -5,7 +5,6 @@
  * steps. Callers read and set the count through TxtLoop.
  */
 using System;
-using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -15,8 +14,6 @@ namespace ChipsDialogue
 {
 	public class Dlg_SetLoop : ChipSettingsForm
 	{
-		private IContainer components;
-
 		private TextBox txt_loop = new TextBox();
 
 		public TextBox TxtLoop
@@ -76,18 +73,8 @@ namespace ChipsDialogue
 			return new Dlg_SetLoop();
 		}
 
-		protected override void Dispose(bool disposing)
-		{
-			if (disposing && components != null)
-			{
-				components.Dispose();
-			}
-			base.Dispose(disposing);
-		}
-
 		private void InitializeComponent()
 		{
-			this.components = new Container();
 			this.AutoScaleMode = AutoScaleMode.None;
 			this.Text = "Dlg_SetLoop";
 		}

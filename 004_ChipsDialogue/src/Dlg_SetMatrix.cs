@@ -8,7 +8,6 @@
  * Escape closes without any of those steps.
  */
 using System;
-using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -18,8 +17,6 @@ namespace ChipsDialogue
 {
 	public class Dlg_SetMatrix : ChipSettingsForm
 	{
-		private IContainer components;
-
 		/// <summary>
 		/// Cell size and gap of the grid in pixels.
 		/// </summary>
@@ -178,18 +175,8 @@ namespace ChipsDialogue
 			return new Dlg_SetMatrix();
 		}
 
-		protected override void Dispose(bool disposing)
-		{
-			if (disposing && components != null)
-			{
-				components.Dispose();
-			}
-			base.Dispose(disposing);
-		}
-
 		private void InitializeComponent()
 		{
-			this.components = new Container();
 			this.AutoScaleMode = AutoScaleMode.None;
 			this.Text = "Dlg_SetMatrix";
 		}

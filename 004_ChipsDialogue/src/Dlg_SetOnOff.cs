@@ -7,7 +7,6 @@
  * without any of those steps.
  */
 using System;
-using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -17,8 +16,6 @@ namespace ChipsDialogue
 {
 	public class Dlg_SetOnOff : ChipSettingsForm
 	{
-		private IContainer components;
-
 		/// <summary>
 		/// true for the On chip, false for the Off chip.
 		/// </summary>
@@ -100,18 +97,8 @@ namespace ChipsDialogue
 			return new Dlg_SetOnOff(mOnFlag);
 		}
 
-		protected override void Dispose(bool disposing)
-		{
-			if (disposing && components != null)
-			{
-				components.Dispose();
-			}
-			base.Dispose(disposing);
-		}
-
 		private void InitializeComponent()
 		{
-			this.components = new Container();
 			this.AutoScaleMode = AutoScaleMode.None;
 			this.Text = "Dlg_SetOnOff";
 		}
