@@ -9,7 +9,6 @@ using System;
 using System.Collections.Generic;
 using System.IO.Ports;
 using System.Reflection;
-using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -211,19 +210,12 @@ namespace Tests
         public Action<string> OnMessage;
         public readonly List<string> Messages = new List<string>();
 
-        readonly int mMaster, mSlave;
-        readonly string mPath;
+        readonly Pty mPty = new Pty();
         readonly Thread mUi, mModuleThread, mPump, mWatcher;
         volatile bool mStop, mStopWatcher;
 
         public ModuleRig()
         {
-            mMaster = posix_openpt(0x902); // O_RDWR | O_NOCTTY | O_NONBLOCK
-            grantpt(mMaster);
-            unlockpt(mMaster);
-            mPath = Marshal.PtrToStringAnsi(ptsname(mMaster));
-            mSlave = open(mPath, 0x102); // held open so the master never reads EIO between opens
-
             var shown = new ManualResetEventSlim();
             mUi = new Thread(() =>
             {
@@ -254,7 +246,7 @@ namespace Tests
             {
                 var combo = (ComboBox)Field(Form, "mPortCombo");
                 combo.Items.Clear();
-                combo.Items.Add(mPath);
+                combo.Items.Add(mPty.Path);
                 combo.SelectedIndex = 0;
             });
             Wait(() => { var t = (Thread)Field(Comm, "mSquenceProcess"); return t == null || !t.IsAlive; }, "port pick");
@@ -289,20 +281,18 @@ namespace Tests
         {
             var line = new StringBuilder();
             var buf = new byte[256];
-            var tio = new byte[64];
             while (!mStop)
             {
-                int n = (int)read(mMaster, buf, (IntPtr)buf.Length);
+                int n = mPty.Read(buf);
                 if (n <= 0) { Thread.Sleep(5); continue; }
                 for (int i = 0; i < n; i++)
                 {
                     if (buf[i] != '\r') { line.Append((char)buf[i]); continue; }
-                    tcgetattr(mMaster, tio);
                     var module = Current;
-                    if (module != null && SpeedOf(cfgetospeed(tio)) == module.Baud)
+                    if (module != null && SpeedOf(mPty.Speed()) == module.Baud)
                     {
                         byte[] answer = Encoding.ASCII.GetBytes(module.Answer(line.ToString()));
-                        write(mMaster, answer, (IntPtr)answer.Length);
+                        mPty.Write(answer);
                     }
                     line.Clear();
                 }
@@ -386,19 +376,7 @@ namespace Tests
             mUi.Join(5000);
             mStopWatcher = true;
             mWatcher.Join(2000);
-            close(mSlave);
-            close(mMaster);
+            mPty.Dispose();
         }
-
-        [DllImport("libc")] static extern int posix_openpt(int flags);
-        [DllImport("libc")] static extern int grantpt(int fd);
-        [DllImport("libc")] static extern int unlockpt(int fd);
-        [DllImport("libc")] static extern IntPtr ptsname(int fd);
-        [DllImport("libc")] static extern int open(string path, int flags);
-        [DllImport("libc")] static extern int close(int fd);
-        [DllImport("libc")] static extern IntPtr read(int fd, byte[] buf, IntPtr count);
-        [DllImport("libc")] static extern IntPtr write(int fd, byte[] buf, IntPtr count);
-        [DllImport("libc")] static extern int tcgetattr(int fd, byte[] termios);
-        [DllImport("libc")] static extern uint cfgetospeed(byte[] termios);
     }
 }

@@ -10,7 +10,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Resources;
-using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using ISPDownload;
@@ -209,20 +208,15 @@ namespace Tests
         sealed class Programmer : IDisposable
         {
             public readonly ISPDownloader Isp;
-            readonly int mMaster, mSlave;
+            readonly Pty mPty = new Pty();
             public bool Corrupt;
 
             public Programmer()
             {
                 if (MainFrame.mResource == null)
                     MainFrame.mResource = new ResourceManager("NewRogic.ENG", typeof(MainFrame).Assembly);
-                mMaster = posix_openpt(0x902); // O_RDWR | O_NOCTTY | O_NONBLOCK
-                grantpt(mMaster);
-                unlockpt(mMaster);
-                string path = Marshal.PtrToStringAnsi(ptsname(mMaster));
-                mSlave = open(path, 0x102);
                 Isp = new ISPDownloader(Hex);
-                Isp.mIsp.PortName = path;
+                Isp.mIsp.PortName = mPty.Path;
                 Isp.mIsp.Open();
             }
 
@@ -233,7 +227,7 @@ namespace Tests
                 for (int i = 0; i < 200 && have < n; i++)
                 {
                     var buf = new byte[n - have];
-                    int r = (int)read(mMaster, buf, (IntPtr)buf.Length);
+                    int r = mPty.Read(buf);
                     if (r > 0) { Array.Copy(buf, 0, got, have, r); have += r; }
                     else Thread.Sleep(10);
                 }
@@ -249,7 +243,7 @@ namespace Tests
                 frame.Add(frame.Aggregate((byte)0, (x, b) => (byte)(x ^ b)));
                 if (Corrupt)
                     frame[frame.Count - 1] ^= 0xFF;
-                write(mMaster, frame.ToArray(), (IntPtr)frame.Count);
+                mPty.Write(frame.ToArray());
                 for (int i = 0; i < 200 && Isp.mIsp.BytesToRead < frame.Count; i++)
                     Thread.Sleep(5);
                 EditorSupport.Call(Isp, "Isp_DataReceived", null, null);
@@ -259,18 +253,8 @@ namespace Tests
             {
                 Isp.mIsp.Close();
                 Isp.Dispose();
-                close(mSlave);
-                close(mMaster);
+                mPty.Dispose();
             }
-
-            [DllImport("libc")] static extern int posix_openpt(int flags);
-            [DllImport("libc")] static extern int grantpt(int fd);
-            [DllImport("libc")] static extern int unlockpt(int fd);
-            [DllImport("libc")] static extern IntPtr ptsname(int fd);
-            [DllImport("libc")] static extern int open(string path, int flags);
-            [DllImport("libc")] static extern int close(int fd);
-            [DllImport("libc")] static extern IntPtr read(int fd, byte[] buf, IntPtr count);
-            [DllImport("libc")] static extern IntPtr write(int fd, byte[] buf, IntPtr count);
         }
     }
 }
