@@ -49,7 +49,7 @@ namespace Tests
                 x.ArrayMatrix[4, 6] = 3;
                 x.FlagRotate = 1;
             }, null, "70 05 01 00 00 00 40 00 04 00 00 40", "ROTATE 1",
-            () => Assert.Equal(1, ((Dlg_SetMatrix)Chip(50).GetDialog).FlagRotate));
+            () => Assert.Equal(1, ((Dlg_SetMatrix)EditorSupport.Chip(50).GetDialog).FlagRotate));
         }
 
         [Fact]
@@ -178,15 +178,7 @@ namespace Tests
 
         static MainFrame Open(string body)
         {
-            Directory.CreateDirectory(Dir);
-            string rpj = Path.Combine(Dir, "in.rpj");
-            File.WriteAllText(rpj, "RogicCode\n004\nMAIN\n{\n" + body + "\n}\n");
-            return EditorSupport.StartEditor(rpj);
-        }
-
-        static BaseChip Chip(int kind)
-        {
-            return MainFrame.mLinkedChipArray.Cast<BaseChip>().First(c => c.GetSubChipKind == kind);
+            return EditorSupport.StartWith(Dir, "MAIN\n{\n" + body + "\n}\n");
         }
 
         /// <summary>
@@ -195,7 +187,7 @@ namespace Tests
         /// </summary>
         static void Edit(MainFrame form, int kind, Action<BaseForm> step)
         {
-            Rectangle r = Chip(kind).GetRect;
+            Rectangle r = EditorSupport.Chip(kind).GetRect;
             var at = new MouseEventArgs(MouseButtons.Left, 1, r.Right - 9, r.Top + 9, 0);
             EditorSupport.Call(form, "MainFrame_MouseMove", form, at);
             Exception error = null;

@@ -10,6 +10,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Garvoro.ClientArea.BaseChip;
 using NewRogic;
 using Xunit;
 
@@ -35,6 +36,21 @@ namespace Tests
             form.Show();
             Application.DoEvents();
             return form;
+        }
+
+        /// <summary>Writes the program (the .rpj after its two header lines) to dir/in.rpj and starts the editor with it.</summary>
+        public static MainFrame StartWith(string dir, string program)
+        {
+            Directory.CreateDirectory(dir);
+            string rpj = Path.Combine(dir, "in.rpj");
+            File.WriteAllText(rpj, "RogicCode\n004\n" + program);
+            return StartEditor(rpj);
+        }
+
+        /// <summary>The first chip of the kind on the main chain.</summary>
+        public static BaseChip Chip(int kind)
+        {
+            return MainFrame.mLinkedChipArray.Cast<BaseChip>().First(c => c.GetSubChipKind == kind);
         }
 
         /// <summary>

@@ -30,7 +30,7 @@ namespace Tests
         public void DeletingFunctionPassesOverBreakWithoutSecondArray()
         {
             // The Break inside the While has no chip lists: the delete walks into it (CountEx of null).
-            MainFrame form = Open("FUNCTION F\n{\nPORT_ON 1\n}\nMAIN\n{\nWHILE\n{\nBREAK\n}\nCALL F\n}\n");
+            MainFrame form = EditorSupport.StartWith(Dir, "FUNCTION F\n{\nPORT_ON 1\n}\nMAIN\n{\nWHILE\n{\nBREAK\n}\nCALL F\n}\n");
             try
             {
                 EditorSupport.Call(form, "BaseFunction_MouseClick", form, Left);
@@ -38,8 +38,8 @@ namespace Tests
                 BaseChipImg tile = MainFrame.mSelectButton.Cast<BaseChipImg>().Single(t => t.Name.ToString() == "F");
                 EditorSupport.Call(form, "MainFrame_MouseDown", form, new MouseEventArgs(MouseButtons.Left, 1, tile.GetRect.Right - 9, tile.GetRect.Top + 9, 0));
                 Assert.Equal(new[] { 0, 120, 190 }, Kinds(MainFrame.mLinkedChipArray));
-                Assert.Null(Chip(190).NextChip);
-                Assert.Equal(new[] { 110 }, Kinds(Chip(120).FirstArray));
+                Assert.Null(EditorSupport.Chip(190).NextChip);
+                Assert.Equal(new[] { 110 }, Kinds(EditorSupport.Chip(120).FirstArray));
                 Assert.DoesNotContain(tile, MainFrame.mSelectButton.Cast<BaseChipImg>());
             }
             finally { form.Dispose(); }
@@ -48,7 +48,7 @@ namespace Tests
         [Fact]
         public void DownloadStopsWhenNoPortAnswers()
         {
-            MainFrame form = Open("MAIN\n{\nPORT_ON 1\n}\n");
+            MainFrame form = EditorSupport.StartWith(Dir, "MAIN\n{\nPORT_ON 1\n}\n");
             try
             {
                 MainFrame.mForcedPortOpen = true;
@@ -64,20 +64,20 @@ namespace Tests
         [Fact]
         public void RubberBandSelectsNestedContainerAndDeleteRelinksAroundIt()
         {
-            MainFrame form = Open("MAIN\n{\nPORT_ON 1\nWHILE\n{\nLOOP 2\n{\nPORT_ON 2\nBREAK\n}\nPORT_OFF 1\n}\nPORT_OFF 3\n}\n");
+            MainFrame form = EditorSupport.StartWith(Dir, "MAIN\n{\nPORT_ON 1\nWHILE\n{\nLOOP 2\n{\nPORT_ON 2\nBREAK\n}\nPORT_OFF 1\n}\nPORT_OFF 3\n}\n");
             try
             {
-                BaseChip loop = (BaseChip)Chip(120).FirstArray[0];
-                Band(form, Chip(120).GetRect);
-                Assert.Contains(loop.EndChip, Nested(Chip(120)));
-                Assert.All(Nested(Chip(120)).Concat(new[] { Chip(190) }), c => Assert.True(c.SelectFlag, c.GetType().Name));
+                BaseChip loop = (BaseChip)EditorSupport.Chip(120).FirstArray[0];
+                Band(form, EditorSupport.Chip(120).GetRect);
+                Assert.Contains(loop.EndChip, Nested(EditorSupport.Chip(120)));
+                Assert.All(Nested(EditorSupport.Chip(120)).Concat(new[] { EditorSupport.Chip(190) }), c => Assert.True(c.SelectFlag, c.GetType().Name));
                 Band(form, new Rectangle(600, 100, 50, 50));
-                Assert.All(Nested(Chip(120)).Concat(new[] { Chip(120), Chip(190) }), c => Assert.False(c.SelectFlag, c.GetType().Name));
-                Band(form, Chip(120).GetRect);
+                Assert.All(Nested(EditorSupport.Chip(120)).Concat(new[] { EditorSupport.Chip(120), EditorSupport.Chip(190) }), c => Assert.False(c.SelectFlag, c.GetType().Name));
+                Band(form, EditorSupport.Chip(120).GetRect);
                 EditorSupport.Call(form, "ProcessCmdKey", new Message(), Keys.Delete);
                 Assert.Equal(new[] { 0, 60, 70 }, Kinds(MainFrame.mLinkedChipArray));
-                Assert.Same(Chip(70), Chip(60).NextChip);
-                Assert.Same(Chip(60), Chip(70).PreChip);
+                Assert.Same(EditorSupport.Chip(70), EditorSupport.Chip(60).NextChip);
+                Assert.Same(EditorSupport.Chip(60), EditorSupport.Chip(70).PreChip);
             }
             finally { form.Dispose(); }
         }
@@ -92,7 +92,7 @@ namespace Tests
         public void SensorBlocksCloseTheirJumps(string sensor, string code)
         {
             // Both end chips are in the byte-code switch; only the colour sensor pushes a jump to patch.
-            MainFrame form = Open("MAIN\n{\n" + sensor + "\n}\n");
+            MainFrame form = EditorSupport.StartWith(Dir, "MAIN\n{\n" + sensor + "\n}\n");
             try { Assert.StartsWith(code + " 00", Bytes(form)); }
             finally { form.Dispose(); }
         }
@@ -129,7 +129,7 @@ namespace Tests
         [Fact]
         public void RemoteKeysStayWithChipThroughSaveAndReachByteCode()
         {
-            MainFrame form = Open("MAIN\n{\nREMOCON8Key (INPUT_PORT 7)\n{\nKEY8\n}\n}\n");
+            MainFrame form = EditorSupport.StartWith(Dir, "MAIN\n{\nREMOCON8Key (INPUT_PORT 7)\n{\nKEY8\n}\n}\n");
             try
             {
                 // UP, then DOWN (a second direction key) is refused, V, then X (a third key) is
@@ -140,7 +140,7 @@ namespace Tests
                         EditorSupport.Call(d.GetImgButton[key], "RCImageButton_MouseDown", d, Left);
                     EditorSupport.Call(d, "pic_OK_Click", d, EventArgs.Empty);
                 });
-                Assert.Equal(new[] { 3, 4 }, Pressed((Dlg_SetRemocon8Key)Chip(151).GetDialog));
+                Assert.Equal(new[] { 3, 4 }, Pressed((Dlg_SetRemocon8Key)EditorSupport.Chip(151).GetDialog));
                 string code = Bytes(form);
                 Assert.Contains(" 23 40 24 18 03 ", " " + code);
                 string file = Path.Combine(Dir, "out.rpj");
@@ -157,7 +157,7 @@ namespace Tests
                     EditorSupport.Call(d.GetImgButton[0], "RCImageButton_MouseDown", d, Left);
                     Assert.Equal(new[] { 3 }, Pressed(d));
                 });
-                Assert.Equal(new[] { 3, 4 }, Pressed((Dlg_SetRemocon8Key)Chip(151).GetDialog));
+                Assert.Equal(new[] { 3, 4 }, Pressed((Dlg_SetRemocon8Key)EditorSupport.Chip(151).GetDialog));
             }
             finally { form.Dispose(); }
         }
@@ -195,19 +195,6 @@ namespace Tests
             finally { form.Dispose(); }
         }
 
-        static MainFrame Open(string program)
-        {
-            Directory.CreateDirectory(Dir);
-            string rpj = Path.Combine(Dir, "in.rpj");
-            File.WriteAllText(rpj, "RogicCode\n004\n" + program);
-            return EditorSupport.StartEditor(rpj);
-        }
-
-        static BaseChip Chip(int kind)
-        {
-            return MainFrame.mLinkedChipArray.Cast<BaseChip>().First(c => c.GetSubChipKind == kind);
-        }
-
         static int[] Kinds(ArrayList list)
         {
             return list.Cast<BaseChip>().Select(c => c.GetSubChipKind).ToArray();
@@ -238,7 +225,7 @@ namespace Tests
         /// <summary>Opens the 8-key chip's dialog through its settings spot; step gets the dialog.</summary>
         static void Remote8(MainFrame form, Action<Dlg_SetRemocon8Key> step)
         {
-            Rectangle r = Chip(151).GetRect;
+            Rectangle r = EditorSupport.Chip(151).GetRect;
             var at = new MouseEventArgs(MouseButtons.Left, 1, r.Right - 9, r.Top + 9, 0);
             EditorSupport.Call(form, "MainFrame_MouseMove", form, at);
             With(() => EditorSupport.Call(form, "MainFrame_MouseDown", form, at), step);

@@ -56,20 +56,20 @@ namespace Tests
                     EditorSupport.Answering(() => form.Menu_File_Save(true), DialogResult.OK);
                     form.Menu_File_Open(Path.Combine(Dir, "out.rpj"));
                 }
-                Assert.Equal(new[] { true, false, true, false, false }, ((On)Chip(60)).GetOnOffDlg.ChkFlag);
-                Assert.Equal(new[] { false, true, false, true, false }, ((Off)Chip(70)).GetOnOffDlg.ChkFlag);
-                Assert.Equal(new[] { true, false, true, false, false }, ((RemoteControl)Chip(150)).GetRemoteControlDlg.ImgFlag);
-                var key8 = ((RemoteControl8Key)Chip(151)).GetRemoteControlDlg;
+                Assert.Equal(new[] { true, false, true, false, false }, ((On)EditorSupport.Chip(60)).GetOnOffDlg.ChkFlag);
+                Assert.Equal(new[] { false, true, false, true, false }, ((Off)EditorSupport.Chip(70)).GetOnOffDlg.ChkFlag);
+                Assert.Equal(new[] { true, false, true, false, false }, ((RemoteControl)EditorSupport.Chip(150)).GetRemoteControlDlg.ImgFlag);
+                var key8 = ((RemoteControl8Key)EditorSupport.Chip(151)).GetRemoteControlDlg;
                 Assert.Equal(new[] { 1, 4 }, Enumerable.Range(0, 8).Where(key8.getPressedKey));
-                Assert.Equal(new[] { 0, 10 }, Pressed(((BluetoothControl)Chip(152)).GetRemoteControlDlg.ImgFlag));
-                Assert.Equal(new[] { 2, 11 }, Pressed(((BluetoothControl10Key)Chip(153)).GetRemoteControlDlg.ImgFlag));
-                Assert.True(((IfElse)Chip(140)).GetIfElseDlg.ChkFlag);
-                Assert.Equal(100, ((BaseChip)Chip(140).FirstArray[0]).GetSubChipKind);
+                Assert.Equal(new[] { 0, 10 }, Pressed(((BluetoothControl)EditorSupport.Chip(152)).GetRemoteControlDlg.ImgFlag));
+                Assert.Equal(new[] { 2, 11 }, Pressed(((BluetoothControl10Key)EditorSupport.Chip(153)).GetRemoteControlDlg.ImgFlag));
+                Assert.True(((IfElse)EditorSupport.Chip(140)).GetIfElseDlg.ChkFlag);
+                Assert.Equal(100, ((BaseChip)EditorSupport.Chip(140).FirstArray[0]).GetSubChipKind);
                 var calc = MainFrame.mLinkedChipArray.OfType<Calculate>().Select(c => c.GetCalculateDlg).ToArray();
                 Assert.Equal("b", calc[0].ComCal[1].Text);
                 Assert.Equal(1, calc[1].ComCal[1].SelectedIndex);
                 Assert.Equal("0", calc[1].TxtCal[1].Text);
-                Assert.Equal(4, ((ColorSensor)Chip(164)).GetColorSensorDlg.ComboColor.SelectedIndex);
+                Assert.Equal(4, ((ColorSensor)EditorSupport.Chip(164)).GetColorSensorDlg.ComboColor.SelectedIndex);
             }
             finally
             {
@@ -196,15 +196,7 @@ namespace Tests
 
         static MainFrame Open(string body)
         {
-            Directory.CreateDirectory(Dir);
-            string rpj = Path.Combine(Dir, "in.rpj");
-            File.WriteAllText(rpj, "RogicCode\n004\nMAIN\n{\n" + body + "\n}\n");
-            return EditorSupport.StartEditor(rpj);
-        }
-
-        static BaseChip Chip(int kind)
-        {
-            return MainFrame.mLinkedChipArray.Cast<BaseChip>().First(c => c.GetSubChipKind == kind);
+            return EditorSupport.StartWith(Dir, "MAIN\n{\n" + body + "\n}\n");
         }
 
         static IEnumerable<int> Pressed(bool[] keys)
