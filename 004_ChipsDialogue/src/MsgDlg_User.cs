@@ -10,8 +10,6 @@ namespace ChipsDialogue
 {
 	public class MsgDlg_User : Form
 	{
-		private System.ComponentModel.IContainer components = null;
-
 		private Button btn_OK = new Button();
 
 		public MsgDlg_User()
@@ -28,18 +26,8 @@ namespace ChipsDialogue
 			CancelButton = btn_OK;
 		}
 
-		protected override void Dispose(bool disposing)
-		{
-			if (disposing && (components != null))
-			{
-				components.Dispose();
-			}
-			base.Dispose(disposing);
-		}
-
 		private void InitializeComponent()
 		{
-			this.components = new System.ComponentModel.Container();
 			this.AutoScaleMode = AutoScaleMode.None;
 			this.ClientSize = new Size(300, 150);
 			this.FormBorderStyle = FormBorderStyle.FixedDialog;
