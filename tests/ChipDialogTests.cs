@@ -92,6 +92,22 @@ namespace Tests
             }, "if(a > -5)", "51 00 54 FB 40", "IF     (a > -5)");
         }
 
+        /// <summary>An If comparing two variables that Var chips made reopens with both, in the chip and in its dialog.</summary>
+        [Fact]
+        public void IfComparingTwoVariablesReopensWithBoth()
+        {
+            MainFrame form = Open("VAR    cnt = 0\nVAR    lim = 0\nIF     (lim == cnt)\n{\n}\nelse\n{\n}");
+            try
+            {
+                form.Refresh();
+                Assert.Equal("lim == cnt", EditorSupport.Chip(140).ChipInfo.ToString());
+                string[] chosen = null;
+                Check(form, 140, d => chosen = ((Dlg_SetIfElse)d).ComIfElse.Skip(1).Select(c => c.Text).ToArray(), "if(lim == cnt)", "51 01 53 00 42", "IF     (lim == cnt)");
+                Assert.Equal(new[] { "lim", "cnt" }, chosen);
+            }
+            finally { form.Dispose(); }
+        }
+
         [Fact]
         public void IRSetsPortAndState()
         {

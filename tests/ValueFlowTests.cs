@@ -27,8 +27,8 @@ namespace Tests
         /// <summary>
         /// A program opened with the Korean strings (localized colour names) is written and read
         /// back through the .rpj file, or through SnapShot by a comment added, Ctrl+Z and Ctrl+Y:
-        /// port and key lists, a bare IF, a constant then a variable, a constant 0 and the colour
-        /// must all come back.
+        /// port and key lists, a bare IF, an IF of two variables, a constant then a variable, a
+        /// constant 0 and the colour must all come back.
         /// </summary>
         [Theory]
         [InlineData(false)]
@@ -37,7 +37,7 @@ namespace Tests
         {
             MainFrame form = Open("VAR    a = 3\nVAR    b = 4\nPORT_ON    1  3\nPORT_OFF    2  4\n" +
                 "REMOCON    (INPUT_PORT 1)\n{\nKEY  1  3\n}\nREMOCON8Key    (INPUT_PORT 1)\n{\nKEY8  2  5\n}\n" +
-                "BTREMOCON\n{\nBTKEY  1  11\n}\nBTREMOCON10\n{\nBT10KEY  3  12\n}\nIF\n{\nDELAY    1.0\n}\nelse\n{\n}\n" +
+                "BTREMOCON\n{\nBTKEY  1  11\n}\nBTREMOCON10\n{\nBT10KEY  3  12\n}\nIF\n{\nDELAY    1.0\n}\nelse\n{\n}\nIF     (b == a)\n{\n}\nelse\n{\n}\n" +
                 "CALCULATE    a = 5 + b\nCALCULATE    a = 5 + 0\nColor_SENSOR (INPUT_PORT 2) Blue\n{\n}");
             ResourceManager strings = MainFrame.mResource;
             try
@@ -65,6 +65,7 @@ namespace Tests
                 Assert.Equal(new[] { 2, 11 }, Pressed(((BluetoothControl10Key)EditorSupport.Chip(153)).GetRemoteControlDlg.ImgFlag));
                 Assert.True(((IfElse)EditorSupport.Chip(140)).GetIfElseDlg.ChkFlag);
                 Assert.Equal(100, ((BaseChip)EditorSupport.Chip(140).FirstArray[0]).GetSubChipKind);
+                Assert.Equal(new[] { "b", "a" }, MainFrame.mLinkedChipArray.OfType<IfElse>().Last().GetIfElseDlg.ComIfElse.Skip(1).Select(c => c.Text));
                 var calc = MainFrame.mLinkedChipArray.OfType<Calculate>().Select(c => c.GetCalculateDlg).ToArray();
                 Assert.Equal("b", calc[0].ComCal[1].Text);
                 Assert.Equal(1, calc[1].ComCal[1].SelectedIndex);

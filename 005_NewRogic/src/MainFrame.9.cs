@@ -59,8 +59,17 @@ namespace NewRogic
                 else
                 {
                     tem_ifelse.GetIfElseDlg.ChkFlag = true;
-                    tem_ifelse.GetIfElseDlg.ComIfElse[1].Items.Add(str_list[List_Head]);
-                    tem_ifelse.GetIfElseDlg.ComIfElse[2].Items.Add(str_list[List_Head]);
+                    foreach (VarInformation num in mVarArray)
+                    {
+                        tem_ifelse.GetIfElseDlg.ComIfElse[1].Items.Add(num.mName);
+                        tem_ifelse.GetIfElseDlg.ComIfElse[2].Items.Add(num.mName);
+                    }
+                    if (!mVarArray.Cast<VarInformation>().Any(num => num.mName == str_list[List_Head]))
+                    {
+                        mVarArray.Add(new VarInformation(0, str_list[List_Head]));
+                        tem_ifelse.GetIfElseDlg.ComIfElse[1].Items.Add(str_list[List_Head]);
+                        tem_ifelse.GetIfElseDlg.ComIfElse[2].Items.Add(str_list[List_Head]);
+                    }
                     tem_ifelse.GetIfElseDlg.ComIfElse[1].SelectedItem = str_list[List_Head];
                     List_Head++;
                     switch (str_list[List_Head])

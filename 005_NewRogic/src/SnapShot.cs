@@ -1968,8 +1968,17 @@ namespace NewRogic
                 else
                 {
                     tempChip.GetIfElseDlg.ChkFlag = true;
-                    tempChip.GetIfElseDlg.ComIfElse[1].Items.Add(mStrParsedList[mListHead]);
-                    tempChip.GetIfElseDlg.ComIfElse[2].Items.Add(mStrParsedList[mListHead]);
+                    foreach (MainFrame.VarInformation item in MainFrame.mVarArray)
+                    {
+                        tempChip.GetIfElseDlg.ComIfElse[1].Items.Add(item.mName);
+                        tempChip.GetIfElseDlg.ComIfElse[2].Items.Add(item.mName);
+                    }
+                    if (!MainFrame.mVarArray.Cast<MainFrame.VarInformation>().Any(item => item.mName == mStrParsedList[mListHead]))
+                    {
+                        MainFrame.mVarArray.Add(new MainFrame.VarInformation(0, mStrParsedList[mListHead]));
+                        tempChip.GetIfElseDlg.ComIfElse[1].Items.Add(mStrParsedList[mListHead]);
+                        tempChip.GetIfElseDlg.ComIfElse[2].Items.Add(mStrParsedList[mListHead]);
+                    }
                     tempChip.GetIfElseDlg.ComIfElse[1].SelectedItem = mStrParsedList[mListHead];
                     mListHead++;
                     switch (mStrParsedList[mListHead])
