@@ -190,6 +190,7 @@ namespace Tests
                     : FileMenu(form, 4, DialogResult.Yes, DialogResult.OK, DialogResult.Yes, DialogResult.Yes);
                 Assert.Equal(new[] { "STR_CONTROL_SAVE", "STR_SAVE", "STR_CONTROL_EXIT" }.Select(MainFrame.mResource.GetString), seen);
                 Assert.True(File.Exists(file));
+                Application.DoEvents();
                 Assert.True(closed);
             }
             finally { form.Dispose(); }

@@ -275,10 +275,12 @@ namespace ChipsDialogue
 					{
 						DialogResult dlgResult = MessageBox.Show(MainFrame.mResource.GetString("STR_CONTROL_EXIT"), MainFrame.mResource.GetString("STR_EXIT"), MessageBoxButtons.YesNo, MessageBoxIcon.Hand);
 						// '예'를 클릭했을 시.
+						// MainFrame closes once this menu's modal loop has ended: Mono's main loop does not end
+						// when its form is closed inside a nested modal loop
 						if (dlgResult == DialogResult.Yes)
 						{
 							this.Close();
-							dlg_MainFrame.Close();
+							dlg_MainFrame.BeginInvoke(new MethodInvoker(dlg_MainFrame.Close));
 						}
 
 						break;
@@ -298,7 +300,7 @@ namespace ChipsDialogue
 					if (dlgResult1 == DialogResult.Yes)
 					{
 						this.Close();
-						dlg_MainFrame.Close();
+						dlg_MainFrame.BeginInvoke(new MethodInvoker(dlg_MainFrame.Close));
 					}
 					break;
 				default:
