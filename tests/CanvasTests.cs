@@ -313,7 +313,7 @@ namespace Tests
         }
 
         [Fact]
-        public void WheelAndScrollBarsMoveTheCanvasButNotAboveItsTop()
+        public void WheelMovesTheCanvasButNotAboveItsTop()
         {
             MainFrame f = Start();
             try
@@ -326,12 +326,58 @@ namespace Tests
                 Assert.Equal(new Point(280, 5), start.Location);
                 EditorSupport.Call(f, "MainFrame_MouseWheel", f, At(600, 400, 120));
                 Assert.Equal(new Point(280, 95), start.Location);
-                EditorSupport.Call(f, "HorizontalScroll_Scroll", f, new ScrollEventArgs(ScrollEventType.SmallIncrement, 0, 2));
-                Assert.Equal(new Point(220, 95), start.Location);
-                EditorSupport.Call(f, "VerticalScroll_Scroll", f, new ScrollEventArgs(ScrollEventType.SmallIncrement, 0, 1));
-                Assert.Equal(new Point(220, 5), start.Location);
             }
             finally { f.Dispose(); }
+        }
+
+        /// <summary>
+        /// Arrow clicks, a page click and a thumb drag on the real scroll bars (mouse messages posted
+        /// as the X server's come) move a loose chip by as many steps (90 down, 30 across) as the bar
+        /// moved, also after a wheel step, and a save after scrolling writes the chip's own position.
+        /// </summary>
+        [Fact]
+        public void ScrollBarsMoveTheChipsAsFarAsTheBarMoved()
+        {
+            string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "CanvasTests");
+            MainFrame f = EditorSupport.StartWith(dir, "MAIN\n{\n}\nPARTS\n{\nPOSITION 700 200\nDELAY    1.0\n}\n");
+            try
+            {
+                BaseChip delay = Chip(MainFrame.mUnLinkedChipArray, 0);
+                VScrollBar v = f.mVerticalScroll;
+                int bottom = v.Height - 8;
+                Press(v, 8, bottom, 8, bottom);
+                Assert.Equal(1, v.Value);
+                Assert.Equal(new Point(700, 110), delay.Location);
+                Press(v, 8, 8, 8, 8);
+                Assert.Equal(new Point(700, 200), delay.Location);
+                Press(v, 8, 20, 8, 60);
+                Assert.True(v.Value > 1);
+                Assert.Equal(new Point(700, 200 - 90 * v.Value), delay.Location);
+                int dragged = v.Value;
+                Press(v, 8, bottom - 20, 8, bottom - 20);
+                Assert.Equal(dragged + 1, v.Value);
+                Assert.Equal(new Point(700, 110 - 90 * dragged), delay.Location);
+                Press(f.mHorizontalScroll, f.mHorizontalScroll.Width - 8, 8, f.mHorizontalScroll.Width - 8, 8);
+                Assert.Equal(new Point(670, 110 - 90 * dragged), delay.Location);
+                EditorSupport.Call(f, "MainFrame_MouseWheel", f, At(600, 400, -120));
+                Press(v, 8, 8, 8, 8);
+                Assert.Equal(new Point(670, 110 - 90 * dragged), delay.Location);
+
+                string saved = System.IO.Path.Combine(dir, "out.rpj");
+                f.FileName = saved;
+                EditorSupport.Answering(() => f.Menu_File_Save(true), DialogResult.OK);
+                Assert.Contains("POSITION 700 200\n", System.IO.File.ReadAllText(saved).Replace("\r", ""));
+            }
+            finally { f.Dispose(); }
+        }
+
+        /// <summary>Presses the left button on the bar at x, y, moves to x1, y1 and releases there.</summary>
+        static void Press(Control bar, int x, int y, int x1, int y1)
+        {
+            EditorSupport.Post(bar, 0x0201, x, y);
+            if (x1 != x || y1 != y) EditorSupport.Post(bar, 0x0200, x1, y1);
+            EditorSupport.Post(bar, 0x0202, x1, y1);
+            Settle();
         }
     }
 }

@@ -331,24 +331,21 @@ namespace Tests
 
         /// <summary>
         /// File > Exit > Yes ends the main loop run as Program.Main runs it. The Exit item gets its
-        /// press and release posted as messages (Mono's XplatUI), as a click comes, not as a call from
-        /// inside the menu's loop.
+        /// press and release posted as messages, as a click comes, not as a call from inside the
+        /// menu's loop.
         /// </summary>
         [Fact]
         public void FileExitEndsTheMainLoop()
         {
-            Type xplat = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI");
-            Type msg = typeof(Control).Assembly.GetType("System.Windows.Forms.Msg");
-            MethodInfo post = xplat.GetMethod("PostMessage", BindingFlags.NonPublic | BindingFlags.Static, null, new[] { typeof(IntPtr), msg, typeof(IntPtr), typeof(IntPtr) }, null);
             var loop = new Thread(() =>
             {
                 MainFrame main = EditorSupport.StartEditor();
                 main.BeginInvoke((Action)(() => EditorSupport.Drive(() => Call(main, "FileMenu_MouseClick", main, At(1, 1)),
                     menu =>
                     {
-                        foreach (int button in new[] { 0x0201, 0x0202 })     // left button down, up
-                            post.Invoke(null, new object[] {
-                                ((PictureBox[])EditorSupport.Field(menu, "pic_Menu"))[4].Handle, Enum.ToObject(msg, button), IntPtr.Zero, (IntPtr)0x50005 });
+                        PictureBox exit = ((PictureBox[])EditorSupport.Field(menu, "pic_Menu"))[4];
+                        EditorSupport.Post(exit, 0x0201, 5, 5);
+                        EditorSupport.Post(exit, 0x0202, 5, 5);
                     },
                     EditorSupport.Answer(DialogResult.Yes))));
                 Application.Run(main);

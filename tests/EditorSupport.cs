@@ -111,6 +111,18 @@ namespace Tests
             return m.Invoke(target, args);
         }
 
+        /// <summary>
+        /// Posts a mouse message (0x0200 move, 0x0201 left down, 0x0202 left up) at x, y to the
+        /// control through Mono's XplatUI, so that it comes from the message loop as a real one does.
+        /// </summary>
+        public static void Post(Control control, int message, int x, int y)
+        {
+            Type msg = typeof(Control).Assembly.GetType("System.Windows.Forms.Msg");
+            MethodInfo post = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI").GetMethod("PostMessage",
+                BindingFlags.NonPublic | BindingFlags.Static, null, new[] { typeof(IntPtr), msg, typeof(IntPtr), typeof(IntPtr) }, null);
+            post.Invoke(null, new object[] { control.Handle, Enum.ToObject(msg, message), (IntPtr)(message == 0x0202 ? 0 : 1), (IntPtr)((y << 16) | x) });
+        }
+
         public static object Field(object target, string name)
         {
             return target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static).GetValue(target);

@@ -215,6 +215,7 @@ namespace ChipsDialogue
 
 					dlg_MainFrame.mVerticalScroll.Value = 0;
 					dlg_MainFrame.mHorizontalScroll.Value = 0;
+					dlg_MainFrame.mHorizontalScrollPos = dlg_MainFrame.mVerticalScrollPos = 0;
 
 					MainFrame.mLinkedChipArray.Add(myBaseChip);		// 작업 영역 배열에 시작칩 추가.
 
@@ -253,6 +254,7 @@ namespace ChipsDialogue
 
 					dlg_MainFrame.mVerticalScroll.Value = 0;
 					dlg_MainFrame.mHorizontalScroll.Value = 0;
+					dlg_MainFrame.mHorizontalScrollPos = dlg_MainFrame.mVerticalScrollPos = 0;
 
 					// 파일 열기
 					dlg_MainFrame.Menu_File_Open();

@@ -76,9 +76,11 @@ namespace NewRogic
 		private void VerticalScroll_Scroll(Object sender, ScrollEventArgs e)
 		{
 			int num = 0;
-			if (e.OldValue != e.NewValue)
+			int oldValue = mVerticalScrollPos;
+			mVerticalScrollPos = e.NewValue;
+			if (oldValue != e.NewValue)
 			{
-				num = (e.OldValue - e.NewValue) / mVerticalScroll.SmallChange;
+				num = (oldValue - e.NewValue) / mVerticalScroll.SmallChange;
 				if (0 == num)
 				{
 					num = 1;
@@ -87,7 +89,7 @@ namespace NewRogic
 				{
 					num = -1 * num;
 				}
-				if (e.OldValue > e.NewValue)
+				if (oldValue > e.NewValue)
 				{
 					mWheelPosY = (num * WHEELYRATE);
 				}
@@ -113,9 +115,11 @@ namespace NewRogic
 		private void HorizontalScroll_Scroll(Object sender, ScrollEventArgs e)
 		{
 			int num = 0;
-			if (e.OldValue != e.NewValue)
+			int oldValue = mHorizontalScrollPos;
+			mHorizontalScrollPos = e.NewValue;
+			if (oldValue != e.NewValue)
 			{
-				num = (e.OldValue - e.NewValue) / mHorizontalScroll.SmallChange;
+				num = (oldValue - e.NewValue) / mHorizontalScroll.SmallChange;
 				if (0 == num)
 				{
 					num = 1;
@@ -124,7 +128,7 @@ namespace NewRogic
 				{
 					num = -1 * num;
 				}
-				if (e.OldValue > e.NewValue)
+				if (oldValue > e.NewValue)
 				{
 					mWheelPosX = (num * WHEELXRATE);
 				}

@@ -63,6 +63,9 @@ namespace NewRogic
 		#region Public Instances
 		public VScrollBar mVerticalScroll = new VScrollBar();
 		public HScrollBar mHorizontalScroll = new HScrollBar();
+		// the bar values the chips are shifted to; Mono's Scroll events carry OldValue -1, and one
+		// arrow click raises two of them
+		public int mVerticalScrollPos, mHorizontalScrollPos;
 		
 		private Point mMousePt = new Point();
 		private Point mDownPt = new Point();
@@ -292,6 +295,7 @@ namespace NewRogic
 
 				mHorizontalScroll.Value = 0;
 				mVerticalScroll.Value = 0;                   
+				mHorizontalScrollPos = mVerticalScrollPos = 0;
 
 				for(int i = 0; i < mCommentArray.Count; i++)
 				{
@@ -401,6 +405,7 @@ namespace NewRogic
                     Garvoro.ClientArea.BaseChip.BaseChip startChip = new Start();
                     mVerticalScroll.Value = 0;
                     mHorizontalScroll.Value = 0;
+                    mHorizontalScrollPos = mVerticalScrollPos = 0;
 					mLinkedChipArray.Add(startChip);
                     startChip.Draw(mGraphic, startChip.Location, startChip);
                     SaveFlag = true;
@@ -518,6 +523,7 @@ namespace NewRogic
 			isDrawBgImg = true;
 			ReDraw();
 			mWheelPosY = 0;
+			mVerticalScrollPos = mVerticalScroll.Value;
 		}
 		#endregion
 
