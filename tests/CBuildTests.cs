@@ -1,11 +1,14 @@
 /*
  * The RogicEditor window's C build and ISP download: the generated C of a canvas program built with
  * avr-gcc through the cmd stand-in (stubs/cmd, put on PATH here), the Download button and F8 handing
- * the built .hex to ISPDownloader, and ISPDownloader's frames, .hex reading and reply handling with
- * a programmer on a pseudo-terminal. Mono never raises DataReceived, so Reply calls the downloader's
- * Isp_DataReceived as the port would. Needs MONO_IOMAP=all, LD_PRELOAD=libptyioctl.so and an X display.
+ * the built .hex to ISPDownloader, F8 downloading it through the downloader's own port search,
+ * download and read-back into a programmer stand-in (ProgrammerRig, needs root), and ISPDownloader's
+ * frames, .hex reading and reply handling with a programmer on a pseudo-terminal. Mono never raises
+ * DataReceived, so Reply and ProgrammerRig call the downloader's Isp_DataReceived as the port would.
+ * Needs MONO_IOMAP=all, LD_PRELOAD=libptyioctl.so and an X display.
  */
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -87,9 +90,9 @@ namespace Tests
             finally { Close(f); }
         }
 
-        /// <summary>Under Mono the downloader's port search (started by its Load) would open the
-        /// machine's serial ports and wait through user32: it is detached while ShowDialog disables
-        /// the other windows, before the dialog loads.</summary>
+        /// <summary>The downloader's port search (started by its Load) would open the machine's
+        /// serial ports: it is detached while ShowDialog disables the other windows, before the
+        /// dialog loads.</summary>
         static void NoPortSearch(object sender, EventArgs e)
         {
             var d = (ISPDownloader)EditorSupport.Field(MainFrame.mRogicEditor, "mIspDownloader");
@@ -118,6 +121,61 @@ namespace Tests
                 Assert.Null(EditorSupport.Field(second, "mPortThread"));
             }
             finally { Close(f); }
+        }
+
+        /// <summary>
+        /// F8 in the editor's window after its Build: the downloader's own port search finds the
+        /// programmer stand-in, and its download and read-back leave the built hex in the
+        /// programmer's flash, with the fuses and the lock byte; the window reports completion.
+        /// </summary>
+        [Fact]
+        public void F8DownloadsTheBuiltHexIntoTheProgrammer()
+        {
+            MainFrame f = OpenEditor();
+            try
+            {
+                using (var programmer = new ProgrammerRig(40))
+                {
+                    ISPDownloader isp = null;
+                    Assert.Equal(new[] { "ISPDownloader", "Download Complete" }, BuildAndPressF8(d => isp = d, EditorSupport.Answer(DialogResult.OK)));
+                    byte[] image = File.ReadAllLines(Hex).Where(l => l.Substring(7, 2) == "00").SelectMany(l =>
+                        Enumerable.Range(0, Convert.ToInt32(l.Substring(1, 2), 16)).Select(i => Convert.ToByte(l.Substring(9 + 2 * i, 2), 16))).ToArray();
+                    Assert.True(image.Length > 100);
+                    Assert.Equal(image, programmer.Flash.Take(image.Length));
+                    Assert.Equal(new byte[] { 0xBF, 0xC1 }, new[] { programmer.Fuses[0xA0], programmer.Fuses[0xA8] });
+                    Assert.Equal((byte)0xF0, programmer.Lock);
+                    Assert.EndsWith("LockProgram...\nLeavingProgram...\nDownload Complete...\n", isp.mISPDownloadStateText.Text);
+                }
+            }
+            finally { Close(f); }
+        }
+
+        /// <summary>A programmer with another chip's signature: the downloader says so and writes no page.</summary>
+        [Fact]
+        public void F8StopsAtAnotherChipsSignature()
+        {
+            MainFrame f = OpenEditor();
+            try
+            {
+                using (var programmer = new ProgrammerRig(41) { Signature = new byte[] { 0x1E, 0x94, 0x03 } })
+                {
+                    ISPDownloader isp = null;
+                    var seen = BuildAndPressF8(d => isp = d, g => { EditorSupport.Answer(DialogResult.OK)(g); isp.BeginInvoke((Action)isp.Close); });
+                    Assert.Equal(new[] { "ISPDownloader", MainFrame.mResource.GetString("STR_DEVICE_NOT_MATCH") }, seen);
+                    Assert.Equal(new[] { "01", "10", "1B", "1B", "1B" }, programmer.Commands);
+                    Assert.All(programmer.Flash, b => Assert.Equal(0xFF, b));
+                }
+            }
+            finally { Close(f); }
+        }
+
+        /// <summary>Builds in the editor's window, then presses F8 there; shown gets the downloader
+        /// window, message the box its worker shows. Returns the forms seen.</summary>
+        static List<string> BuildAndPressF8(Action<ISPDownloader> shown, Action<Form> message)
+        {
+            EditorSupport.Answering(() => EditorSupport.Call(MainFrame.mRogicEditor, "mStripBuildBtn_Click", null, EventArgs.Empty));
+            EditorMode();
+            return EditorSupport.Drive(60, () => Key(Keys.F8), d => shown((ISPDownloader)d), message);
         }
 
         [Fact]

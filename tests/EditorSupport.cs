@@ -70,10 +70,16 @@ namespace Tests
         /// </summary>
         public static List<string> Drive(Action action, params Action<Form>[] steps)
         {
+            return Drive(5, action, steps);
+        }
+
+        /// <summary>Drive with forms left open for up to the seconds given.</summary>
+        public static List<string> Drive(int seconds, Action action, params Action<Form>[] steps)
+        {
             var seen = new List<string>();
             var before = new HashSet<Form>(Application.OpenForms.Cast<Form>());
             var handled = new List<Form>();
-            DateTime until = DateTime.Now.AddSeconds(5);
+            DateTime until = DateTime.Now.AddSeconds(seconds);
             var timer = new System.Windows.Forms.Timer { Interval = 20 };
             timer.Tick += (s, e) =>
             {
