@@ -206,7 +206,7 @@ namespace Tests
         }
 
         /// <summary>The robot controller stand-in on /dev/ttyUSB&lt;n&gt;, recording to a file.</summary>
-        sealed class Robot : IDisposable
+        internal sealed class Robot : IDisposable
         {
             public readonly string Port;
             readonly string mRecord;

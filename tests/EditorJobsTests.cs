@@ -161,6 +161,88 @@ namespace Tests
             Assert.Equal(dialogs.Keys.OrderBy(k => k), opened.OrderBy(k => k));
         }
 
+        /// <summary>
+        /// The servo dialog's Connect finds the robot stand-in by its version answer; servo 2 and 5
+        /// ticked and typed move the robot's servos as each key comes up; OK stops the robot.
+        /// </summary>
+        [Fact]
+        public void ServoDialogConnectsAndMovesTheRobotsServos()
+        {
+            using (var robot = new DownloadTests.Robot(42))
+            {
+                f = EditorSupport.StartEditor();
+                BaseChip servo = PlaceOnStart("BaseChips_MouseClick", 30);
+                Assert.Equal(new[] { "Dlg_SetServo" }, Settings(servo, g => ServoPort((Dlg_SetServo)g, d =>
+                {
+                    ((Button)EditorSupport.Field(d, "mConnectionBtn")).PerformClick();
+                    TypeServo(d, 1, "120");
+                    TypeServo(d, 4, "30");
+                    Ok(d);
+                })));
+                Assert.Equal(new[] { "SERVO 02 01", "SERVO 02 0C", "SERVO 02 78", "SERVO 10 03", "SERVO 10 1E", "STOP", "STOP", "STOP" }, robot.Lines);
+            }
+        }
+
+        /// <summary>
+        /// With no robot, Connect says the port is not connected and the dialog stays usable; a
+        /// value out of range is refused on OK and the chip keeps what it had.
+        /// </summary>
+        [Fact]
+        public void ServoDialogWithoutRobotSaysSoAndRefusesAValueOutOfRange()
+        {
+            f = EditorSupport.StartEditor();
+            BaseChip servo = PlaceOnStart("BaseChips_MouseClick", 30);
+            bool open = false;
+            Action<Form> ok = EditorSupport.Answer(DialogResult.OK);
+            Assert.Equal(new[] { "Dlg_SetServo", Str("STR_PORT_NOT_CONNECTED"), Str("STR_SERVO_OUT_RANGE"), Str("STR_SERVO_OUT_RANGE") },
+                Settings(servo, g => ServoPort((Dlg_SetServo)g, d =>
+                {
+                    ((Button)EditorSupport.Field(d, "mConnectionBtn")).PerformClick();
+                    TypeServo(d, 4, "250");
+                    Ok(d);
+                    open = d.Visible;
+                    Call(d, "pic_Cancel_Click", d, EventArgs.Empty);
+                }), ok, ok, ok));
+            Assert.True(open);
+            Assert.False(((Dlg_SetServo)servo.GetDialog).CheckBox[4].Checked);
+
+            Settings(servo, g => { TypeServo((Dlg_SetServo)g, 1, "45"); Ok(g); });
+            Assert.Equal("45", ((Dlg_SetServo)servo.GetDialog).TextBox[1].Text);
+        }
+
+        /// <summary>Ticks the servo's box and types the value, each key coming up as on the keyboard.</summary>
+        static void TypeServo(Dlg_SetServo d, int servo, string value)
+        {
+            d.CheckBox[servo].Checked = true;
+            for (int i = 1; i <= value.Length; i++)
+            {
+                Type(d.TextBox[servo], value.Substring(0, i));
+                Call(d, "Dlg_SetServo_KeyUp", d.TextBox[servo], new KeyEventArgs(Keys.D0 + (value[i - 1] - '0')));
+            }
+        }
+
+        /// <summary>
+        /// Runs the step while a pump stands in for DataReceived (Mono never raises it): the dialog's
+        /// own mPort_DataReceived is called while bytes wait on its port.
+        /// </summary>
+        static void ServoPort(Dlg_SetServo d, Action<Dlg_SetServo> step)
+        {
+            var port = (System.IO.Ports.SerialPort)EditorSupport.Field(d, "mPort");
+            bool stop = false;
+            var pump = new Thread(() =>
+            {
+                while (!stop)
+                {
+                    try { if (port.IsOpen && port.BytesToRead > 2) Call(d, "mPort_DataReceived", port, null); }
+                    catch (Exception) { }
+                    Thread.Sleep(5);
+                }
+            }) { IsBackground = true };
+            pump.Start();
+            try { step(d); }
+            finally { stop = true; pump.Join(1000); }
+        }
+
         [Fact]
         public void UserFunctionIsMadePlacedRenamedAndDeleted()
         {

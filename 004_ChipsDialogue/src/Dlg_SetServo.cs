@@ -279,7 +279,7 @@ namespace ChipsDialogue
                 e.Handled = true;
             }
         }
-        private void InvalidateValueCheck()
+        private bool InvalidateValueCheck()
         {
             for (int i = 0; i < 5; i++)
             {
@@ -291,16 +291,17 @@ namespace ChipsDialogue
                     if (mTextSavedVal < 0 || mTextSavedVal > 214)
                     {
                         MessageBox.Show(MainFrame.mResource.GetString("STR_SERVO_OUT_RANGE"), MainFrame.mResource.GetString("STR_INFORMATION"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information);
-                        return;
+                        return false;
                     }
                 }
             }
+            return true;
         }
 
         protected override void pic_OK_Click(object sender, System.EventArgs e)
         {
             ClosePort();
-            InvalidateValueCheck();
+            if (!InvalidateValueCheck()) return;
             this.DialogResult = DialogResult.OK;
             MainFrame.mChip.GetDialog = this;
             FunctionDlgRenew(MainFrame.mChip);
@@ -312,7 +313,7 @@ namespace ChipsDialogue
         {
             if (e.KeyCode == Keys.Return)
             {
-                InvalidateValueCheck();
+                if (!InvalidateValueCheck()) return;
 
                 this.DialogResult = DialogResult.OK;
                 MainFrame.mChip.GetDialog = this;

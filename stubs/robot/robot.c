@@ -3,11 +3,12 @@
  * Opens a pseudo-terminal, links its slave to the serial-port name given on the command line
  * (a /dev/ttyUSB<n>, /dev/ttyS<n> or /dev/ttyACM<n> path, so SerialPort.GetPortNames() lists it),
  * and answers as the controller does: version check, start, size, 17-byte blocks with a checksum
- * (a bad checksum gets no ACK), end and the ACKs; Run and Stop are recorded.
+ * (a bad checksum gets no ACK), end and the ACKs; Run, Stop and the servo moves of the servo
+ * chip's dialog (Dlg_SetServo: 61, the servo's bit 01 02 04 08 or 10, the value) are recorded.
  * Usage: robot /dev/ttyUSB9 record.txt   (record "-" writes to standard output)
  * Record, one line each, flushed: "PROGRAM <hex bytes>" after the end command (the program bytes
  * without checksum bytes and without the zero padding of the last block), "RUN" and "STOP" for
- * each run and stop command received.
+ * each run and stop command received, "SERVO <bit> <value>" (hex) for each servo move.
  * The link is removed on exit, SIGTERM, SIGINT and SIGHUP.
  */
 #define _XOPEN_SOURCE 700
@@ -30,6 +31,7 @@ static const unsigned char CMD_END[3]     = { 0x8F, 0x2A, 0x40 };
 static const unsigned char CMD_ACK[3]     = { 0x3C, 0x76, 0xA5 };
 static const unsigned char CMD_RUN[3]     = { 0xE1, 0x9A, 0xB5 };
 static const unsigned char CMD_STOP[3]    = { 0xDA, 0xB8, 0x83 };
+static const unsigned char CMD_SERVO      = 0x61;   /* then the servo's bit and its value */
 static const unsigned char RE_VERSION[3]  = { 0xAA, 0x14, 0xAA };
 static const unsigned char RE_ACK[3]      = { 0xC3, 0x67, 0x5A };
 static const unsigned char RE_END[3]      = { 0x37, 0xB1, 0xD5 };
@@ -191,6 +193,9 @@ int main(int argc, char **argv)
 				fflush(g_rec);
 			} else if (memcmp(win, CMD_STOP, 3) == 0) {
 				fputs("STOP\n", g_rec);
+				fflush(g_rec);
+			} else if (win[0] == CMD_SERVO && (win[1] == 0x01 || win[1] == 0x02 || win[1] == 0x04 || win[1] == 0x08 || win[1] == 0x10)) {
+				fprintf(g_rec, "SERVO %02X %02X\n", win[1], win[2]);
 				fflush(g_rec);
 			} else {
 				continue;
