@@ -905,14 +905,14 @@ namespace NewRogic
                     List_Head++;
 
 
-                    if (str_list[List_Head][0] >= '0' && str_list[List_Head][0] <= '9')
+                    if ((str_list[List_Head][0] >= '0' && str_list[List_Head][0] <= '9') || str_list[List_Head][0] == '-')
                     {
 
                         mSubChip_Calculate.GetCalculateDlg.TxtCal[(int)ENUM_VAR.FIRST].Enabled = true;
                         mSubChip_Calculate.GetCalculateDlg.TxtCal[(int)ENUM_VAR.FIRST].Text = str_list[List_Head];
                         mSubChip_Calculate.GetCalculateDlg.ComCal[(int)ENUM_VAR.FIRST].SelectedIndex = 1;
 
-                        if (str_list[List_Head + 2][0] >= '0' && str_list[List_Head + 2][0] <= '9')
+                        if ((str_list[List_Head + 2][0] >= '0' && str_list[List_Head + 2][0] <= '9') || str_list[List_Head + 2][0] == '-')
                         {
                             mSubChip_Calculate.GetCalculateDlg.TxtCal[(int)ENUM_VAR.SECOND].Enabled = true;
                             mSubChip_Calculate.GetCalculateDlg.TxtCal[(int)ENUM_VAR.SECOND].Text = str_list[List_Head + 2];
@@ -962,7 +962,7 @@ namespace NewRogic
                         }
 
 
-                        if (str_list[List_Head + 2][0] >= '0' && str_list[List_Head + 2][0] <= '9')
+                        if ((str_list[List_Head + 2][0] >= '0' && str_list[List_Head + 2][0] <= '9') || str_list[List_Head + 2][0] == '-')
                         {
 
                             mSubChip_Calculate.GetCalculateDlg.TxtCal[(int)ENUM_VAR.SECOND].Enabled = true;

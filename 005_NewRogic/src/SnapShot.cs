@@ -1726,13 +1726,13 @@ namespace NewRogic
                     }
                     mListHead++;
                     mListHead++;
-                    if ((mStrParsedList[mListHead][0] >= '0') && (mStrParsedList[mListHead][0] <= '9'))
+                    if (((mStrParsedList[mListHead][0] >= '0') && (mStrParsedList[mListHead][0] <= '9')) || (mStrParsedList[mListHead][0] == '-'))
                     {
                         tempChip.GetCalculateDlg.TxtCal[0].Enabled = true;
                         tempChip.GetCalculateDlg.TxtCal[0].Text = mStrParsedList[mListHead];
                         tempChip.GetCalculateDlg.ComCal[0].SelectedIndex = 1;
 
-                        if ((mStrParsedList[mListHead + 2][0] >= '0') && (mStrParsedList[mListHead + 2][0] <= '9'))
+                        if (((mStrParsedList[mListHead + 2][0] >= '0') && (mStrParsedList[mListHead + 2][0] <= '9')) || (mStrParsedList[mListHead + 2][0] == '-'))
                         {
                             tempChip.GetCalculateDlg.TxtCal[1].Enabled = true;
                             tempChip.GetCalculateDlg.TxtCal[1].Text = mStrParsedList[mListHead + 2];
@@ -1780,7 +1780,7 @@ namespace NewRogic
                             tempChip.GetCalculateDlg.ComCal[0].Items.Add(mStrParsedList[mListHead]);
                             tempChip.GetCalculateDlg.ComCal[0].SelectedItem = mStrParsedList[mListHead];
                         }
-                        if ((mStrParsedList[mListHead + 2][0] >= '0') && (mStrParsedList[mListHead + 2][0] <= '9'))
+                        if (((mStrParsedList[mListHead + 2][0] >= '0') && (mStrParsedList[mListHead + 2][0] <= '9')) || (mStrParsedList[mListHead + 2][0] == '-'))
                         {
                             tempChip.GetCalculateDlg.TxtCal[1].Enabled = true;
                             tempChip.GetCalculateDlg.TxtCal[1].Text = mStrParsedList[mListHead + 2];
