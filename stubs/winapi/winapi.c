@@ -1,8 +1,9 @@
 /*
  * Stand-in for the Windows host calls that the ISP downloader (003_ISPDownload/src/ISPDownloader.cs)
- * imports from kernel32.dll and user32.dll, which Mono on Linux does not have. NewRogic.exe.config
- * (005_NewRogic/NewRogic.exe.config, used when the build is not on Windows) maps them here with
- * Mono's dllmap; build.sh builds it into out/libwinapi.so and the build puts it beside the editor.
+ * imports from kernel32.dll and user32.dll, which Mono on Linux does not have. The editor's config
+ * (005_NewRogic/Mono.config, its NewRogic.exe.config when the build is not on Windows) maps them
+ * here with Mono's dllmap; build.sh builds it into out/libwinapi.so and the build puts it beside
+ * the editor.
  *   GetTickCount      milliseconds of a monotonic clock, which the downloader's waits measure
  *   PeekMessage       no message is ever waiting, so the waits only watch the clock and the reply
  *   TranslateMessage  does nothing
