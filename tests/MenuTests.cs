@@ -1,7 +1,7 @@
 /*
  * Tests of the print pages (context menu PrintScreen), the Mode menu (the programs it starts and the
- * virtual remotes it opens), the About box and the language choice, driven through MainFrame's own
- * handlers.
+ * virtual remotes it opens), the Web button, the About box and the language choice, driven through
+ * MainFrame's own handlers.
  */
 using System;
 using System.Collections.Generic;
@@ -135,6 +135,23 @@ namespace Tests
                 Environment.CurrentDirectory = cwd;
                 form.Dispose();
             }
+        }
+
+        [Fact]
+        public void WebStartsTheBrowserWithTheKitsAddress()
+        {
+            // The browser stand-in (stubs/browser, put where Mono looks for iexplore.exe) records each address it is started with.
+            string record = Path.Combine(Path.GetTempPath(), "MenuTestsWeb.txt");
+            File.Delete(record);
+            Environment.SetEnvironmentVariable("IEXPLORE_RECORD", record);
+            MainFrame form = EditorSupport.StartEditor();
+            try
+            {
+                EditorSupport.Call(form, "WWW_MouseClick", form, Left);
+                for (int i = 0; i < 100 && !(File.Exists(record) && File.ReadAllText(record).EndsWith("\n")); i++) System.Threading.Thread.Sleep(50);
+                Assert.Equal(new[] { "http://www.robotkit.example" }, File.ReadAllLines(record));
+            }
+            finally { form.Dispose(); }
         }
 
         [Theory]
