@@ -143,7 +143,7 @@ namespace BTPairingTool
         /// <returns>CMD</returns>
         private byte[] MakeFixedOKResponse(CommandKind command)
         {
-            String strCommand = Enum.GetName(typeof(CommandKind), command);
+            String strCommand = Enum.GetName(typeof(CommandKind), command).Replace(mSpecialCharQuestion, "?");
 
             byte[] tmp = new byte[strCommand.Length + mOKResponsPacket.Length + 1];
 
@@ -167,7 +167,7 @@ namespace BTPairingTool
         /// <returns>CMD</returns>
         private byte[] MakeFixedERRORResponse(CommandKind command)
         {
-            String strCommand = Enum.GetName(typeof(CommandKind), command);
+            String strCommand = Enum.GetName(typeof(CommandKind), command).Replace(mSpecialCharQuestion, "?");
 
             byte[] tmp = new byte[strCommand.Length + mERRORResponsPacket.Length + 1];
 
