@@ -123,6 +123,7 @@ namespace BTPairingTool
             }
 
             mCurrentSquence = sq;
+            mTryCount = 0;
 
             if (sq == Squence.Name)
             {
@@ -422,7 +423,8 @@ namespace BTPairingTool
                                 if (mStrRead.Contains(ATDefine.OK) || mStrRead.Contains(ATDefine.ERROR))
                                 {
                                     mBaudrateCheckFlag = true;
-                                    mParent.mCurrentBaudLabel.Text = mPort.BaudRate.ToString();
+                                    int baud = mPort.BaudRate;
+                                    mParent.mCurrentBaudLabel.BeginInvoke((MethodInvoker)delegate { mParent.mCurrentBaudLabel.Text = baud.ToString(); });
                                 }
                             }
                             else if (mCurrentSquence == Squence.Module)
@@ -458,15 +460,15 @@ namespace BTPairingTool
                             {
                                 if (mStrRead.Contains(ATDefine.DEFAULT_ADDRESS))
                                 {
-                                    mParent.mCurrentPairingModeLabel.Text = ATDefine.mStrCurrentModes[0];
+                                    mParent.mCurrentPairingModeLabel.BeginInvoke((MethodInvoker)delegate { mParent.mCurrentPairingModeLabel.Text = ATDefine.mStrCurrentModes[0]; });
                                 }
                                 else if (mStrRead.Length < 5 && mStrRead.Contains(ATDefine.ERROR))
                                 {
-                                    mParent.mCurrentPairingModeLabel.Text = ATDefine.mStrCurrentModes[2];
+                                    mParent.mCurrentPairingModeLabel.BeginInvoke((MethodInvoker)delegate { mParent.mCurrentPairingModeLabel.Text = ATDefine.mStrCurrentModes[2]; });
                                 }
                                 else
                                 {
-                                    mParent.mCurrentPairingModeLabel.Text = ATDefine.mStrCurrentModes[1];
+                                    mParent.mCurrentPairingModeLabel.BeginInvoke((MethodInvoker)delegate { mParent.mCurrentPairingModeLabel.Text = ATDefine.mStrCurrentModes[1]; });
                                 }
 
 
@@ -642,7 +644,7 @@ namespace BTPairingTool
 
                         break;
                     case ATCommand.CommandKind.ATL:
-                        mCurrentCommand = new ATCommand(SetBaudrateCommand(mParent.mBaudRateCombo.SelectedIndex), String.Empty);
+                        mCurrentCommand = new ATCommand(SetBaudrateCommand(mBaudrateIndex), String.Empty);
                         break;
                     case ATCommand.CommandKind.ATDS:
                         if (mModuleMac1 != String.Empty)
