@@ -835,7 +835,7 @@ namespace Garvoro.ClientArea.BaseChip
             {
                 BaseChip addchip = (BaseChip)chip.SecondArray[i];
                 BaseChip acceptchip = (BaseChip)addchip.Clone();
-                if (acceptchip.GetSubChipKind > 110 && acceptchip.GetSubChipKind < 190 && acceptchip.GetSubChipKind != 10)
+                if (acceptchip.GetSubChipKind > 110 && acceptchip.GetSubChipKind < 190 || acceptchip.GetSubChipKind == 10)
                 {
                     AceeptArray.Add(acceptchip);
                     AceeptArray.Add(acceptchip.EndChip);
@@ -859,7 +859,7 @@ namespace Garvoro.ClientArea.BaseChip
                     NoNextChip = pos;
                     pos.PreChip = this;
                 }
-                else if (pos.GetSubChipKind > 110 && pos.GetSubChipKind < 190 && pos.GetSubChipKind != 10)
+                else if (pos.GetSubChipKind > 110 && pos.GetSubChipKind < 190 || pos.GetSubChipKind == 10)
                 {
                     if (i == 0)
                     {
