@@ -142,6 +142,8 @@ namespace Garvoro.ClientArea.Comment
 				this.Dispose();
 			}
 
+			mCommentNameDlg.Dispose();
+
 			mCreateFlag = true;
 		}
 
@@ -180,6 +182,8 @@ namespace Garvoro.ClientArea.Comment
 
 						if(bNameChanged)
 							mParent.mSnapShot.PushUnDo();
+
+						mCommentNameDlg.Dispose();
 					}
 					else
 						mCommentNameDlg.Dispose();
@@ -208,7 +212,8 @@ namespace Garvoro.ClientArea.Comment
 			else if(mCreateFlag)
 			{
 				mModifyRect = new Rectangle(this.ClientRectangle.Right - 10, 5, 10, 10);
-				e.Graphics.DrawString("M", new Font("Arial", 10f, GraphicsUnit.Pixel), Brushes.Yellow, mModifyRect);
+				using(Font font = new Font("Arial", 10f, GraphicsUnit.Pixel))
+					e.Graphics.DrawString("M", font, Brushes.Yellow, mModifyRect);
 			}
 
 			base.OnPaint(e);
@@ -224,7 +229,7 @@ namespace Garvoro.ClientArea.Comment
 		{
 			if (!mFlag)
 			{
-				Point p = this.PointToClient(this.Location);
+				Point p = this.PointToClient(this.Parent.PointToScreen(this.Location));
 
 				mTooltip.Show(mTextBox.Text, this, new Point(p.X + ToolTipMarginX , p.Y + 42), 10000 );
 			}
