@@ -60,9 +60,9 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             this.mEnable = true;
             this.mSize = new Size(82, 56);
 
-            this.mLinkImg = new Bitmap(Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/" + @"Link_Ver.png"));
-            this.mVisibleImg = new Bitmap(Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/" + @"Chips_If_Show.png"));
-            this.mInvisibleImg = new Bitmap(Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/" + @"Chips_If_Hide.png"));
+            this.mLinkImg = LoadBitmap(MainFrame.mPath + MainFrame.mChipImgPath + @"/" + @"Link_Ver.png");
+            this.mVisibleImg = LoadBitmap(MainFrame.mPath + MainFrame.mChipImgPath + @"/" + @"Chips_If_Show.png");
+            this.mInvisibleImg = LoadBitmap(MainFrame.mPath + MainFrame.mChipImgPath + @"/" + @"Chips_If_Hide.png");
             this.mUnLinkImg = new Bitmap(41, 6);
             // 조각의 배경이미지
             this.mBgImg = new Bitmap(this.mSize.Width, this.mSize.Height);
@@ -96,9 +96,9 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             this.mEnable = true;
             this.mSize = new Size(82, 56);
 
-            this.mLinkImg = new Bitmap(Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/" + @"Link_Ver.png"));
-            this.mVisibleImg = new Bitmap(Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/" + @"Chips_If_Show.png"));
-            this.mInvisibleImg = new Bitmap(Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + @"/" + @"Chips_If_Hide.png"));
+            this.mLinkImg = LoadBitmap(MainFrame.mPath + MainFrame.mChipImgPath + @"/" + @"Link_Ver.png");
+            this.mVisibleImg = LoadBitmap(MainFrame.mPath + MainFrame.mChipImgPath + @"/" + @"Chips_If_Show.png");
+            this.mInvisibleImg = LoadBitmap(MainFrame.mPath + MainFrame.mChipImgPath + @"/" + @"Chips_If_Hide.png");
             this.mUnLinkImg = new Bitmap(41, 6);
             // 조각의 배경이미지
             this.mBgImg = new Bitmap(this.mSize.Width, this.mSize.Height);
@@ -160,6 +160,14 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
 
         #region Methods
 
+        private static Bitmap LoadBitmap(string path)
+        {
+            using (Image img = Image.FromFile(path))
+            {
+                return new Bitmap(img);
+            }
+        }
+
         public override void DlgOpen()
         {
             // 현재 Rogic에 들어 있는 값을 Dlg에 넣어준다
@@ -182,7 +190,8 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             {
                 // draw background
                 this.mBaseGr.DrawImage(this.mChipImg, this.mRect, new Rectangle(0, 0, this.mBgImg.Width, this.mBgImg.Height), GraphicsUnit.Pixel);
-                this.mBaseGr.FillRectangle(new SolidBrush(Color.FromArgb(150, 180, 0, 70)), this.mRect);
+                using (SolidBrush brush = new SolidBrush(Color.FromArgb(150, 180, 0, 70)))
+                    this.mBaseGr.FillRectangle(brush, this.mRect);
             }
             else // 선택되지 않았을 경우
             {
@@ -330,8 +339,10 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             // Contents — Button
             this.mChipInfo = this.mChipInfo.Append(totalStr);
 
+            using (FontFamily family = new FontFamily("Arial"))
+            using (Font font = new Font(family, 13, FontStyle.Bold, GraphicsUnit.Pixel))
             drawGr.DrawString(mChipInfo.ToString(),
-                                 new Font(new FontFamily("Arial"), 13, FontStyle.Bold, GraphicsUnit.Pixel),
+                                 font,
                                  Brushes.White, new Rectangle(this.mRect.Left, this.mRect.Height / 2 + 5, this.mRect.Width, this.mRect.Height / 2 + 5), this.mStrFormat);
 
             return true;
