@@ -44,11 +44,11 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             //チップのサイズ
             mSize = new Size(82, 56);
             //チップ連結画像
-            mLinkImg = new Bitmap(Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Link_Ver.png"));
+            using (Image img = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Link_Ver.png")) { mLinkImg = new Bitmap(img); }
             //表示　画像
-            mVisibleImg = new Bitmap(Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Chips_If_Show.png"));
+            using (Image img = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Chips_If_Show.png")) { mVisibleImg = new Bitmap(img); }
             //非表示　画像
-            mInvisibleImg = new Bitmap(Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Chips_If_Hide.png"));
+            using (Image img = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Chips_If_Hide.png")) { mInvisibleImg = new Bitmap(img); }
             //未連結　画像
             mUnLinkImg = new Bitmap(41, 6);
             //Bitmapの初期化
@@ -98,11 +98,11 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             //チップのサイズ
             mSize = new Size(82, 56);
             //チップ連結画像
-            mLinkImg = new Bitmap(Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Link_Ver.png"));
+            using (Image img = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Link_Ver.png")) { mLinkImg = new Bitmap(img); }
             //表示　画像
-            mVisibleImg = new Bitmap(Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Chips_If_Show.png"));
+            using (Image img = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Chips_If_Show.png")) { mVisibleImg = new Bitmap(img); }
             //非表示　画像
-            mInvisibleImg = new Bitmap(Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Chips_If_Hide.png"));
+            using (Image img = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Chips_If_Hide.png")) { mInvisibleImg = new Bitmap(img); }
             //未連結　画像
             mUnLinkImg = new Bitmap(41, 6);
             //Bitmapの初期化
@@ -193,7 +193,7 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             if (mSelectFlag)
             {
                 mBaseGr.DrawImage(mChipImg, mRect, new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
-                mBaseGr.FillRectangle(new SolidBrush(Color.FromArgb(150, 180, 0, 70)), mRect);
+                using (SolidBrush selBrush = new SolidBrush(Color.FromArgb(150, 180, 0, 70))) { mBaseGr.FillRectangle(selBrush, mRect); }
             }
             else
             {
@@ -230,11 +230,15 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             mChipInfo.Remove(0, mChipInfo.Length);
             mChipInfo.Append(dlg.ComContact[0].Text + ":" + dlg.ComContact[1].Text);
 
-            drawGr.DrawString(mChipInfo.ToString(),
-                new Font(new FontFamily("Arial"), 14, FontStyle.Bold,GraphicsUnit.Pixel),
-                Brushes.White,
-                new Rectangle(mRect.Left, (mRect.Height / 2),
-                    mRect.Width, mRect.Height / 2),mStrFormat);
+            using (FontFamily family = new FontFamily("Arial"))
+            using (Font font = new Font(family, 14, FontStyle.Bold,GraphicsUnit.Pixel))
+            {
+                drawGr.DrawString(mChipInfo.ToString(),
+                    font,
+                    Brushes.White,
+                    new Rectangle(mRect.Left, (mRect.Height / 2),
+                        mRect.Width, mRect.Height / 2),mStrFormat);
+            }
 
             return true;
         }
