@@ -46,7 +46,10 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             mSize = new Size(82, 56);
 
             // 繋ぎ目画像の設定
-            mLinkImg = new Bitmap(Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Link_Ver.png"));
+            using (Image linkSrc = Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Link_Ver.png"))
+            {
+                mLinkImg = new Bitmap(linkSrc);
+            }
 
             // 繋がっていないときの繋ぎ目の設定
             mUnLinkImg = new Bitmap(41, 6);
@@ -84,7 +87,10 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             mSize = new Size(82, 56);
 
             // 繋ぎ目画像の設定
-            mLinkImg = new Bitmap(Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Link_Ver.png"));
+            using (Image linkSrc = Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Link_Ver.png"))
+            {
+                mLinkImg = new Bitmap(linkSrc);
+            }
 
             // 繋がっていないときの繋ぎ目の設定
             mUnLinkImg = new Bitmap(41, 6);
@@ -155,13 +161,17 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             // チップの当たり判定の設定
             mRect = new Rectangle(mLocation, mSize);
 
+            if (mBaseGr != null) mBaseGr.Dispose();
             mBaseGr = Graphics.FromImage(mBgImg);
 
             // 選択されているかどうかで背景変更
             if (mSelectFlag)
             {
                 mBaseGr.DrawImage(mChipImg, mRect, new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
-                mBaseGr.FillRectangle(new SolidBrush(Color.FromArgb(150, 0, 128, 180)), mRect);
+                using (SolidBrush selBrush = new SolidBrush(Color.FromArgb(150, 0, 128, 180)))
+                {
+                    mBaseGr.FillRectangle(selBrush, mRect);
+                }
             }
             else
             {
@@ -276,11 +286,15 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             {
                 mChipInfo.Append("─");
             }
-            drawGr.DrawString(mChipInfo.ToString(),
-                new Font(new FontFamily("Arial"), 15, FontStyle.Bold, GraphicsUnit.Pixel),
-                Brushes.White,
-                new Rectangle(mRect.Left, mRect.Height / 2, mRect.Width, mRect.Height / 2),
-                mStrFormat);
+            using (FontFamily infoFamily = new FontFamily("Arial"))
+            using (Font infoFont = new Font(infoFamily, 15, FontStyle.Bold, GraphicsUnit.Pixel))
+            {
+                drawGr.DrawString(mChipInfo.ToString(),
+                    infoFont,
+                    Brushes.White,
+                    new Rectangle(mRect.Left, mRect.Height / 2, mRect.Width, mRect.Height / 2),
+                    mStrFormat);
+            }
 
             return true;
         }
