@@ -56,7 +56,7 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             mChipDlg = (Dlg_SetMatrix)origin.GetDialog.Clone();
             ElementOrder((Dlg_SetMatrix)origin.GetDialog);
             mChipDlg.DlgParentChip = this;
-            mChipInfo = origin.mChipInfo;
+            mChipInfo = new StringBuilder(origin.mChipInfo.ToString());
         }
 
         /// <summary>
@@ -112,7 +112,8 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             if(mSelectFlag)
             {
                 mBaseGr.DrawImage(mChipImg, mRect, new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
-                mBaseGr.FillRectangle(new SolidBrush(Color.FromArgb(150, 0, 128, 180)), mRect);
+                using (SolidBrush selBrush = new SolidBrush(Color.FromArgb(150, 0, 128, 180)))
+                    mBaseGr.FillRectangle(selBrush, mRect);
             }
             else
             {
@@ -138,7 +139,9 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             mChipInfo.Remove(0, mChipInfo.Length);
             mChipInfo.Append(now.ComboPort.Text);
 
-            drawGr.DrawString(mChipInfo.ToString(), new Font(new FontFamily("Arial"), 15, FontStyle.Bold, GraphicsUnit.Pixel), Brushes.White, new Rectangle(mRect.Left, mRect.Height / 2, mRect.Width, mRect.Height / 2), mStrFormat);
+            using (FontFamily infoFamily = new FontFamily("Arial"))
+            using (Font infoFont = new Font(infoFamily, 15, FontStyle.Bold, GraphicsUnit.Pixel))
+                drawGr.DrawString(mChipInfo.ToString(), infoFont, Brushes.White, new Rectangle(mRect.Left, mRect.Height / 2, mRect.Width, mRect.Height / 2), mStrFormat);
 
             return true;
         }
