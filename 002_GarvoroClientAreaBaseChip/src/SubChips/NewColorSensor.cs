@@ -121,7 +121,8 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             else
             {
                 mBaseGr.DrawImage(mChipImg, mRect, new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
-                mBaseGr.FillRectangle(new SolidBrush(Color.FromArgb(150, 180, 0, 70)), mRect);
+                using (SolidBrush selBrush = new SolidBrush(Color.FromArgb(150, 180, 0, 70)))
+                    mBaseGr.FillRectangle(selBrush, mRect);
             }
 
             if (mVisible == true)
@@ -146,9 +147,11 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
 
             mChipInfo.Append(dlg.ComboPort.Text + "\n" + dlg.ComboColor.Text);
 
-            drawGr.DrawString(mChipInfo.ToString(), new Font(new FontFamily("Arial"), 11, FontStyle.Bold, GraphicsUnit.Pixel),
-                Brushes.White,
-                new Rectangle(mRect.Left, mRect.Height / 2, mRect.Width, mRect.Height / 2), mStrFormat);
+            using (FontFamily infoFamily = new FontFamily("Arial"))
+            using (Font infoFont = new Font(infoFamily, 11, FontStyle.Bold, GraphicsUnit.Pixel))
+                drawGr.DrawString(mChipInfo.ToString(), infoFont,
+                    Brushes.White,
+                    new Rectangle(mRect.Left, mRect.Height / 2, mRect.Width, mRect.Height / 2), mStrFormat);
 
 
             return true;
