@@ -32,13 +32,13 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             mSize = new Size(82, 56);
 
             // 繋ぎ目画像の設定
-            mLinkImg = new Bitmap(Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Link_Ver.png"));
+            using (Image img = Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Link_Ver.png")) mLinkImg = new Bitmap(img);
 
             // 可視化画像の設定
-            mVisibleImg = new Bitmap(Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_Function_Show.png"));
+            using (Image img = Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_Function_Show.png")) mVisibleImg = new Bitmap(img);
 
             // 不可視化画像の設定
-            mInvisibleImg = new Bitmap(Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_Function_Hide.png"));
+            using (Image img = Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_Function_Hide.png")) mInvisibleImg = new Bitmap(img);
 
             // 繋がっていないときの繋ぎ目の設定
             mUnLinkImg = new Bitmap(41, 6);
@@ -82,13 +82,13 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             mSize = new Size(82, 56);
 
             // 繋ぎ目画像の設定
-            mLinkImg = new Bitmap(Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Link_Ver.png"));
+            using (Image img = Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Link_Ver.png")) mLinkImg = new Bitmap(img);
 
             // 可視化画像の設定
-            mVisibleImg = new Bitmap(Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_Function_Show.png"));
+            using (Image img = Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_Function_Show.png")) mVisibleImg = new Bitmap(img);
 
             // 不可視化画像の設定
-            mInvisibleImg = new Bitmap(Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_Function_Hide.png"));
+            using (Image img = Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_Function_Hide.png")) mInvisibleImg = new Bitmap(img);
 
             // 繋がっていないときの繋ぎ目の設定
             mUnLinkImg = new Bitmap(41, 6);
@@ -128,12 +128,12 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             // 選択されているかどうかで背景変更
             if (mSelectFlag)
             {
-                mBaseGr.DrawImage(Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_Function.png"), mRect, new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
-                mBaseGr.FillRectangle(new SolidBrush(Color.FromArgb(150, 0, 100, 180)), mRect);
+                using (Image img = Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_Function.png")) mBaseGr.DrawImage(img, mRect, new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
+                using (SolidBrush brush = new SolidBrush(Color.FromArgb(150, 0, 100, 180))) mBaseGr.FillRectangle(brush, mRect);
             }
             else
             {
-                mBaseGr.DrawImage(Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_Function.png"), mRect, new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
+                using (Image img = Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_Function.png")) mBaseGr.DrawImage(img, mRect, new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
             }
 
             // 設定採用中マークの表示処理
@@ -162,11 +162,14 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
         {
             mStrFormat.Alignment = StringAlignment.Center;
             mStrFormat.LineAlignment = StringAlignment.Near;
-            drawGr.DrawString(mName.ToString(),
-                new Font(new FontFamily("Arial"), 15, FontStyle.Bold, GraphicsUnit.Pixel),
-                Brushes.White,
-                new Rectangle(mRect.Left, mRect.Height / 2, mRect.Width, mRect.Height / 2),
-                mStrFormat);
+            using (Font font = new Font("Arial", 15, FontStyle.Bold, GraphicsUnit.Pixel))
+            {
+                drawGr.DrawString(mName.ToString(),
+                    font,
+                    Brushes.White,
+                    new Rectangle(mRect.Left, mRect.Height / 2, mRect.Width, mRect.Height / 2),
+                    mStrFormat);
+            }
 
             return true;
         }
