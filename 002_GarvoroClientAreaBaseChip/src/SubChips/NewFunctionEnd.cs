@@ -52,12 +52,18 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             // 選択されているかどうかで背景変更
             if (mSelectFlag)
             {
-                mBaseGr.DrawImage(Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_FunctionEnd.png"), mRect, new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
+                using (Image chipImg = Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_FunctionEnd.png"))
+                {
+                    mBaseGr.DrawImage(chipImg, mRect, new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
+                }
                 mBaseGr.FillRectangle(new SolidBrush(Color.FromArgb(150, 0, 100, 180)), mRect);
             }
             else
             {
-                mBaseGr.DrawImage(Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_FunctionEnd.png"), mRect, new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
+                using (Image chipImg = Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_FunctionEnd.png"))
+                {
+                    mBaseGr.DrawImage(chipImg, mRect, new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
+                }
             }
             return base.Draw(drawGr, pt, thischip);
         }
