@@ -83,7 +83,7 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             this.mBaseGr = Graphics.FromImage(this.mBgImg);
             this.mChipImg = Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + @"/" + @"Chips_PIRSensor.png");
 
-            this.mBelongFunction = origin.mBelongFunction;
+            this.mBelongFunction = new System.Text.StringBuilder(origin.mBelongFunction.ToString());
             this.mParentChip = origin.mParentChip;
 
             this.mChipDlg = (Dlg_SetIR)origin.GetDialog.Clone();
