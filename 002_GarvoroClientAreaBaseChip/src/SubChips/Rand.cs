@@ -26,6 +26,14 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
                 return (Dlg_SetRandom)mChipDlg;
             }
         }
+
+        private static Bitmap LoadBitmap(string path)
+        {
+            using (Image img = Image.FromFile(path))
+            {
+                return new Bitmap(img);
+            }
+        }
         /// <summary>
         /// コンストラクタ
         /// </summary>
@@ -44,11 +52,11 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             //チップのサイズ
             mSize = new Size(82, 56);
             //チップ連結画像
-            mLinkImg = new Bitmap(Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Link_Ver.png"));
+            mLinkImg = LoadBitmap(MainFrame.mPath + MainFrame.mChipImgPath + "/Link_Ver.png");
             //表示　画像
-            mVisibleImg = new Bitmap(Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Chips_If_Show.png"));
+            mVisibleImg = LoadBitmap(MainFrame.mPath + MainFrame.mChipImgPath + "/Chips_If_Show.png");
             //非表示　画像
-            mInvisibleImg = new Bitmap(Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Chips_If_Hide.png"));
+            mInvisibleImg = LoadBitmap(MainFrame.mPath + MainFrame.mChipImgPath + "/Chips_If_Hide.png");
             //未連結　画像
             mUnLinkImg = new Bitmap(41, 6);
             //Bitmapの初期化
@@ -98,11 +106,11 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             //チップのサイズ
             mSize = new Size(82, 56);
             //チップ連結画像
-            mLinkImg = new Bitmap(Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Link_Ver.png"));
+            mLinkImg = LoadBitmap(MainFrame.mPath + MainFrame.mChipImgPath + "/Link_Ver.png");
             //表示　画像
-            mVisibleImg = new Bitmap(Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Chips_If_Show.png"));
+            mVisibleImg = LoadBitmap(MainFrame.mPath + MainFrame.mChipImgPath + "/Chips_If_Show.png");
             //非表示　画像
-            mInvisibleImg = new Bitmap(Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Chips_If_Hide.png"));
+            mInvisibleImg = LoadBitmap(MainFrame.mPath + MainFrame.mChipImgPath + "/Chips_If_Hide.png");
             //未連結　画像
             mUnLinkImg = new Bitmap(41, 6);
             //Bitmapの初期化
@@ -187,7 +195,8 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             if (mSelectFlag)
             {
                 mBaseGr.DrawImage(mChipImg, mRect, new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
-                mBaseGr.FillRectangle(new SolidBrush(Color.FromArgb(150, 180, 0, 70)), mRect);
+                using (SolidBrush brush = new SolidBrush(Color.FromArgb(150, 180, 0, 70)))
+                    mBaseGr.FillRectangle(brush, mRect);
             }
             else
             {
@@ -224,11 +233,15 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             mChipInfo.Remove(0, mChipInfo.Length);
             mChipInfo.Append(dlg.TxtRandom.Text);
 
-            drawGr.DrawString(mChipInfo.ToString(),
-                new Font(new FontFamily("Arial"), 15, FontStyle.Bold,GraphicsUnit.Pixel),
-                Brushes.White,
-                new Rectangle(mRect.Left, (mRect.Height / 2),
-                    mRect.Width, mRect.Height / 2),mStrFormat);
+            using (FontFamily family = new FontFamily("Arial"))
+            using (Font font = new Font(family, 15, FontStyle.Bold,GraphicsUnit.Pixel))
+            {
+                drawGr.DrawString(mChipInfo.ToString(),
+                    font,
+                    Brushes.White,
+                    new Rectangle(mRect.Left, (mRect.Height / 2),
+                        mRect.Width, mRect.Height / 2),mStrFormat);
+            }
 
             return true;
         }
@@ -279,7 +292,8 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             if (mSelectFlag)
             {
                 mBaseGr.DrawImage(mChipImg, mRect, new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
-                mBaseGr.FillRectangle(new SolidBrush(Color.FromArgb(150, 180, 0, 70)), mRect);
+                using (SolidBrush brush = new SolidBrush(Color.FromArgb(150, 180, 0, 70)))
+                    mBaseGr.FillRectangle(brush, mRect);
             }
             else
             {
