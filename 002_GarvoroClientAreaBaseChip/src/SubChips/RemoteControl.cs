@@ -25,9 +25,12 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             this.mEnable = true;
             this.mSize = new Size(82, 56);
 
-            this.mLinkImg = new Bitmap(Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Link_Ver.png"));
-            this.mVisibleImg = new Bitmap(Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Chips_If_Show.png"));
-            this.mInvisibleImg = new Bitmap(Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Chips_If_Hide.png"));
+            using (Image tmpImg = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Link_Ver.png"))
+                this.mLinkImg = new Bitmap(tmpImg);
+            using (Image tmpImg = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Chips_If_Show.png"))
+                this.mVisibleImg = new Bitmap(tmpImg);
+            using (Image tmpImg = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Chips_If_Hide.png"))
+                this.mInvisibleImg = new Bitmap(tmpImg);
             this.mUnLinkImg = new Bitmap(41, 6);
 
             this.mBgImg = new Bitmap(this.mSize.Width, this.mSize.Height);
@@ -128,7 +131,8 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             if (this.mSelectFlag)
             {
                 this.mBaseGr.DrawImage(this.mChipImg, this.mRect, new Rectangle(0, 0, this.mBgImg.Width, this.mBgImg.Height), GraphicsUnit.Pixel);
-                this.mBaseGr.FillRectangle(new SolidBrush(Color.FromArgb(150, 180, 0, 70)), this.mRect);
+                using (SolidBrush selBrush = new SolidBrush(Color.FromArgb(150, 180, 0, 70)))
+                    this.mBaseGr.FillRectangle(selBrush, this.mRect);
             }
             else
             {
@@ -182,8 +186,9 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
                 }
             }
 
-            drawGr.DrawString(this.mChipInfo.ToString(), new Font(new FontFamily("Arial"),
-                15, FontStyle.Bold, GraphicsUnit.Pixel),
+            using (FontFamily infoFamily = new FontFamily("Arial"))
+            using (Font infoFont = new Font(infoFamily, 15, FontStyle.Bold, GraphicsUnit.Pixel))
+            drawGr.DrawString(this.mChipInfo.ToString(), infoFont,
                     Brushes.White,
                     new Rectangle(this.mRect.Left, this.mRect.Height / 2 + 5, this.mRect.Width, this.mRect.Height / 2),
                     this.mStrFormat);
