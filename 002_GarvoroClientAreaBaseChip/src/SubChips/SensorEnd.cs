@@ -61,7 +61,10 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             {
                 // draw background
                 this.mBaseGr.DrawImage(this.mChipImg, this.mRect, new Rectangle(0, 0, this.mBgImg.Width, this.mBgImg.Height), GraphicsUnit.Pixel);
-                this.mBaseGr.FillRectangle(new SolidBrush(Color.FromArgb(150, 180, 0, 70)), this.mRect);
+                using (SolidBrush selBrush = new SolidBrush(Color.FromArgb(150, 180, 0, 70)))
+                {
+                    this.mBaseGr.FillRectangle(selBrush, this.mRect);
+                }
             }
             else // 선택되지 않았을 경우
             {
