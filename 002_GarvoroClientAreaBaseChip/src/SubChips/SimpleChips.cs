@@ -20,7 +20,10 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             this.mSelectFlag = false;
             this.mEnable = true;
             this.mSize = new Size(82, 56);
-            this.mLinkImg = new Bitmap(System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Link_Ver.png"));
+            using (System.Drawing.Image linkSrc = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Link_Ver.png"))
+            {
+                this.mLinkImg = new Bitmap(linkSrc);
+            }
             this.mUnLinkImg = new Bitmap(41, 6);
 
             this.mBgImg = new Bitmap(this.mSize.Width, this.mSize.Height);
@@ -102,7 +105,10 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             if (mSelectFlag)
             {
                 mBaseGr.DrawImage(mChipImg, mRect, new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
-                mBaseGr.FillRectangle(new SolidBrush(Color.FromArgb(150, 0, 128, 180)), mRect);
+                using (SolidBrush selBrush = new SolidBrush(Color.FromArgb(150, 0, 128, 180)))
+                {
+                    mBaseGr.FillRectangle(selBrush, mRect);
+                }
             }
             else { mBaseGr.DrawImage(mChipImg, mRect, new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel); }
 
@@ -123,7 +129,11 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
                 mChipInfo.Append(TextBlock.ValName + " = " + TextBlock.Value);
             }
 
-            drawGr.DrawString(mChipInfo.ToString(), new Font(new FontFamily("Arial"), 15, FontStyle.Bold, GraphicsUnit.Pixel), Brushes.White, new Rectangle(mRect.Left, mRect.Height / 2, mRect.Width, mRect.Height / 2), mStrFormat);
+            using (FontFamily family = new FontFamily("Arial"))
+            using (Font font = new Font(family, 15, FontStyle.Bold, GraphicsUnit.Pixel))
+            {
+                drawGr.DrawString(mChipInfo.ToString(), font, Brushes.White, new Rectangle(mRect.Left, mRect.Height / 2, mRect.Width, mRect.Height / 2), mStrFormat);
+            }
 
             return true;
         }
@@ -195,10 +205,10 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
 
             for (int i = 0; i < MainFrame.mVarArray.Count; i++)
             {
-                CheckFlag = false;
                 tempVarInfo = (MainFrame.VarInformation)MainFrame.mVarArray[i];
                 for (int j = 0; j < 3; j++)
                 {
+                    CheckFlag = false;
                     for (int k = 0; k < temp.ComCal[j].Items.Count; k++)
                     {
                         if (tempVarInfo.mName == temp.ComCal[j].Items[k].ToString())
@@ -561,10 +571,10 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
 
             for (int i = 0; i < MainFrame.mVarArray.Count; i++)
             {
-                CheckFlag = false;
                 tempVarInfo = (MainFrame.VarInformation)MainFrame.mVarArray[i];
                 for (int j = 0; j < 2; j++)
                 {
+                    CheckFlag = false;
                     for (int k = 0; k < temp.ComWhile[j].Items.Count; k++)
                     {
                         if (tempVarInfo.mName == temp.ComWhile[j].Items[k].ToString())
