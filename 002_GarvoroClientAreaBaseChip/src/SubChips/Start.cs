@@ -28,7 +28,10 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             mSize = new System.Drawing.Size(82, 56);
 
             // チップの背景画像の設定
-            mBgImg = new System.Drawing.Bitmap(Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_Start.png"), mSize.Width, mSize.Height);
+            using (Image srcImg = Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_Start.png"))
+            {
+                mBgImg = new System.Drawing.Bitmap(srcImg, mSize.Width, mSize.Height);
+            }
 
             // 描画用のGfxの作成
             mBaseGr = System.Drawing.Graphics.FromImage(mBgImg);
