@@ -23,7 +23,7 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             mSelectFlag = false;
             mEnable = true;
             mSize = new Size(82, 56);
-            mLinkImg = new Bitmap(Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Link_Ver.png"));
+            using (Image linkSrc = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Link_Ver.png")) mLinkImg = new Bitmap(linkSrc);
             mUnLinkImg = new Bitmap(41, 6);
             mBgImg = new Bitmap(mSize.Width, mSize.Height);
             mBaseGr = Graphics.FromImage(mBgImg);
@@ -39,7 +39,7 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             mSelectFlag = false;
             mEnable = true;
             mSize = new Size(82, 56);
-            mLinkImg = new Bitmap(Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Link_Ver.png"));
+            using (Image linkSrc = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Link_Ver.png")) mLinkImg = new Bitmap(linkSrc);
             mUnLinkImg = new Bitmap(41, 6);
             mBgImg = new Bitmap(mSize.Width, mSize.Height);
             mBaseGr = Graphics.FromImage(mBgImg);
@@ -88,7 +88,7 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             if(mSelectFlag)
             {
                 mBaseGr.DrawImage(mChipImg, mRect, new Rectangle(0, 0, mBgImg.Width, mBgImg.Height), GraphicsUnit.Pixel);
-                mBaseGr.FillRectangle(new SolidBrush(Color.FromArgb(150, 0, 128, 180)), mRect);
+                using (SolidBrush selBrush = new SolidBrush(Color.FromArgb(150, 0, 128, 180))) mBaseGr.FillRectangle(selBrush, mRect);
             }
             else
             {
@@ -114,7 +114,7 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             mChipInfo.Remove(0, mChipInfo.Length);
             mChipInfo.Append(now.Comport.Text);
             
-            drawGr.DrawString(mChipInfo.ToString(), new Font(new FontFamily("Arial"), 15, FontStyle.Bold, GraphicsUnit.Pixel), Brushes.White, new Rectangle(mRect.Left, mRect.Height / 2, mRect.Width, mRect.Height / 2), mStrFormat);
+            using (Font infoFont = new Font("Arial", 15, FontStyle.Bold, GraphicsUnit.Pixel)) drawGr.DrawString(mChipInfo.ToString(), infoFont, Brushes.White, new Rectangle(mRect.Left, mRect.Height / 2, mRect.Width, mRect.Height / 2), mStrFormat);
 
             return true;
         }
