@@ -47,7 +47,10 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
                  GraphicsUnit.Pixel
                  );
 
-                this.mBaseGr.FillRectangle(new SolidBrush(Color.FromArgb(150, 180, 100, 0)), mRect);
+                using (SolidBrush selBrush = new SolidBrush(Color.FromArgb(150, 180, 100, 0)))
+                {
+                    this.mBaseGr.FillRectangle(selBrush, mRect);
+                }
             }
             else
             {
