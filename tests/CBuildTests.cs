@@ -231,7 +231,9 @@ namespace Tests
                 Assert.Equal(8192, ((byte[])EditorSupport.Field(p.Isp, "mReadHex")).Length);
 
                 byte[] flash = Enumerable.Range(0, 256).Select(i => (byte)(i * 7 + 1)).ToArray();
-                p.Reply(new byte[] { 0x14, 0x00 }.Concat(flash).Concat(new byte[] { 0x00 }).ToArray());
+                p.Split = 100;      // the long read-back reply arrives in two pieces
+                Assert.Empty(EditorSupport.Drive(() => p.Reply(new byte[] { 0x14, 0x00 }.Concat(flash).Concat(new byte[] { 0x00 }).ToArray())));
+                p.Split = 0;
                 Assert.Equal(flash, ((byte[])EditorSupport.Field(p.Isp, "mReadHex")).Take(256));
                 p.Reply(0x19, 0x00, 0x00);
                 Assert.True((bool)EditorSupport.Field(p.Isp, "mFlagDownloadComplete"));
@@ -268,6 +270,7 @@ namespace Tests
             public readonly ISPDownloader Isp;
             readonly Pty mPty = new Pty();
             public bool Corrupt;
+            public int Split;
 
             public Programmer()
             {
@@ -294,17 +297,21 @@ namespace Tests
             }
 
             /// <summary>Frames body as the programmer does (its sequence byte echoed, the XOR last, made
-            /// wrong when Corrupt is set) and hands it to the downloader's receive handler.</summary>
+            /// wrong when Corrupt is set) and hands it to the downloader's receive handler, in two
+            /// pieces when Split is set.</summary>
             public void Reply(params byte[] body)
             {
                 var frame = new byte[] { 0x1B, (byte)EditorSupport.Field(Isp, "mStep"), (byte)(body.Length >> 8), (byte)body.Length, 0x0E }.Concat(body).ToList();
                 frame.Add(frame.Aggregate((byte)0, (x, b) => (byte)(x ^ b)));
                 if (Corrupt)
                     frame[frame.Count - 1] ^= 0xFF;
-                mPty.Write(frame.ToArray());
-                for (int i = 0; i < 200 && Isp.mIsp.BytesToRead < frame.Count; i++)
-                    Thread.Sleep(5);
-                EditorSupport.Call(Isp, "Isp_DataReceived", null, null);
+                foreach (byte[] piece in Split > 0 ? new[] { frame.Take(Split).ToArray(), frame.Skip(Split).ToArray() } : new[] { frame.ToArray() })
+                {
+                    mPty.Write(piece);
+                    for (int i = 0; i < 200 && Isp.mIsp.BytesToRead < piece.Length; i++)
+                        Thread.Sleep(5);
+                    EditorSupport.Call(Isp, "Isp_DataReceived", null, null);
+                }
             }
 
             public void Dispose()

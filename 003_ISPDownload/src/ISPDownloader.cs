@@ -117,6 +117,10 @@ namespace ISPDownload
         /// </summary>
         private byte[] mReadISP = new byte[265];
         /// <summary>
+        /// Number of bytes of the frame being assembled in mReadISP.
+        /// </summary>
+        private int mReadISPCnt;
+        /// <summary>
         /// Set to the device type only when DeviceCheck matches the signature. Otherwise it stays
         /// empty and the name comparison before a download fails.
         /// </summary>
@@ -256,10 +260,10 @@ namespace ISPDownload
                                                           StringBuilder retVal, int size, string filePath);
 
         [DllImport("kernel32.dll")]
-        public static extern ulong GetTickCount();
+        public static extern uint GetTickCount();
 
         [DllImport("user32.dll")]
-        public static extern bool PeekMessage(System.Windows.Interop.MSG lpMsg, IntPtr hWnd, uint wMsgFilterMin,
+        public static extern bool PeekMessage(ref System.Windows.Interop.MSG lpMsg, IntPtr hWnd, uint wMsgFilterMin,
                                               uint wMsgFilterMax, uint wRemoveMsg);
 
         [DllImport("user32.dll")]
@@ -287,11 +291,11 @@ namespace ISPDownload
         private void WaitSystem(ulong ms)
         {
             var msg = new System.Windows.Interop.MSG();
-            ulong tick = 0;
+            uint tick = 0;
             tick = GetTickCount();
             while (GetTickCount() - tick < ms)
             {
-                while (PeekMessage(msg, IntPtr.Zero, 0, 0, 1))
+                while (PeekMessage(ref msg, IntPtr.Zero, 0, 0, 1))
                 {
                     TranslateMessage(ref msg);
                     DispatchMessage(ref msg);
@@ -307,11 +311,11 @@ namespace ISPDownload
         private void WaitAnswer(ulong ms)
         {
             var msg = new System.Windows.Interop.MSG();
-            ulong tick = 0;
+            uint tick = 0;
             tick = GetTickCount();
             while ((GetTickCount() - tick < ms) && !mFlagRcv)
             {
-                while (PeekMessage(msg, IntPtr.Zero, 0, 0, 1))
+                while (PeekMessage(ref msg, IntPtr.Zero, 0, 0, 1))
                 {
                     TranslateMessage(ref msg);
                     DispatchMessage(ref msg);
@@ -362,30 +366,48 @@ namespace ISPDownload
         }
 
         /// <summary>
-        /// Runs on the serial port's event thread and reads up to 265 bytes at once, but only when
-        /// more than 7 are waiting. A frame is accepted when it starts with 0x1B and the XOR over
+        /// Runs on the serial port's event thread and gathers the waiting bytes in mReadISP until a
+        /// whole frame has arrived, one frame at a time. A frame is accepted when it starts with 0x1B and the XOR over
         /// its header and body equals the byte after the body. For example, with body size 2 it
         /// XORs bytes 0..6 and compares the result with byte 7. A mismatch shows an error, aborts
         /// the worker threads and closes the form.
         /// </summary>
         private void Isp_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
-            if (mIsp.IsOpen)
+            lock (mReadISP)
             {
-                byte bWorking = 0;
-                int nBodySize = 0;
-                // The buffer is cleared first, so a short read leaves zeros instead of bytes from
-                // the previous frame. With 7 or fewer bytes waiting nothing is read and the 0x1B
-                // test fails.
-                for (int i = 0; i < 265; i++)
-                    mReadISP[i] = 0;
-                if (mIsp.BytesToRead > 7)
-                    mIsp.Read(mReadISP, 0, 265);
-                if (mReadISP[0] == '\x1b')
+                while (mIsp.IsOpen && mIsp.BytesToRead > 0)
                 {
-                    // The body length is big-endian in bytes 2 and 3.
-                    nBodySize = mReadISP[2] << 8;
-                    nBodySize |= mReadISP[3];
+                    byte bWorking = 0;
+                    int nBodySize = 0;
+                    int nFrameSize = 4;
+                    // The buffer is cleared before each frame, so a short frame leaves zeros instead
+                    // of bytes from the previous one. The first byte is read alone and dropped
+                    // unless it is 0x1B.
+                    if (mReadISPCnt == 0)
+                    {
+                        for (int i = 0; i < 265; i++)
+                            mReadISP[i] = 0;
+                        nFrameSize = 1;
+                    }
+                    else if (mReadISPCnt >= 4)
+                    {
+                        // The body length is big-endian in bytes 2 and 3.
+                        nBodySize = mReadISP[2] << 8;
+                        nBodySize |= mReadISP[3];
+                        nFrameSize = nBodySize + 6;
+                    }
+                    if (nFrameSize > mReadISP.Length)
+                    {
+                        mReadISPCnt = 0;
+                        continue;
+                    }
+                    mReadISPCnt += mIsp.Read(mReadISP, mReadISPCnt, Math.Min(nFrameSize - mReadISPCnt, mIsp.BytesToRead));
+                    if (mReadISP[0] != '\x1b')
+                        mReadISPCnt = 0;
+                    if (mReadISPCnt <= 4 || mReadISPCnt < nFrameSize)
+                        continue;
+                    mReadISPCnt = 0;
                     for (int i = 0; i < nBodySize + 5; i++)
                         bWorking ^= Convert.ToByte(mReadISP[i]);
                     if (bWorking == Convert.ToByte(mReadISP[5 + nBodySize]))
@@ -398,7 +420,10 @@ namespace ISPDownload
                                             MessageBoxIcon.Error) == DialogResult.OK)
                         {
                             AllThread_Abort();
-                            Close();
+                            if (InvokeRequired)
+                                BeginInvoke(new MethodInvoker(Close));
+                            else
+                                Close();
                         }
                     }
                 }
@@ -488,9 +513,14 @@ namespace ISPDownload
                                         MessageBoxIcon.Information) == DialogResult.OK)
                         Close();
                 }
+                catch (IOException excep)
+                {
+                    Trace.WriteLine(excep.Message);
+                }
                 // Blocks up to 500 ms for the sign-on reply. Response_SignOn sets mConnected when
                 // the identifier matches.
-                Command_SignOn();
+                if (mIsp.IsOpen)
+                    Command_SignOn();
 
                 if (!mConnected)
                     mIsp.Close();
@@ -611,8 +641,8 @@ namespace ISPDownload
 
             if (mISPDownloadStateText.InvokeRequired)
                 mISPDownloadStateText.Invoke(mISPStateDelegate, "FlashProgram...\n", true);
-            // Each page is sent only after the reply to the previous one set mFlagFlashProg; until
-            // then the loop repeats. Progress is 100 * sent / pages + 1, so page 64 of 128 shows
+            // Each page is sent only after the reply to the previous one set mFlagFlashProg;
+            // otherwise the download is reported as failed. Progress is 100 * sent / pages + 1, so page 64 of 128 shows
             // 51.
             while (mDownloadCnt < nPageNo)
             {
@@ -622,6 +652,12 @@ namespace ISPDownload
                 {
                     Command_FlashProg(mRHFBodyByte);
                     mDownloadCnt++;
+                }
+                else
+                {
+                    if (mISPDownloadStateText.InvokeRequired)
+                        mISPDownloadStateText.Invoke(mISPStateDelegate, "Download Fail...\n", false);
+                    VarInit();
                 }
             }
             if (mISPDownloadStateText.InvokeRequired)
@@ -807,6 +843,12 @@ namespace ISPDownload
                     Command_ReadFlash();
                     mReadFlashCnt++;
                 }
+                else
+                {
+                    if (mISPDownloadStateText.InvokeRequired)
+                        mISPDownloadStateText.Invoke(mISPStateDelegate, "Download Fail...\n", false);
+                    VarInit();
+                }
             }
             if (mISPProgressBar.InvokeRequired)
                 mISPProgressBar.Invoke(mProgressDelegate, new object[] {0});
@@ -831,7 +873,10 @@ namespace ISPDownload
                     if (
                         MessageBox.Show("Download Fail", "Information", MessageBoxButtons.OK, MessageBoxIcon.Information) ==
                         DialogResult.OK)
-                        Close();
+                        if (InvokeRequired)
+                            BeginInvoke(new MethodInvoker(Close));
+                        else
+                            Close();
                     VarInit();
                 }
             }
@@ -851,7 +896,10 @@ namespace ISPDownload
                 if (
                     MessageBox.Show("Download Complete", "Information", MessageBoxButtons.OK, MessageBoxIcon.Information) ==
                     DialogResult.OK)
-                    Close();
+                    if (InvokeRequired)
+                        BeginInvoke(new MethodInvoker(Close));
+                    else
+                        Close();
                 mFlagDownloading = false;
                 VarInit();
             }
@@ -1123,12 +1171,12 @@ namespace ISPDownload
         }
 
         /// <summary>
-        /// Sends three signature reads back to back, with index 0, 1 and 2 in byte 4, and waits
-        /// once. Each successful reply stores one byte. Any answer sets mFlagRcv, so WaitAnswer
-        /// ends at the first reply.
+        /// Sends three signature reads, with index 0, 1 and 2 in byte 4, and waits for the reply
+        /// after each one. Each successful reply stores one byte.
         /// </summary>
         public void Command_ReadSignature()
         {
+            mFlagReadSignature = false;
             for (byte i = 0; i < 3; i++)
             {
                 mMsgBody[0] = 0x1b;
@@ -1137,11 +1185,10 @@ namespace ISPDownload
                 mMsgBody[3] = 0x00;
                 mMsgBody[4] = i;
                 mMsgBody[5] = 0x00;
+                mFlagRcv = false;
                 MakeBodyMsg(6, mMsgBody);
+                WaitAnswer(500);
             }
-            mFlagReadSignature = false;
-            mFlagRcv = false;
-            WaitAnswer(500);
         }
 
         /// <summary>

@@ -13,11 +13,11 @@
 #include <stdint.h>
 #include <time.h>
 
-uint64_t GetTickCount(void)
+uint32_t GetTickCount(void)
 {
 	struct timespec now;
 	clock_gettime(CLOCK_MONOTONIC, &now);
-	return (uint64_t)now.tv_sec * 1000 + now.tv_nsec / 1000000;
+	return (uint32_t)((uint64_t)now.tv_sec * 1000 + now.tv_nsec / 1000000);
 }
 
 int PeekMessage(void) { return 0; }
