@@ -114,6 +114,7 @@ namespace ChipsDialogue
 
 		protected override void pic_OK_MouseDown(object sender, MouseEventArgs e)
 		{
+			if (pic_OK.Image != null) pic_OK.Image.Dispose();
 			pic_OK.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath
 				+ @"/OK_Button_Gray_Down.png");
 			
@@ -124,25 +125,29 @@ namespace ChipsDialogue
 
 				MainFrame.mForcedPortOpen = true;					
 			}
-			catch
+			catch (Exception err)
 			{
+				MessageBox.Show(err.Message);
 			}
 		}
 
 		protected override void pic_OK_MouseUp(object sender, MouseEventArgs e)
 		{
+			if (pic_OK.Image != null) pic_OK.Image.Dispose();
 			pic_OK.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath
 				+ @"/OK_Button_Gray_Up.png");
 		}
 
 		protected override void pic_Cancel_MouseDown(object sender, MouseEventArgs e)
 		{
+			if (pic_Cancel.Image != null) pic_Cancel.Image.Dispose();
 			pic_Cancel.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath
 				+ @"/Cancel_Button_Gray_Down.png");
 		}
 
 		protected override void pic_Cancel_MouseUp(object sender, MouseEventArgs e)
 		{
+			if (pic_Cancel.Image != null) pic_Cancel.Image.Dispose();
 			pic_Cancel.Image = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath
 				+ @"/Cancel_Button_Gray_Up.png");
 		}
