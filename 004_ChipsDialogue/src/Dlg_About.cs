@@ -111,13 +111,16 @@ namespace ChipsDialogue
 		// 返値：void
 		//***********************************************************
 		protected override void OnPaint(PaintEventArgs e) {	
-			e.Graphics.DrawString(mProgver, new Font(new FontFamily("Arial"), 15, FontStyle.Bold, 
-				GraphicsUnit.Pixel), Brushes.White, 
-				new Point(this.ClientRectangle.Left + 132, this.ClientRectangle.Top + 64));
+			using (FontFamily family = new FontFamily("Arial"))
+			using (Font font = new Font(family, 15, FontStyle.Bold, 
+				GraphicsUnit.Pixel))
+			{
+				e.Graphics.DrawString(mProgver, font, Brushes.White, 
+					new Point(this.ClientRectangle.Left + 132, this.ClientRectangle.Top + 64));
 
-			e.Graphics.DrawString(OSVER, new Font(new FontFamily("Arial"), 15, FontStyle.Bold, 
-				GraphicsUnit.Pixel), Brushes.White, 
-				new Point(this.ClientRectangle.Left + 142, this.ClientRectangle.Top + 83));
+				e.Graphics.DrawString(OSVER, font, Brushes.White, 
+					new Point(this.ClientRectangle.Left + 142, this.ClientRectangle.Top + 83));
+			}
 		}
 
 
