@@ -162,6 +162,33 @@ namespace Tests
             finally { form.Dispose(); }
         }
 
+        /// <summary>A Calculate operand out of -128..127 is refused on OK and on Return, and the dialog is not left closing as OK.</summary>
+        [Fact]
+        public void CalculateOutOfRangeIsRefusedOnOkAndReturn()
+        {
+            MainFrame form = Open("VAR    a = 3\nCALCULATE    a = 5 + 0");
+            try
+            {
+                string c = C(form);
+                var seen = new List<string>();
+                var results = new List<DialogResult>();
+                Edit(form, 90, d =>
+                {
+                    ((Dlg_Calculate)d).TxtCal[1].Text = "200";
+                    seen.AddRange(EditorSupport.Answering(() => Ok(d), DialogResult.OK));
+                    results.Add(d.DialogResult);
+                    seen.AddRange(EditorSupport.Answering(() => EditorSupport.Call(d, "form_keydown", d, new KeyEventArgs(Keys.Return)), DialogResult.OK));
+                    results.Add(d.DialogResult);
+                    Cancel(d);
+                });
+                string message = MainFrame.mResource.GetString("STR_CALCULATE_OUT_RANGE");
+                Assert.Equal(new[] { message, message }, seen);
+                Assert.Equal(new[] { DialogResult.None, DialogResult.None }, results.ToArray());
+                Assert.Equal(c, C(form));
+            }
+            finally { form.Dispose(); }
+        }
+
         static void Run(string body, int kind, Action<BaseForm> set, string c, string code, string rpj, Action after = null)
         {
             MainFrame form = Open(body);

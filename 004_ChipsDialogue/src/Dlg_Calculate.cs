@@ -356,7 +356,6 @@ namespace ChipsDialogue
 		//***********************************************************
 		protected override void pic_OK_Click(object sender, System.EventArgs e)
 		{			
-			DialogResult = DialogResult.OK;
 			InvalidateValueCheck();
 			//演算式のチェック(-128～127)
 			try{
@@ -395,6 +394,7 @@ namespace ChipsDialogue
 			}
 
 
+			DialogResult = DialogResult.OK;
 			MainFrame.mChip.GetDialog = this;
 
 			FunctionDlgRenew(MainFrame.mChip);
@@ -412,7 +412,6 @@ namespace ChipsDialogue
 		{
 			if(e.KeyCode == Keys.Return)
 			{	
-				DialogResult = DialogResult.OK;
 				InvalidateValueCheck();
 
 				//演算式のチェック(-128～127)
@@ -435,10 +434,12 @@ namespace ChipsDialogue
 											MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 							return;
 						}
+						DialogResult = DialogResult.OK;
 						MainFrame.mChip.GetDialog = this;
 						FunctionDlgRenew(MainFrame.mChip);
 						Close();
 					}else{
+						DialogResult = DialogResult.OK;
 						MainFrame.mChip.GetDialog = this;
 						FunctionDlgRenew(MainFrame.mChip);
 						Close();
