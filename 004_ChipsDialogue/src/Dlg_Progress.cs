@@ -122,6 +122,14 @@ namespace ChipsDialogue
 				{
 					components.Dispose();
 				}
+				if (BackgroundImage != null)
+				{
+					BackgroundImage.Dispose();
+				}
+				if (pCancel.Image != null)
+				{
+					pCancel.Image.Dispose();
+				}
 			}
 			base.Dispose( disposing );
 		}
