@@ -42,11 +42,22 @@ namespace ChipsDialogue
       /// </summary>
       protected override void Dispose(bool disposing)
           {
+          Image bgImage = disposing ? this.BackgroundImage : null;
           if( disposing && components != null )
               {
               components.Dispose();
               }
           base.Dispose( disposing );
+          if( disposing )
+              {
+              if( bgImage != null )
+                  bgImage.Dispose();
+              foreach( Image img in img_remocon )
+                  {
+                  if( img != null )
+                      img.Dispose();
+                  }
+              }
           }
 
       /// <summary> 
