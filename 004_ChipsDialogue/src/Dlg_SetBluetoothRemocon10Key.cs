@@ -384,6 +384,14 @@ namespace ChipsDialogue {
                 components.Dispose();
             }
             base.Dispose(disposing);
+            if (disposing) {
+                for (int i = 0; i < img_remocon.Length; i++) {
+                    if (img_remocon[i] != null) {
+                        img_remocon[i].Dispose();
+                        img_remocon[i] = null;
+                    }
+                }
+            }
         }
 
         private void InitializeComponent() {
