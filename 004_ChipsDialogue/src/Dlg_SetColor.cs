@@ -80,6 +80,7 @@ namespace ChipsDialogue
 		protected override void form_keydown(object sender, KeyEventArgs e)
 		{
 			if(e.KeyCode==Keys.Return){
+				this.DialogResult = DialogResult.OK;
 				MainFrame.mChip.GetDialog=this;
 				FunctionDlgRenew(MainFrame.mChip);
 				Close();
@@ -174,7 +175,10 @@ namespace ChipsDialogue
 					e.Graphics.DrawImage(item.Image, e.Bounds.Left, e.Bounds.Top);
 					// The text starts right after the 16-pixel-wide swatch and 2 pixels below the
 					// item's top.
-					e.Graphics.DrawString(item.Value,e.Font,new SolidBrush(e.ForeColor), e.Bounds.Left + item.Image.Width, e.Bounds.Top+2);
+					using(Brush textBrush = new SolidBrush(e.ForeColor))
+					{
+						e.Graphics.DrawString(item.Value,e.Font,textBrush, e.Bounds.Left + item.Image.Width, e.Bounds.Top+2);
+					}
 				}
 
 				base.OnDrawItem(e);
