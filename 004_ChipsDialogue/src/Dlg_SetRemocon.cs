@@ -234,6 +234,15 @@ namespace ChipsDialogue
 				{
 					components.Dispose();
 				}
+				if (BackgroundImage != null)
+				{
+					BackgroundImage.Dispose();
+				}
+				for(int i=0;i<img_remocon.Length;i++)
+				{
+					if (img_remocon[i] != null)
+						img_remocon[i].Dispose();
+				}
 			}
 			base.Dispose( disposing );
 		}
