@@ -151,12 +151,15 @@ namespace ChipsDialogue
 
             pressedCnt = paramPressedCnt;
             existDirectionBtn = paramExistDirectionBtn;
+            prevPressedCnt = paramPressedCnt;
+            prevExistDirectionBtn = paramExistDirectionBtn;
 
             for (int i = 0; i < 8; i++)
                 prevImgButton[i] = new RCImageButton(i);
 
             AddButtonCtrl();
             RCImageButtonUtil.DeepCopy(paramPicBtn, imgButton);
+            RCImageButtonUtil.DeepCopy(paramPicBtn, prevImgButton);
         }
 
         /// <summary>
@@ -213,7 +216,7 @@ namespace ChipsDialogue
 
         /// <summary>
         /// 화살표 버튼 클릭(누른 횟수만큼 이미지 변경)
-        /// 이전 이력을 저장함.
+        /// 이전 이력은 OK 시 저장함.
         /// </summary>
         /// <param name="index"></param>
         public void setPressedKey(int index)
@@ -223,19 +226,13 @@ namespace ChipsDialogue
             {
                 //값 리셋
                 existDirectionBtn = true;
-                //이전 값에 대한 보관
-                prevExistDirectionBtn = existDirectionBtn;
             }
             //버튼 눌린 상태 셋팅
             imgButton[index].isPressed = true;
             //팝업창에서 눌린 버튼 수량 체크 & 저장
             pressedCnt += 1;
-            //이전 값에 대한 보관
-            prevPressedCnt = pressedCnt;
             //팝업창에 클릭한 버튼 이미지 정보를 변경하는 역할을 함
             imgButton[index].RefreshImage();
-            //팝업창에 존재하는 변수 붙잡고 이전 값으로 정보를 바꺼치기 함.
-            changeButtonCtrlsCurrentToPrev();
         }
 
         /// <summary>
