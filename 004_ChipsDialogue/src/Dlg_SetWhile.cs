@@ -76,7 +76,23 @@ namespace ChipsDialogue
 			{
 				this.components.Dispose();
 			}
+			Image backgroundImage = base.BackgroundImage;
 			base.Dispose(disposing);
+			if (disposing)
+			{
+				for (int i = 0; i < this.img_while.Length; i++)
+				{
+					if (this.img_while[i] != null)
+					{
+						this.img_while[i].Dispose();
+						this.img_while[i] = null;
+					}
+				}
+				if (backgroundImage != null)
+				{
+					backgroundImage.Dispose();
+				}
+			}
 		}
 
 		private void InitializeComponent()
@@ -322,7 +338,6 @@ namespace ChipsDialogue
 		{
 			if (e.KeyCode == Keys.Return)
 			{
-				base.DialogResult = DialogResult.OK;
 				try
 				{
 					// The range is checked only while the value box is enabled; text that cannot
@@ -343,6 +358,7 @@ namespace ChipsDialogue
 				}
 				// The dialog registers itself on MainFrame.mChip before FunctionDlgRenew receives
 				// that chip, then closes.
+				base.DialogResult = DialogResult.OK;
 				this.InvalidateValueCheck();
 				MainFrame.mChip.GetDialog = this;
 				this.FunctionDlgRenew(MainFrame.mChip);
