@@ -445,7 +445,7 @@ namespace NewRogic
             mSaveTempChip = (Dlg_SetDelay) this.mSaveTempChip.GetDialog;
             NumberFormatInfo info = new CultureInfo("en-US", false).NumberFormat;
             string str = this.SetIndent();
-            int num = (int) (double.Parse(mSaveTempChip.TxtDelay.Text, info) * 1000.0);
+            int num = (int) Math.Round(double.Parse(mSaveTempChip.TxtDelay.Text, info) * 1000.0);
             this.mStrLanguage.AppendLine(str + "delay(" + num + ");");
             this.MakeNormalEnd();
         }
