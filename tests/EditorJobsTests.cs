@@ -247,6 +247,8 @@ namespace Tests
         public void UserFunctionIsMadePlacedRenamedAndDeleted()
         {
             f = EditorSupport.StartEditor();
+            BaseChip loop = PlaceOnStart("BaseWhile_MouseClick", 130);
+            BaseChip ifElse = PlaceOnStart("BaseCondition_MouseClick", 140);
             BaseChipImg add = Tile("BaseFunction_MouseClick", 0);
             Assert.Equal(new[] { "Dlg_NewFunction" }, EditorSupport.Drive(() => Click(add.GetRect.X + 40, add.GetRect.Y + 25), Name("ABC")));
             Click(500, 300);
@@ -257,6 +259,7 @@ namespace Tests
             Assert.Equal(new[] { "CommentNameDlg" }, EditorSupport.Drive(() => Click(tile.GetRect.X + 5, tile.GetRect.Y + 5), Name("XYZ")));
             tile = Tile("BaseFunction_MouseClick", 1);
             Assert.Equal(new[] { "XYZ", "XYZ", "XYZ" }, new[] { tile.Name.ToString(), ((BaseChip)MainFrame.mUserFunctionArray[0][0]).Name.ToString(), placed.Name.ToString() });
+            Assert.Equal(new[] { "", "" }, new[] { loop.Name.ToString(), ifElse.Name.ToString() });
 
             Click(tile.GetRect.Right - 9, tile.GetRect.Y + 9);
             Assert.Single(MainFrame.mSelectButton);

@@ -524,8 +524,6 @@ namespace NewRogic
 				}
 				else if(tempchip.GetSubChipKind == Defines.CLIENT_IF_ELSE)
 				{
-					tempchip.Name.Remove(0,tempchip.Name.Length);
-					tempchip.Name.Append(modifyName);
 
 
 					this.RenameUserFunction(tempchip.FirstArray,preName,modifyName);
@@ -545,9 +543,6 @@ namespace NewRogic
 					}
 					else
 					{
-						tempchip.Name.Remove(0,tempchip.Name.Length);
-						tempchip.Name.Append(modifyName);
-
 						this.RenameUserFunction(tempchip.FirstArray,preName,modifyName);
 					}
 				}
