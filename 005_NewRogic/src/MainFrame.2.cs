@@ -287,8 +287,8 @@ namespace NewRogic
 					if (mBaseChip.NextChip != null)
 					{
 						mBaseChip.NextChip.PreChip = baseChip4;
-						mBaseChip.NextChip = baseChip3;
 					}
+					mBaseChip.NextChip = baseChip3;
 					if (mBaseChip.BelongFunction.Length > 0)
 					{
 						foreach (object obj in this.mSelectedChipArray)
@@ -569,6 +569,10 @@ namespace NewRogic
 					if (baseChip.GetSubChipKind == 140)
 					{
 						flag = this.FindFunctionChipOfArray(baseChip.SecondArray);
+						if (flag)
+						{
+							return flag;
+						}
 					}
 				}
 			}
