@@ -84,6 +84,7 @@ namespace NewRogic
                     MessageBox.Show( ex.StackTrace.ToString(), "Error", MessageBoxButtons.OK, MessageBoxIcon.Asterisk );
                     MessageBox.Show( mResource.GetString( "STR_FILE_USING" ), mResource.GetString( "STR_INFORMATION" ), 
                         MessageBoxButtons.OK, MessageBoxIcon.Asterisk );    
+                    return false;
                 }
 
                 if (sw != null)
