@@ -96,7 +96,7 @@ namespace NewRogic
                         else if (extendHeadChild.GetSubChipKind > 110 && extendHeadChild.GetSubChipKind < 190 || extendHeadChild.GetSubChipKind == 10)
                         {
                             this.ComplicateMoveDraw(extendHeadChild);
-                            extendHeadChild.EndChip.Draw(NewRogic.MainFrame.mGraphic, new Point(extendHeadChild.EndChip.Location.X, extendHeadChild.EndChip.Location.Y), extendHeadChild);
+                            extendHeadChild.EndChip.Draw(NewRogic.MainFrame.mGraphic, new Point(extendHeadChild.EndChip.Location.X, extendHeadChild.EndChip.Location.Y), extendHeadChild.EndChip);
                         }
                     }
                 }
