@@ -694,6 +694,8 @@ namespace NewRogic
                     char[] seperator = { ' ' };
                     char tmp;
                     sr = new StreamReader(mPath + @"\recent");
+                    try
+                    {
                     while (!sr.EndOfStream)
                     {
                         line = sr.ReadLine();
@@ -729,7 +731,11 @@ namespace NewRogic
                     CLanguage.mCreateProc.Start();
                     this.mImageInitailizeFlag = false;
                     this.Invalidate();
-                    sr.Close();
+                    }
+                    finally
+                    {
+                        sr.Close();
+                    }
                     this.mSnapShot.PushUnDo();
                 }
             }
@@ -852,6 +858,8 @@ namespace NewRogic
                 this.filename = fileDLG.FileName;
                 this.Text = string.Format("{0} {1} - {2}", PRODUCT_NAME, PRODUCT_VERSION, filename);
                 coordinate_fileSR = new StreamReader(fileDLG.FileName);
+                try
+                {
 
                 mLinkedChipArray.Clear();
                 mUnLinkedChipArray.Clear();
@@ -923,9 +931,13 @@ namespace NewRogic
 
                 mImageInitailizeFlag = false;
                 this.Invalidate();
-                coordinate_fileSR.Close();
-                coordinate_fileSR.Dispose();
-                fileDLG.Dispose();
+                }
+                finally
+                {
+                    coordinate_fileSR.Close();
+                    coordinate_fileSR.Dispose();
+                    fileDLG.Dispose();
+                }
             }
         }
 
@@ -943,6 +955,8 @@ namespace NewRogic
             filename = openPath;
             this.Text = string.Format("{0} {1} - {2}", PRODUCT_NAME, PRODUCT_VERSION, filename);
             coordinate_fileSR = new StreamReader(openPath);
+            try
+            {
 
             mLinkedChipArray.Clear();
             mUnLinkedChipArray.Clear();
@@ -1009,8 +1023,12 @@ namespace NewRogic
 
                     mImageInitailizeFlag = false;
                     this.Invalidate();
-                    coordinate_fileSR.Close();
                 }
+            }
+            }
+            finally
+            {
+                coordinate_fileSR.Close();
             }
         }
 
