@@ -86,6 +86,12 @@ namespace Tests
                 Assert.Contains("error: expected ';' before 'delay'", seen[0].Replace('‘', '\'').Replace('’', '\''));
                 Assert.Contains("on(OUT1)\n", File.ReadAllText(Path.Combine(Dir, "prog.c")));
                 Assert.False(File.Exists(Hex));
+
+                // A build without dialogs, as Download runs, leaves no success text for the next one.
+                RogicEditor.mSrcEditor.Text = RogicEditor.mSrcEditor.Text.Replace("on(OUT1)", "on(OUT1);");
+                MainFrame.mRogicEditor.BuildSrc(false);
+                RogicEditor.mSrcEditor.Text = RogicEditor.mSrcEditor.Text.Replace("on(OUT1);", "on(OUT1)");
+                Assert.Contains("error:", Assert.Single(EditorSupport.Answering(() => Key(Keys.F7))));
             }
             finally { Close(f); }
         }

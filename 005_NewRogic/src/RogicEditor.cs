@@ -56,8 +56,7 @@ namespace NewRogic
 
         /// <summary>
         /// Output buffers filled by CommandResult and shown by BuildSrc. CommandResult only appends
-        /// to them, so text carries over between builds unless BuildSrc clears it after showing a
-        /// dialog.
+        /// to them, and BuildSrc clears them before each build and again after showing a dialog.
         /// </summary>
         public StringBuilder mSuccessStr = new StringBuilder();
         public StringBuilder mErrorStr = new StringBuilder();
@@ -152,6 +151,7 @@ namespace NewRogic
             {
                 mHeaderEditor.AppendText(sr.ReadLine() + "\n");
             }
+            sr.Close();
             // AppendText colours nothing because mPopulatingFlag starts true, so this single full
             // pass is what highlights the header.
             mHeaderEditor.ParseAllText();
@@ -211,8 +211,8 @@ namespace NewRogic
                         switch (cnt)
                         {
                             case 14:
-                                p.StandardOutput.ReadLine();
-                                mStr = "Memory";
+                                if (p.StandardOutput.ReadLine().Length > 0)
+                                    mStr = "Memory";
                                 break;
                             case 15:
                                 mStr = p.StandardOutput.ReadLine();
@@ -313,7 +313,7 @@ namespace NewRogic
         /// Saves the source as a .c file beside the project file, rebuilds an empty default folder,
         /// writes the six commands to a file and runs them through CommandResult with default as
         /// the working directory. With dlgMode true the result is shown in a message box and the
-        /// matching buffer is cleared; with false nothing is shown and nothing is cleared. Success
+        /// matching buffer is cleared; with false nothing is shown and the output is kept. Success
         /// is judged only by whether mSuccessStr received any text.
         /// </summary>
         public void BuildSrc(bool dlgMode)
@@ -390,8 +390,10 @@ namespace NewRogic
             }
             writer.Close();
 
-            // The return value is all of mErrorStr, which may still hold text from an earlier
-            // non-dialog build.
+            // Output left from an earlier non-dialog build is dropped first, so the return value
+            // holds only this build's error text.
+            mSuccessStr.Remove(0, mSuccessStr.Length);
+            mErrorStr.Remove(0, mErrorStr.Length);
             string returnStr = CommandResult(defaultPath, mCommand);
 
             // An error box appears only when there is error text and no success text. Stderr
@@ -436,6 +438,7 @@ namespace NewRogic
 
                 mIspDownloader = new ISPDownload.ISPDownloader(downloadName);
                 mIspDownloader.ShowDialog();
+                mIspDownloader.Dispose();
             }
         }
 
@@ -464,8 +467,11 @@ namespace NewRogic
             protected override void OnPaint(PaintEventArgs e)
             {
                 // The caption sits at y 1 and the signature at y 12 within the 38-pixel height.
-                e.Graphics.DrawString(strFormat, new Font("Arial", 10, FontStyle.Bold), Brushes.Green, new PointF(0, 1));
-                e.Graphics.DrawString(mDisplayValue, new Font("Arial", 12, FontStyle.Regular), Brushes.Black, new PointF(0, 12));
+                using (Font captionFont = new Font("Arial", 10, FontStyle.Bold), signatureFont = new Font("Arial", 12, FontStyle.Regular))
+                {
+                    e.Graphics.DrawString(strFormat, captionFont, Brushes.Green, new PointF(0, 1));
+                    e.Graphics.DrawString(mDisplayValue, signatureFont, Brushes.Black, new PointF(0, 12));
+                }
             }
         }
 
@@ -763,8 +769,8 @@ namespace NewRogic
                                                                     "unsigned int rand(volatile unsigned char time);"};
 
             /// <summary>
-            /// Token buffer reused by every ParseDynamic call. It holds at most 4096 tokens, so the
-            /// text being tokenised must yield no more than that.
+            /// Token buffer reused by every ParseDynamic call. It starts with room for 4096 tokens
+            /// and grows when a text yields more.
             /// </summary>
             private WordInformation[] mWordInformation = new WordInformation[4096];
 
@@ -1053,10 +1059,9 @@ namespace NewRogic
             /// <summary>
             /// Finishes the work OnKeyDown started, now that the character is in the text.
             /// ProcessKey closes both popups. A V released after a Ctrl press recolours the whole
-            /// text. For letters and digits, the list is refiltered with the text from
-            /// mIntellisenseStart to the caret, or with just the character at mIntellisenseStart
-            /// when no list is flagged open. It is closed when nothing matches and otherwise made
-            /// visible.
+            /// text. For letters and digits, while a list is flagged open, it is refiltered with the
+            /// text from mIntellisenseStart to the caret. It is closed when nothing matches and
+            /// otherwise made visible.
             /// </summary>
             protected override void OnKeyUp(KeyEventArgs e)
             {
@@ -1082,7 +1087,7 @@ namespace NewRogic
                         mPasteFlag = false;
                     }
 
-                    if (Char.IsLetterOrDigit((char)e.KeyValue) == true && e.KeyCode != Keys.ProcessKey)
+                    if (Char.IsLetterOrDigit((char)e.KeyValue) == true && e.KeyCode != Keys.ProcessKey && mIntellisenseFlag == true)
                     {
                         if (mIntellisenseFlag == false)
                         {
@@ -1217,6 +1222,8 @@ namespace NewRogic
                 Match m = reg.Match(str);
                 while (m.Success)
                 {
+                    if (wn == mWordInformation.Length)
+                        Array.Resize(ref mWordInformation, wn * 2);
                     mWordInformation[wn].Word = m.Value;
                     mWordInformation[wn].Position = m.Index;
                     mWordInformation[wn].Length = m.Length;
