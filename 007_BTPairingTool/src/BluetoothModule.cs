@@ -138,6 +138,12 @@ namespace BTPairingTool
             this.Update("  ■ Getting MAC Address...");
             this.resultString = this.serialMgr.WaitForACKMessage(this.COMMAND_ATB, this.DELAY);
             string[] macCodePart = this.resultString.Split('\n');
+            if (macCodePart.Length < 2)
+            {
+                this.Update("     - " + this.resultString);
+                this.serialMgr.Close();
+                return false;
+            }
             this.MASTER_MAC = macCodePart[1].Trim('\r');
             this.Update("   - Master's MAC Address : " + this.MASTER_MAC + "\n");
 
@@ -172,6 +178,12 @@ namespace BTPairingTool
             this.Update("  ■ Getting MAC Address...");
             this.resultString = this.serialMgr.WaitForACKMessage(this.COMMAND_ATB, this.DELAY);
             string[] macCodePart = this.resultString.Split('\n');
+            if (macCodePart.Length < 2)
+            {
+                this.Update("     - " + this.resultString);
+                this.serialMgr.Close();
+                return false;
+            }
             this.SLAVE_MAC = macCodePart[1].Trim('\r');
             this.Update("   - Slave's MAC Address : " + this.SLAVE_MAC + "\n");
 
@@ -235,6 +247,7 @@ namespace BTPairingTool
                 this.Update(" ━━━━━━━━━━━━━━━━━━━━━━━━ ", Color.IndianRed);
                 this.Update("               " + this.view.GetResourceString("textPairingFail"), Color.IndianRed);
                 this.Update(" ━━━━━━━━━━━━━━━━━━━━━━━━ ", Color.IndianRed);
+                this.serialMgr.Close();
                 return false;
             }
             this.serialMgr.Close();
@@ -253,7 +266,13 @@ namespace BTPairingTool
 
             this.view.ShowProgress();
             this.Update("1. 1ST Step Started!");
-            Perform_1ST_STEP();
+            if (!Perform_1ST_STEP())
+            {
+                this.view.StopProgress();
+                this.serialMgr.SetDataReceiver(false);
+                this.view.SetEnableContolrs(true);
+                return;
+            }
             this.Update("");
             this.view.StopProgress();
 
@@ -262,7 +281,13 @@ namespace BTPairingTool
 
             this.view.ShowProgress();
             this.Update("2. 2ND Step Started");
-            Perform_2ND_STEP();
+            if (!Perform_2ND_STEP())
+            {
+                this.view.StopProgress();
+                this.serialMgr.SetDataReceiver(false);
+                this.view.SetEnableContolrs(true);
+                return;
+            }
 
             this.Update("3. 3RD Step Started!");
             Perform_3RD_STEP();
@@ -330,7 +355,7 @@ namespace BTPairingTool
             }
 
             this.serialMgr.Close();
-            this.serialMgr.SetDataReceiver(true);
+            this.serialMgr.SetDataReceiver(false);
 
             this.view.SetEnableContolrs(true);
             this.view.StopProgress();
