@@ -88,7 +88,7 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
 			//ޓŒ»ޔWݒŽgޗp‚·ޔø‰œޝɩۆjߥ\ޓæǤޓÇ‚Ý‰ޤž³
 			mChipImg = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Chips_ColorSensor.png");
 			//ޔޜh݋µª˜fޓŒ^”
-			mBelongFunction = origin.mBelongFunction;
+			mBelongFunction = new System.Text.StringBuilder(origin.mBelongFunction.ToString());
 			//ޓޱ¨ž£ƒà‚ð‹â
 			mParentChip = origin.mParentChip;
 			//ޚ¤Ü³Ç²½Š‹¤ޜh‚Ö‘ã“ü

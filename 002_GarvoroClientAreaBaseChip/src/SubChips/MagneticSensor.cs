@@ -85,7 +85,7 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             this.mBaseGr = Graphics.FromImage(this.mBgImg);
             this.mChipImg = Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + @"/" + @"Chips_MagneticSensor.png");
 
-            this.mBelongFunction = origin.mBelongFunction;
+            this.mBelongFunction = new System.Text.StringBuilder(origin.mBelongFunction.ToString());
             this.mParentChip = origin.mParentChip;
 
             this.mChipDlg = (Dlg_SetIR)origin.GetDialog.Clone();

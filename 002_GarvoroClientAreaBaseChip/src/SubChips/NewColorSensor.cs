@@ -65,7 +65,7 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             mBaseGr = Graphics.FromImage(mBgImg);
             mChipImg = (Image)MainFrame.mResource.GetObject("Chips_ColorSensor_New");
 
-            this.mBelongFunction = origin.mBelongFunction;
+            this.mBelongFunction = new System.Text.StringBuilder(origin.mBelongFunction.ToString());
             this.mParentChip = origin.mParentChip;
 
             mChipDlg = (Dlg_SetNewColor)origin.GetDialog.Clone();
