@@ -736,6 +736,17 @@ namespace Garvoro.ClientArea.BaseChip
         }
 
         /// <summary>
+        /// Copies the image file into a new bitmap and releases the file at once.
+        /// </summary>
+        protected static Bitmap LoadBitmap(string path)
+        {
+            using (Image img = Image.FromFile(path))
+            {
+                return new Bitmap(img);
+            }
+        }
+
+        /// <summary>
         /// Drawing処理用再定義繋ぎ目関数
         /// </summary>
         /// <param name="drawGr">接続対象のGraphics</param>

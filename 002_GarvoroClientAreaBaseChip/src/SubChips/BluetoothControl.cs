@@ -194,14 +194,6 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             return new BluetoothControl(this);
         }
 
-        private static Bitmap LoadBitmap(string path)
-        {
-            using (Image img = Image.FromFile(path))
-            {
-                return new Bitmap(img);
-            }
-        }
-
         /// <summary>
         /// 描画
         /// </summary>

@@ -160,14 +160,6 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
 
         #region Methods
 
-        private static Bitmap LoadBitmap(string path)
-        {
-            using (Image img = Image.FromFile(path))
-            {
-                return new Bitmap(img);
-            }
-        }
-
         public override void DlgOpen()
         {
             // 현재 Rogic에 들어 있는 값을 Dlg에 넣어준다

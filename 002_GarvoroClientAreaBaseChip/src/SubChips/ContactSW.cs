@@ -44,11 +44,11 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             //チップのサイズ
             mSize = new Size(82, 56);
             //チップ連結画像
-            using (Image img = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Link_Ver.png")) { mLinkImg = new Bitmap(img); }
+            mLinkImg = LoadBitmap(MainFrame.mPath + MainFrame.mChipImgPath + "/Link_Ver.png");
             //表示　画像
-            using (Image img = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Chips_If_Show.png")) { mVisibleImg = new Bitmap(img); }
+            mVisibleImg = LoadBitmap(MainFrame.mPath + MainFrame.mChipImgPath + "/Chips_If_Show.png");
             //非表示　画像
-            using (Image img = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Chips_If_Hide.png")) { mInvisibleImg = new Bitmap(img); }
+            mInvisibleImg = LoadBitmap(MainFrame.mPath + MainFrame.mChipImgPath + "/Chips_If_Hide.png");
             //未連結　画像
             mUnLinkImg = new Bitmap(41, 6);
             //Bitmapの初期化
@@ -98,11 +98,11 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             //チップのサイズ
             mSize = new Size(82, 56);
             //チップ連結画像
-            using (Image img = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Link_Ver.png")) { mLinkImg = new Bitmap(img); }
+            mLinkImg = LoadBitmap(MainFrame.mPath + MainFrame.mChipImgPath + "/Link_Ver.png");
             //表示　画像
-            using (Image img = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Chips_If_Show.png")) { mVisibleImg = new Bitmap(img); }
+            mVisibleImg = LoadBitmap(MainFrame.mPath + MainFrame.mChipImgPath + "/Chips_If_Show.png");
             //非表示　画像
-            using (Image img = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Chips_If_Hide.png")) { mInvisibleImg = new Bitmap(img); }
+            mInvisibleImg = LoadBitmap(MainFrame.mPath + MainFrame.mChipImgPath + "/Chips_If_Hide.png");
             //未連結　画像
             mUnLinkImg = new Bitmap(41, 6);
             //Bitmapの初期化

@@ -46,10 +46,7 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             mSize = new Size(82, 56);
 
             // 繋ぎ目画像の設定
-            using (Image linkSrc = Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Link_Ver.png"))
-            {
-                mLinkImg = new Bitmap(linkSrc);
-            }
+            mLinkImg = LoadBitmap(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Link_Ver.png");
 
             // 繋がっていないときの繋ぎ目の設定
             mUnLinkImg = new Bitmap(41, 6);
@@ -87,10 +84,7 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             mSize = new Size(82, 56);
 
             // 繋ぎ目画像の設定
-            using (Image linkSrc = Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Link_Ver.png"))
-            {
-                mLinkImg = new Bitmap(linkSrc);
-            }
+            mLinkImg = LoadBitmap(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Link_Ver.png");
 
             // 繋がっていないときの繋ぎ目の設定
             mUnLinkImg = new Bitmap(41, 6);

@@ -32,13 +32,13 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             mSize = new Size(82, 56);
 
             // 繋ぎ目画像の設定
-            using (Image img = Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Link_Ver.png")) mLinkImg = new Bitmap(img);
+            mLinkImg = LoadBitmap(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Link_Ver.png");
 
             // 可視化画像の設定
-            using (Image img = Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_Function_Show.png")) mVisibleImg = new Bitmap(img);
+            mVisibleImg = LoadBitmap(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_Function_Show.png");
 
             // 不可視化画像の設定
-            using (Image img = Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_Function_Hide.png")) mInvisibleImg = new Bitmap(img);
+            mInvisibleImg = LoadBitmap(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_Function_Hide.png");
 
             // 繋がっていないときの繋ぎ目の設定
             mUnLinkImg = new Bitmap(41, 6);
@@ -82,13 +82,13 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             mSize = new Size(82, 56);
 
             // 繋ぎ目画像の設定
-            using (Image img = Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Link_Ver.png")) mLinkImg = new Bitmap(img);
+            mLinkImg = LoadBitmap(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Link_Ver.png");
 
             // 可視化画像の設定
-            using (Image img = Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_Function_Show.png")) mVisibleImg = new Bitmap(img);
+            mVisibleImg = LoadBitmap(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_Function_Show.png");
 
             // 不可視化画像の設定
-            using (Image img = Image.FromFile(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_Function_Hide.png")) mInvisibleImg = new Bitmap(img);
+            mInvisibleImg = LoadBitmap(NewRogic.MainFrame.mPath + NewRogic.MainFrame.mChipImgPath + "/Chips_Function_Hide.png");
 
             // 繋がっていないときの繋ぎ目の設定
             mUnLinkImg = new Bitmap(41, 6);

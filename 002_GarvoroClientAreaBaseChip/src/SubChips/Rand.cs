@@ -27,13 +27,6 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             }
         }
 
-        private static Bitmap LoadBitmap(string path)
-        {
-            using (Image img = Image.FromFile(path))
-            {
-                return new Bitmap(img);
-            }
-        }
         /// <summary>
         /// コンストラクタ
         /// </summary>

@@ -25,12 +25,9 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             this.mEnable = true;
             this.mSize = new Size(82, 56);
 
-            using (Image tmpImg = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Link_Ver.png"))
-                this.mLinkImg = new Bitmap(tmpImg);
-            using (Image tmpImg = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Chips_If_Show.png"))
-                this.mVisibleImg = new Bitmap(tmpImg);
-            using (Image tmpImg = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Chips_If_Hide.png"))
-                this.mInvisibleImg = new Bitmap(tmpImg);
+            this.mLinkImg = LoadBitmap(MainFrame.mPath + MainFrame.mChipImgPath + "/Link_Ver.png");
+            this.mVisibleImg = LoadBitmap(MainFrame.mPath + MainFrame.mChipImgPath + "/Chips_If_Show.png");
+            this.mInvisibleImg = LoadBitmap(MainFrame.mPath + MainFrame.mChipImgPath + "/Chips_If_Hide.png");
             this.mUnLinkImg = new Bitmap(41, 6);
 
             this.mBgImg = new Bitmap(this.mSize.Width, this.mSize.Height);

@@ -23,10 +23,7 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             mSelectFlag = false;
             mEnable = true;
             mSize = new Size(82, 56);
-            using (Image linkSrc = Image.FromFile(MainFrame.mPath+MainFrame.mChipImgPath+"/Link_Ver.png"))
-            {
-                mLinkImg = new Bitmap(linkSrc);
-            }
+            mLinkImg = LoadBitmap(MainFrame.mPath+MainFrame.mChipImgPath+"/Link_Ver.png");
             mUnLinkImg = new Bitmap(41,6);
             mBgImg = new Bitmap(mSize.Width, mSize.Height);
             mBaseGr = Graphics.FromImage(mBgImg);
@@ -42,10 +39,7 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             mSelectFlag = false;
             mEnable = true;
             mSize = new Size(82, 56);
-            using (Image linkSrc = Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Link_Ver.png"))
-            {
-                mLinkImg = new Bitmap(linkSrc);
-            }
+            mLinkImg = LoadBitmap(MainFrame.mPath + MainFrame.mChipImgPath + "/Link_Ver.png");
             mUnLinkImg = new Bitmap(41,6);
             mBgImg = new Bitmap(mSize.Width, mSize.Height);
             mBaseGr = Graphics.FromImage(mBgImg);

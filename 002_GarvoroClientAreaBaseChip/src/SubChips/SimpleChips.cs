@@ -20,10 +20,7 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             this.mSelectFlag = false;
             this.mEnable = true;
             this.mSize = new Size(82, 56);
-            using (System.Drawing.Image linkSrc = System.Drawing.Image.FromFile(MainFrame.mPath + MainFrame.mChipImgPath + "/Link_Ver.png"))
-            {
-                this.mLinkImg = new Bitmap(linkSrc);
-            }
+            this.mLinkImg = LoadBitmap(MainFrame.mPath + MainFrame.mChipImgPath + "/Link_Ver.png");
             this.mUnLinkImg = new Bitmap(41, 6);
 
             this.mBgImg = new Bitmap(this.mSize.Width, this.mSize.Height);
