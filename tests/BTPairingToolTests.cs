@@ -133,8 +133,8 @@ namespace Tests
             }
         }
 
-        // Issue 11 item 10: a port pick that found no module leaves the command index behind, so
-        // the next pick must still ask ATD?.
+        // A port pick that found no module leaves the command index behind, so the next pick must
+        // still ask ATD?.
         [Fact]
         public void SequenceAfterFailedOneStartsAtFirstCommand()
         {
