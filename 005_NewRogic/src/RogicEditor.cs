@@ -1089,29 +1089,21 @@ namespace NewRogic
 
                     if (Char.IsLetterOrDigit((char)e.KeyValue) == true && e.KeyCode != Keys.ProcessKey && mIntellisenseFlag == true)
                     {
-                        if (mIntellisenseFlag == false)
+                        // Example: with the word starting at 3 and ab typed, the caret is at 5
+                        // and the prefix is ab. Moving the caret back to 3 or earlier gives a
+                        // difference of 0 or less and closes the list.
+                        int intellisenseDif = SelectionStart - mIntellisenseStart;
+                        if (intellisenseDif > 0)
                         {
-                            inputChar = Text[mIntellisenseStart].ToString();
+                            inputChar = this.Text.Substring(mIntellisenseStart, intellisenseDif);
                             mIntellisense.AddItems(inputChar);
                         }
                         else
                         {
-                            // Example: with the word starting at 3 and ab typed, the caret is at 5
-                            // and the prefix is ab. Moving the caret back to 3 or earlier gives a
-                            // difference of 0 or less and closes the list.
-                            int intellisenseDif = SelectionStart - mIntellisenseStart;
-                            if (intellisenseDif > 0)
+                            if (mIntellisense != null)
                             {
-                                inputChar = this.Text.Substring(mIntellisenseStart, intellisenseDif);
-                                mIntellisense.AddItems(inputChar);
-                            }
-                            else
-                            {
-                                if (mIntellisense != null)
-                                {
-                                    mIntellisense.Dispose();
-                                    mIntellisenseFlag = false;
-                                }
+                                mIntellisense.Dispose();
+                                mIntellisenseFlag = false;
                             }
                         }
 
