@@ -111,8 +111,7 @@ namespace ChipsDialogue
 		// 返値：void
 		//***********************************************************
 		protected override void OnPaint(PaintEventArgs e) {	
-			using (FontFamily family = new FontFamily("Arial"))
-			using (Font font = new Font(family, 15, FontStyle.Bold, 
+			using (Font font = new Font("Arial", 15, FontStyle.Bold, 
 				GraphicsUnit.Pixel))
 			{
 				e.Graphics.DrawString(mProgver, font, Brushes.White, 

@@ -425,8 +425,7 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             }
             mChipInfo = mChipInfo.Append(str);
 
-            using (FontFamily family = new FontFamily("Arial"))
-            using (Font font = new Font(family, 13, FontStyle.Bold,GraphicsUnit.Pixel))
+            using (Font font = new Font("Arial", 13, FontStyle.Bold,GraphicsUnit.Pixel))
             {
             drawGr.DrawString(mChipInfo.ToString(),
             font,

@@ -331,8 +331,7 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             // Contents — Button
             this.mChipInfo = this.mChipInfo.Append(totalStr);
 
-            using (FontFamily family = new FontFamily("Arial"))
-            using (Font font = new Font(family, 13, FontStyle.Bold, GraphicsUnit.Pixel))
+            using (Font font = new Font("Arial", 13, FontStyle.Bold, GraphicsUnit.Pixel))
             drawGr.DrawString(mChipInfo.ToString(),
                                  font,
                                  Brushes.White, new Rectangle(this.mRect.Left, this.mRect.Height / 2 + 5, this.mRect.Width, this.mRect.Height / 2 + 5), this.mStrFormat);

@@ -230,8 +230,7 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             mChipInfo.Remove(0, mChipInfo.Length);
             mChipInfo.Append(dlg.ComContact[0].Text + ":" + dlg.ComContact[1].Text);
 
-            using (FontFamily family = new FontFamily("Arial"))
-            using (Font font = new Font(family, 14, FontStyle.Bold,GraphicsUnit.Pixel))
+            using (Font font = new Font("Arial", 14, FontStyle.Bold,GraphicsUnit.Pixel))
             {
                 drawGr.DrawString(mChipInfo.ToString(),
                     font,

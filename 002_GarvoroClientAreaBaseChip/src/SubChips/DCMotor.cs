@@ -280,8 +280,7 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             {
                 mChipInfo.Append("─");
             }
-            using (FontFamily infoFamily = new FontFamily("Arial"))
-            using (Font infoFont = new Font(infoFamily, 15, FontStyle.Bold, GraphicsUnit.Pixel))
+            using (Font infoFont = new Font("Arial", 15, FontStyle.Bold, GraphicsUnit.Pixel))
             {
                 drawGr.DrawString(mChipInfo.ToString(),
                     infoFont,

@@ -139,8 +139,7 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             mChipInfo.Remove(0, mChipInfo.Length);
             mChipInfo.Append(now.ComboPort.Text);
 
-            using (FontFamily infoFamily = new FontFamily("Arial"))
-            using (Font infoFont = new Font(infoFamily, 15, FontStyle.Bold, GraphicsUnit.Pixel))
+            using (Font infoFont = new Font("Arial", 15, FontStyle.Bold, GraphicsUnit.Pixel))
                 drawGr.DrawString(mChipInfo.ToString(), infoFont, Brushes.White, new Rectangle(mRect.Left, mRect.Height / 2, mRect.Width, mRect.Height / 2), mStrFormat);
 
             return true;

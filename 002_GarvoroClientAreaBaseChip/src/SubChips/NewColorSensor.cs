@@ -147,8 +147,7 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
 
             mChipInfo.Append(dlg.ComboPort.Text + "\n" + dlg.ComboColor.Text);
 
-            using (FontFamily infoFamily = new FontFamily("Arial"))
-            using (Font infoFont = new Font(infoFamily, 11, FontStyle.Bold, GraphicsUnit.Pixel))
+            using (Font infoFont = new Font("Arial", 11, FontStyle.Bold, GraphicsUnit.Pixel))
                 drawGr.DrawString(mChipInfo.ToString(), infoFont,
                     Brushes.White,
                     new Rectangle(mRect.Left, mRect.Height / 2, mRect.Width, mRect.Height / 2), mStrFormat);

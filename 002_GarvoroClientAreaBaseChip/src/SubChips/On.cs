@@ -134,8 +134,7 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             if (now.ChkFlag[4] == true) { mChipInfo.Append("5 "); }
             else { mChipInfo.Append("─ "); }
             
-            using (FontFamily infoFamily = new FontFamily("Arial"))
-            using (Font infoFont = new Font(infoFamily, 15, FontStyle.Bold, GraphicsUnit.Pixel))
+            using (Font infoFont = new Font("Arial", 15, FontStyle.Bold, GraphicsUnit.Pixel))
                 drawGr.DrawString(mChipInfo.ToString(), infoFont, Brushes.White, new Rectangle(mRect.Left, mRect.Height / 2, mRect.Width, mRect.Height / 2), mStrFormat);
 
             return true;

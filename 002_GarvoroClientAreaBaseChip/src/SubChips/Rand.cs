@@ -226,8 +226,7 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             mChipInfo.Remove(0, mChipInfo.Length);
             mChipInfo.Append(dlg.TxtRandom.Text);
 
-            using (FontFamily family = new FontFamily("Arial"))
-            using (Font font = new Font(family, 15, FontStyle.Bold,GraphicsUnit.Pixel))
+            using (Font font = new Font("Arial", 15, FontStyle.Bold,GraphicsUnit.Pixel))
             {
                 drawGr.DrawString(mChipInfo.ToString(),
                     font,

@@ -183,8 +183,7 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
                 }
             }
 
-            using (FontFamily infoFamily = new FontFamily("Arial"))
-            using (Font infoFont = new Font(infoFamily, 15, FontStyle.Bold, GraphicsUnit.Pixel))
+            using (Font infoFont = new Font("Arial", 15, FontStyle.Bold, GraphicsUnit.Pixel))
             drawGr.DrawString(this.mChipInfo.ToString(), infoFont,
                     Brushes.White,
                     new Rectangle(this.mRect.Left, this.mRect.Height / 2 + 5, this.mRect.Width, this.mRect.Height / 2),

@@ -126,8 +126,7 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
                 mChipInfo.Append(TextBlock.ValName + " = " + TextBlock.Value);
             }
 
-            using (FontFamily family = new FontFamily("Arial"))
-            using (Font font = new Font(family, 15, FontStyle.Bold, GraphicsUnit.Pixel))
+            using (Font font = new Font("Arial", 15, FontStyle.Bold, GraphicsUnit.Pixel))
             {
                 drawGr.DrawString(mChipInfo.ToString(), font, Brushes.White, new Rectangle(mRect.Left, mRect.Height / 2, mRect.Width, mRect.Height / 2), mStrFormat);
             }
