@@ -326,6 +326,12 @@ namespace Tests
                 Assert.Equal(new Point(280, 5), start.Location);
                 EditorSupport.Call(f, "MainFrame_MouseWheel", f, At(600, 400, 120));
                 Assert.Equal(new Point(280, 95), start.Location);
+                Press(f.mVerticalScroll, 8, 20, 8, f.mVerticalScroll.Height + 100);
+                Point bottom = start.Location;
+                EditorSupport.Call(f, "MainFrame_MouseWheel", f, At(600, 400, 120));
+                EditorSupport.Call(f, "MainFrame_MouseWheel", f, At(600, 400, -120));
+                Assert.Equal(f.mVerticalScroll.Maximum, f.mVerticalScroll.Value);
+                Assert.Equal(bottom, start.Location);
             }
             finally { f.Dispose(); }
         }

@@ -499,7 +499,7 @@ namespace NewRogic
 			}
 			else
 			{
-				if(mVerticalScroll.Value < mVerticalScroll.Maximum-1)
+				if(mVerticalScroll.Value < mVerticalScroll.Maximum)
 				{
 					mVerticalScroll.Value += 1;
 					mWheelPosY -= WHEELYRATE;
