@@ -541,7 +541,7 @@ namespace NewRogic
 					IfElseRePositionEx(chip);
 					if (0 < chip.FirstArray.CountEx())
 					{
-						pos_y = chip.EndChip.PreChip.Location.Y;
+						pos_y = chip.EndChip.PreChip.Location.Y + chip.EndChip.PreChip.GetRect.Height;
 					}
 					if (0 < chip.SecondArray.CountEx())
 					{
@@ -553,12 +553,12 @@ namespace NewRogic
 				}
 				else if ((110 < chip.GetSubChipKind && 190 > chip.GetSubChipKind) && 140 != chip.GetSubChipKind)
 				{
-					int end_pos_y = chip.EndChip.PreChip.Location.Y + chip.EndChip.PreChip.GetRect.Height;
 					if (0 < chip.FirstArray.CountEx())
 					{
 						Point array_pos = new Point(chip.Location.X, chip.Location.Y + chip.GetRect.Height + LINK_HEIGHT);
 						RePositionArray(chip.FirstArray, array_pos);
 					}
+					int end_pos_y = chip.EndChip.PreChip.Location.Y + chip.EndChip.PreChip.GetRect.Height;
 					BaseChip end_chip = chip.EndChip.PreChip;
 					chip.EndChip.Location = new Point(end_chip.Location.X, end_pos_y + LINK_HEIGHT);
 				}
