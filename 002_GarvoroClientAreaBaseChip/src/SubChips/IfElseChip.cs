@@ -155,12 +155,11 @@ namespace Garvoro.ClientArea.BaseChip.SubChips
             cnt = MainFrame.mVarArray.Count;
             for( int i = 0; i < cnt; i++ )
             {
-                flag = false;
-
                 varinfo = (MainFrame.VarInformation)MainFrame.mVarArray[i];
 
                 for( int j = 1; j < 3; j++ )
                 {
+                    flag = false;
                     for( int k = 0; k < dlg.ComIfElse[j].Items.Count; k++ )
                     {
                         if( varinfo.mName == dlg.ComIfElse[j].Items[k].ToString() )
