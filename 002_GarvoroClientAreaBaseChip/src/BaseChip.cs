@@ -630,7 +630,7 @@ namespace Garvoro.ClientArea.BaseChip
             mBaseGr = origin.mBaseGr;
 
             // ファンクションに関連する値
-            mBelongFunction = origin.mBelongFunction;
+            mBelongFunction = new System.Text.StringBuilder(origin.mBelongFunction.ToString());
 
             // 現チップの背景用画像
             mBgImg = origin.mBgImg;
@@ -639,7 +639,7 @@ namespace Garvoro.ClientArea.BaseChip
             mChipDlg = origin.mChipDlg;
 
             // 現チップの機能説明
-            mChipInfo = origin.mChipInfo;
+            mChipInfo = new System.Text.StringBuilder(origin.mChipInfo.ToString());
 
             // 現チップが有効かどうか
             mEnable = origin.mEnable;
@@ -660,7 +660,7 @@ namespace Garvoro.ClientArea.BaseChip
             mMousept = origin.mMousept;
 
             // 現チップの名前
-            mName = origin.mName;
+            mName = new System.Text.StringBuilder(origin.mName.ToString());
 
             // 現チップが新規かどうか
             mNewchipFlag = origin.mNewchipFlag;
