@@ -370,17 +370,12 @@ namespace NewRogic
                     {
                         int i = List_Head + 6;
 
-                        while (!str_list[i].Equals("COMMENT"))
+                        while (i < str_list.Count && !str_list[i].Equals("COMMENT"))
                         {
                             strX = strX + " " + str_list[i];
 
                             i = i + 1;
                             count = count + 1;
-
-                            if (i >= str_list.Count)
-                            {
-                                break;
-                            }
                         }
                     }
                 }
