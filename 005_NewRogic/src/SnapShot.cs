@@ -1307,6 +1307,7 @@ namespace NewRogic
             string strCommentName = string.Empty;
             string strCommentText = string.Empty;
             bool checkflag = true;
+            int count = 0;
             if (mStrParsedList[mListHead + 1] == "POINT")
             {
                 mLocationX = Convert.ToInt16(mStrParsedList[mListHead + 2]);
@@ -1324,10 +1325,18 @@ namespace NewRogic
                         strCommentText = String.Empty;
                         checkflag = false;
                     }
+                    else
+                    {
+                        for (int i = mListHead + 6; i < mStrParsedList.Count && !mStrParsedList[i].Equals("COMMENT"); i++)
+                        {
+                            strCommentText = strCommentText + " " + mStrParsedList[i];
+                            count++;
+                        }
+                    }
                 }
                 mParent.AddComment(new Point(mLocationX, mLocationY), strCommentName, strCommentText);
                 if (checkflag)
-                    mListHead += 6;
+                    mListHead += 6 + count;
                 else
                     mListHead += 5;
             }
