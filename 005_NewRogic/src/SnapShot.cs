@@ -1749,6 +1749,7 @@ namespace NewRogic
                         }
                         else
                         {
+                            temp = false;
                             foreach (MainFrame.VarInformation item in MainFrame.mVarArray)
                             {
                                 if (item.mName == mStrParsedList[mListHead + 2])
