@@ -28,8 +28,9 @@ namespace Tests
         /// A program opened with the Korean strings (localized colour names) is written and read
         /// back through the .rpj file, or through SnapShot by a comment added, Ctrl+Z and Ctrl+Y:
         /// port and key lists, a bare IF, an IF of two variables, a constant then a variable (also
-        /// one not yet known), a constant 0, a negative constant, the colour and the comments' words
-        /// (the last comment ending the file with one word) must all come back.
+        /// one not yet known), a WHILE of a known and an unknown variable, a constant 0, a negative
+        /// constant, the colour and the comments' words (the last comment ending the file with one
+        /// word) must all come back.
         /// </summary>
         [Theory]
         [InlineData(false)]
@@ -40,7 +41,7 @@ namespace Tests
                 "REMOCON    (INPUT_PORT 1)\n{\nKEY  1  3\n}\nREMOCON8Key    (INPUT_PORT 1)\n{\nKEY8  2  5\n}\n" +
                 "BTREMOCON\n{\nBTKEY  1  11\n}\nBTREMOCON10\n{\nBT10KEY  3  12\n}\nIF\n{\nDELAY    1.0\n}\nelse\n{\n}\nIF     (b == a)\n{\n}\nelse\n{\n}\n" +
                 "CALCULATE    a = 5 + b\nCALCULATE    a = 5 + 0\nCALCULATE    a = -5 * b\nColor_SENSOR (INPUT_PORT 2) Blue\n{\n}\n" +
-                "CALCULATE    a = 5 + c\n}\nCOMMENT\nPOINT 500 200\nnote hello big world\nCOMMENT\nPOINT 500 400\nmemo one\n");
+                "CALCULATE    a = 5 + c\nWHILE    (a == d)\n{\n}\n}\nCOMMENT\nPOINT 500 200\nnote hello big world\nCOMMENT\nPOINT 500 400\nmemo one\n");
             ResourceManager strings = MainFrame.mResource;
             try
             {
@@ -77,6 +78,7 @@ namespace Tests
                 Assert.DoesNotContain(MainFrame.mVarArray.Cast<MainFrame.VarInformation>(), v => v.mName == "-5");
                 Assert.Equal(4, ((ColorSensor)EditorSupport.Chip(164)).GetColorSensorDlg.ComboColor.SelectedIndex);
                 Assert.Equal("c", calc[3].ComCal[1].Text);
+                Assert.Equal(new[] { "a", "d" }, ((While)EditorSupport.Chip(120)).GetWhileDlg.ComWhile.Select(c => c.Text));
                 Assert.Equal(new[] { "hello big world", "one" }, MainFrame.mCommentArray.Cast<Comment>().Take(2).Select(c => c.CommentText));
             }
             finally

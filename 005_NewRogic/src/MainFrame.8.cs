@@ -1132,6 +1132,7 @@ namespace NewRogic
                 }
                 else
                 {
+                    isFind = false;
                     foreach (VarInformation mVar in mVarArray)
                     {
                         if (mVar.mName == str_list[List_Head])

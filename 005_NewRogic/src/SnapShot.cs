@@ -1926,6 +1926,7 @@ namespace NewRogic
                 }
                 else
                 {
+                    tempFlag = false;
                     foreach (MainFrame.VarInformation item in MainFrame.mVarArray)
                     {
                         if (item.mName == mStrParsedList[mListHead])
