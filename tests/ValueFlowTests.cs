@@ -26,11 +26,11 @@ namespace Tests
 
         /// <summary>
         /// A program opened with the Korean strings (localized colour names) is written and read
-        /// back through the .rpj file, or through SnapShot by a comment added, Ctrl+Z and Ctrl+Y:
-        /// port and key lists, a bare IF, an IF of two variables, a constant then a variable (also
-        /// one not yet known), a WHILE of a known and an unknown variable, a constant 0, a negative
-        /// constant, the colour and the comments' words (the last comment ending the file with one
-        /// word) must all come back.
+        /// back through the .rpj file, or through SnapShot by a comment added, Ctrl+Z and Ctrl+Y
+        /// (under a comma-decimal culture): port and key lists, a bare IF, an IF of two variables,
+        /// a constant then a variable (also one not yet known), a WHILE of a known and an unknown
+        /// variable, the colour, the delay and random times, and the comments' words (the last
+        /// comment ending the file with one word) must all come back.
         /// </summary>
         [Theory]
         [InlineData(false)]
@@ -41,7 +41,7 @@ namespace Tests
                 "REMOCON    (INPUT_PORT 1)\n{\nKEY  1  3\n}\nREMOCON8Key    (INPUT_PORT 1)\n{\nKEY8  2  5\n}\n" +
                 "BTREMOCON\n{\nBTKEY  1  11\n}\nBTREMOCON10\n{\nBT10KEY  3  12\n}\nIF\n{\nDELAY    1.0\n}\nelse\n{\n}\nIF     (b == a)\n{\n}\nelse\n{\n}\n" +
                 "CALCULATE    a = 5 + b\nCALCULATE    a = 5 + 0\nCALCULATE    a = -5 * b\nColor_SENSOR (INPUT_PORT 2) Blue\n{\n}\n" +
-                "CALCULATE    a = 5 + c\nWHILE    (a == d)\n{\n}\n}\nCOMMENT\nPOINT 500 200\nnote hello big world\nCOMMENT\nPOINT 500 400\nmemo one\n");
+                "CALCULATE    a = 5 + c\nWHILE    (a == d)\n{\n}\nRAND (INPUT_DELAY 15) ON\n{\n}\n}\nCOMMENT\nPOINT 500 200\nnote hello big world\nCOMMENT\nPOINT 500 400\nmemo one\n");
             ResourceManager strings = MainFrame.mResource;
             try
             {
@@ -50,8 +50,14 @@ namespace Tests
                 if (undo)
                 {
                     AddComment(form, "x");
-                    Key(form, Keys.Control | Keys.Z);
-                    Key(form, Keys.Control | Keys.Y);
+                    System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+                    System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                    try
+                    {
+                        Key(form, Keys.Control | Keys.Z);
+                        Key(form, Keys.Control | Keys.Y);
+                    }
+                    finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
                 }
                 else
                 {
@@ -79,6 +85,8 @@ namespace Tests
                 Assert.Equal(4, ((ColorSensor)EditorSupport.Chip(164)).GetColorSensorDlg.ComboColor.SelectedIndex);
                 Assert.Equal("c", calc[3].ComCal[1].Text);
                 Assert.Equal(new[] { "a", "d" }, ((While)EditorSupport.Chip(120)).GetWhileDlg.ComWhile.Select(c => c.Text));
+                Assert.Equal("1.0", ((Delay)EditorSupport.Chip(140).FirstArray[0]).GetDelayDlg.TxtDelay.Text);
+                Assert.Equal("1.5", ((Rand)EditorSupport.Chip(180)).GetRandDlg.TxtRandom.Text);
                 Assert.Equal(new[] { "hello big world", "one" }, MainFrame.mCommentArray.Cast<Comment>().Take(2).Select(c => c.CommentText));
             }
             finally

@@ -1845,9 +1845,10 @@ namespace NewRogic
 
         private void ParseDelay()
         {
+            NumberFormatInfo numberFormat = new CultureInfo("en-US", false).NumberFormat;
             Delay tempChip = new Delay();
             mListHead++;
-            tempChip.GetDelayDlg.TxtDelay.Text = string.Format("{0:F1}", Convert.ToDouble(mStrParsedList[mListHead]));
+            tempChip.GetDelayDlg.TxtDelay.Text = string.Format(numberFormat, "{0:F1}", Convert.ToDouble(mStrParsedList[mListHead], numberFormat));
             mListHead++;
             CombineLink(tempChip);
         }
@@ -2499,12 +2500,13 @@ namespace NewRogic
 
         private void ParseRand()
         {
+            NumberFormatInfo numberFormat = new CultureInfo("en-US", false).NumberFormat;
             Rand tempChip = new Rand();
             mListHead++;
             if (mStrParsedList[mListHead] == "INPUT_DELAY")
             {
                 mListHead++;
-                tempChip.GetRandDlg.TxtRandom.Text = string.Format("{0:F1}", (Convert.ToDouble(mStrParsedList[mListHead]) / 10));
+                tempChip.GetRandDlg.TxtRandom.Text = string.Format(numberFormat, "{0:F1}", (Convert.ToDouble(mStrParsedList[mListHead], numberFormat) / 10));
                 mListHead++;
                 mListHead++;
             }
