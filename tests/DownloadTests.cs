@@ -3,8 +3,8 @@
  * controller stand-in stubs/out/robot on a pseudo-terminal, of the port chosen in the Setting menu
  * (Dlg_232Setting), and of the byte code Menu_Downloads.Get_Size builds from the canvas.
  * Needs LD_PRELOAD=libptyioctl.so (stubs/ptyioctl), root (the stand-in links /dev/ttyUSB3x) and an
- * X display. Each test runs on its own thread with a time limit, since the handshakes wait for
- * their replies without one.
+ * X display. Each test runs on its own thread with a time limit, so that a handshake that never
+ * ends fails the test.
  */
 using System;
 using System.Collections.Generic;
@@ -129,6 +129,21 @@ namespace Tests
                 });
         }
 
+        [Fact]
+        public void DownloadEndsWhenRobotStopsAnswering()
+        {
+            using (var robot = new Robot(36))
+                Editor(Canvas, form =>
+                {
+                    Choose(form, robot.Port);
+                    // The robot falls silent while the blocks are sent.
+                    using (new System.Threading.Timer(_ => Process.Start("kill", "-STOP " + robot.Pid).WaitForExit(), null, 1500, Timeout.Infinite))
+                        Assert.Equal(new[] { Text("STR_PORT_NOT_CONNECTED") }, Press(form, "Download"));
+                    Process.Start("kill", "-CONT " + robot.Pid).WaitForExit();
+                    Assert.Empty(robot.Lines);
+                });
+        }
+
         static string Text(string key)
         {
             return MainFrame.mResource.GetString(key);
@@ -224,6 +239,11 @@ namespace Tests
                 mProcess = Process.Start(new ProcessStartInfo(Path.Combine(root, "stubs/out/robot"), Port + " " + mRecord) { UseShellExecute = false });
                 for (int i = 0; i < 100 && !(File.Exists(Port) && File.Exists(mRecord)); i++)
                     Thread.Sleep(20);
+            }
+
+            public int Pid
+            {
+                get { return mProcess.Id; }
             }
 
             public string[] Lines

@@ -784,8 +784,10 @@ namespace NewRogic
             try
             {
                 // Sends the start command, then repeats receiver waits until the expected
-                // acknowledgement is dequeued. However many waits time out, only that reply or an
-                // exception ends the loop.
+                // acknowledgement is dequeued. A wait that times out with nothing received, or a
+                // receive error (mStep -1), throws, so an unplugged or silent controller ends the
+                // loop through the catch below. A reply still in the port after a timed-out wait
+                // (the receiver missed the request) is waited for again.
                 mPort.Write(mStart, 0, 3);
                 Thread.Sleep(30);
 
@@ -795,7 +797,8 @@ namespace NewRogic
                     // It ends with Write cleared, so the next request starts from a known state.
                     eventLock[(int)LockFlag.Write].Reset();
                     eventLock[(int)LockFlag.Receive].Set();
-                    eventLock[(int)LockFlag.Write].WaitOne(RECEIVE_TIME);
+                    if ((!eventLock[(int)LockFlag.Write].WaitOne(RECEIVE_TIME) && mPort.BytesToRead == 0) || mStep == -1)
+                        throw new TimeoutException();
                     eventLock[(int)LockFlag.Write].Reset();
 
                     lock (mRcvQueue)
@@ -823,7 +826,8 @@ namespace NewRogic
             }
             catch
             {
-                // A port error ends the wait and clears the download and connect flags.
+                // A port error or a reply that does not come ends the wait and clears the download
+                // and connect flags.
                 mParent.mDownloadFlag = false;
                 mParent.mConnectFlag = false;
             }
@@ -927,7 +931,8 @@ namespace NewRogic
                     {
                         eventLock[(int)LockFlag.Write].Reset();
                         eventLock[(int)LockFlag.Receive].Set();
-                        eventLock[(int)LockFlag.Write].WaitOne(RECEIVE_TIME);
+                        if ((!eventLock[(int)LockFlag.Write].WaitOne(RECEIVE_TIME) && mPort.BytesToRead == 0) || mStep == -1)
+                            throw new TimeoutException();
                         eventLock[(int)LockFlag.Write].Reset();
 
                         lock (mRcvQueue)
@@ -950,8 +955,9 @@ namespace NewRogic
                 }
                 catch
                 {
-                    // A port error clears the download and connect flags after a short pause. The
-                    // framed buffer below is kept either way.
+                    // A port error, or a size acknowledgement that never comes, clears the download
+                    // and connect flags after a short pause. The framed buffer below is kept either
+                    // way.
                     mParent.mDownloadFlag = false;
                     mParent.mConnectFlag = false;
                     Thread.Sleep(100);
@@ -970,8 +976,8 @@ namespace NewRogic
 
         /// <summary>
         /// Sends the framed program one byte at a time, pausing for an acknowledgement after every
-        /// 17-byte block and updating the progress dialog. Returns false for an oversized program
-        /// or a port error.
+        /// 17-byte block and updating the progress dialog. Returns false for an oversized program,
+        /// a port error or a block acknowledgement that does not come.
         /// </summary>
         public bool Data_Write()
         {
@@ -1039,7 +1045,8 @@ namespace NewRogic
                         {
                             eventLock[(int)LockFlag.Write].Reset();
                             eventLock[(int)LockFlag.Receive].Set();
-                            eventLock[(int)LockFlag.Write].WaitOne(RECEIVE_TIME);
+                            if ((!eventLock[(int)LockFlag.Write].WaitOne(RECEIVE_TIME) && mPort.BytesToRead == 0) || mStep == -1)
+                                throw new TimeoutException();
                             eventLock[(int)LockFlag.Write].Reset();
 
                             lock (mRcvQueue)
@@ -1062,14 +1069,16 @@ namespace NewRogic
                 }
                 catch
                 {
-                    // A port error ends the transfer and closes the port if it is still open. The
-                    // progress dialog stays shown.
+                    // A port error, or a block acknowledgement that never comes, ends the transfer,
+                    // closes the port if it is still open and is reported. The progress dialog
+                    // stays shown.
                     mParent.mDownloadFlag = false;
                     mParent.mConnectFlag = false;
                     if (mPort.IsOpen)
                     {
                         mPort.Close();
                     }
+                    MessageBox.Show(MainFrame.mResource.GetString("STR_PORT_NOT_CONNECTED"), MainFrame.mResource.GetString("STR_INFORMATION"), MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1, MessageBoxOptions.ServiceNotification); //연결되어있지않음
                     return false;
                 }
 
@@ -1093,8 +1102,8 @@ namespace NewRogic
 
         /// <summary>
         /// Sends the end command and repeats receiver waits until its own three-byte reply is
-        /// dequeued; this reply differs from the block acknowledgement. Port errors are swallowed
-        /// and end the wait.
+        /// dequeued; this reply differs from the block acknowledgement. Port errors, a wait that
+        /// times out with nothing received and a receive error are swallowed and end the wait.
         /// </summary>
         public void Serial_END()
         {
@@ -1107,7 +1116,8 @@ namespace NewRogic
                 {
                     eventLock[(int)LockFlag.Write].Reset();
                     eventLock[(int)LockFlag.Receive].Set();
-                    eventLock[(int)LockFlag.Write].WaitOne(RECEIVE_TIME);
+                    if ((!eventLock[(int)LockFlag.Write].WaitOne(RECEIVE_TIME) && mPort.BytesToRead == 0) || mStep == -1)
+                        throw new TimeoutException();
                     eventLock[(int)LockFlag.Write].Reset();
 
                     lock (mRcvQueue)
@@ -1137,7 +1147,8 @@ namespace NewRogic
         /// <summary>
         /// Sends mACK again and loops until the usual acknowledgement arrives. Any other triple
         /// clears the whole queue; a match empties the buffers and queue. There is no catch here,
-        /// so a port error reaches the caller.
+        /// so a port error, or the TimeoutException thrown when a wait brings nothing or the
+        /// receiver failed, reaches the caller.
         /// </summary>
         public void Serial_ACK_AFTER()
         {
@@ -1148,7 +1159,8 @@ namespace NewRogic
             {
                 eventLock[(int)LockFlag.Write].Reset();
                 eventLock[(int)LockFlag.Receive].Set();
-                eventLock[(int)LockFlag.Write].WaitOne(RECEIVE_TIME);
+                if ((!eventLock[(int)LockFlag.Write].WaitOne(RECEIVE_TIME) && mPort.BytesToRead == 0) || mStep == -1)
+                    throw new TimeoutException();
                 eventLock[(int)LockFlag.Write].Reset();
 
                 lock (mRcvQueue)
@@ -2530,7 +2542,9 @@ namespace NewRogic
         {
             try
             {
-                // A new receiver thread is created for every download.
+                // A new receiver thread is created for every download. mStep -1 is the receive
+                // error state the handshakes check, so one left by an earlier download is cleared.
+                mStep = VERSIONCHK;
                 mCommThread = new Thread(mPort_DataReceived);
                 mCommThread.IsBackground = true;
                 mCommThread.Start();
