@@ -144,6 +144,22 @@ namespace Tests
                 });
         }
 
+        [Fact]
+        public void DownloadOfUnconvertibleChipSaysSoAndRunStillWorks()
+        {
+            // A delay of 30.0 s makes byte 300, which does not convert.
+            using (var robot = new Robot(36))
+                Editor(Main("DELAY 30.0"), form =>
+                {
+                    Choose(form, robot.Port);
+                    Assert.Single(Press(form, "Download"));
+                    Assert.False(Menu_Downloads.mPort.IsOpen);
+                    Thread.Sleep(2500); // the robot drops the started transfer
+                    Assert.Empty(Press(form, "Run"));
+                    Assert.Equal(new[] { "RUN" }, robot.Lines);
+                });
+        }
+
         static string Text(string key)
         {
             return MainFrame.mResource.GetString(key);

@@ -2535,8 +2535,10 @@ namespace NewRogic
         }
 
         /// <summary>
-        /// Runs Downloading with a receiver thread alive for its whole length. Any exception is
-        /// swallowed, and the menu re-enable after it is then skipped.
+        /// Runs Downloading with a receiver thread alive for its whole length. An exception (a
+        /// chip setting that does not convert, or a port error in the final acknowledgement) is
+        /// reported through CommunicationError, which closes the port; the receiver is stopped and
+        /// the menus re-enabled either way.
         /// </summary>
         public void DownloadEventHandler()
         {
@@ -2550,16 +2552,17 @@ namespace NewRogic
                 mCommThread.Start();
 
                 Downloading();
-                mCommThread.Abort();
-                mCommThread.Join();
-                mCommThread = null;
-                
-                mParent.SetMenuControls(true);
-                mParent.Activate();
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                CommunicationError(e.Message);
             }
+            mCommThread.Abort();
+            mCommThread.Join();
+            mCommThread = null;
+
+            mParent.SetMenuControls(true);
+            mParent.Activate();
         }
 
         /// <summary>
