@@ -116,6 +116,17 @@ namespace Tests
         }
 
         [Fact]
+        public void MainStartPastByte255IsInHeader()
+        {
+            // A 261-byte function body with its RET: main starts at 0x0108.
+            Editor("FUNCTION BLINK\n{\n" + string.Join("\n", Enumerable.Repeat("PORT_ON 1", 130)) + "\n}\n" + Main("CALL BLINK"), form =>
+            {
+                form.mCommunication.Get_Size(MainFrame.mLinkedChipArray);
+                Assert.Equal(new byte[] { 0x01, 0x01, 0x08 }, Framed(form).Take(3));
+            });
+        }
+
+        [Fact]
         public void ProgramOver512BytesIsRefused()
         {
             // 240 ON chips: 484 program bytes, 31 blocks, 527 framed bytes.

@@ -852,8 +852,9 @@ namespace NewRogic
             // being closed by its end chip during the parse.
             mLoopAddress.Clear();
 
-            // Three header bytes follow: 0x01 (the START value), 0x00, and a byte that
-            // Function_Init overwrites with the offset where the function bodies end.
+            // Three header bytes follow: 0x01 (the START value), then two bytes, 0x00 0x03 with no
+            // functions, that Function_Init overwrites with the offset where the function bodies
+            // end, high byte first.
             mParsingData.Add(0x01);
             mParsingData.Add(0x00);
             mParsingData.Add(0x03);
@@ -1210,8 +1211,8 @@ namespace NewRogic
 
         /// <summary>
         /// Emits every user function body ahead of the main program. Each body's start offset is
-        /// recorded and the body ends with RET; then header byte 2 receives the offset after the
-        /// last body. One function with a 5-byte body gives 3 + 5 + 1 = 9.
+        /// recorded and the body ends with RET; then header bytes 1 and 2 receive the offset after
+        /// the last body, high byte first. One function with a 5-byte body gives 3 + 5 + 1 = 9.
         /// </summary>
         public void Function_Init()
         {
@@ -1233,9 +1234,9 @@ namespace NewRogic
             }
             try
             {
-                // Past 255, Convert.ToByte throws OverflowException. It is only traced, and header
-                // byte 2 keeps its initial 0x03.
-                mParsingData[2] = Convert.ToByte(mParsingData.Count);
+                // High byte first, as in every jump address, so bodies past 255 bytes are reached.
+                mParsingData[1] = Convert.ToByte(mParsingData.Count / 256);
+                mParsingData[2] = Convert.ToByte(mParsingData.Count % 256);
             }
             catch (System.OverflowException e)
             {
