@@ -127,6 +127,18 @@ namespace Tests
         }
 
         [Fact]
+        public void BreaksAroundNestedWhileLeaveTheOuterWhile()
+        {
+            Editor(Main("WHILE\n{\nBREAK\nWHILE\n{\nPORT_ON 1\n}\nBREAK\n}"), form =>
+            {
+                form.mCommunication.Get_Size(MainFrame.mLinkedChipArray);
+                string code = string.Join(" ", Framed(form).Where((x, i) => i % 17 != 16).Take(18).Select(x => x.ToString("X2")));
+                // Both breaks jump to 11, past the outer While's jump back to 03.
+                Assert.Equal("01 00 03 03 00 11 12 01 03 00 06 03 00 11 03 00 03 1F", code);
+            });
+        }
+
+        [Fact]
         public void ProgramOver512BytesIsRefused()
         {
             // 240 ON chips: 484 program bytes, 31 blocks, 527 framed bytes.

@@ -222,23 +222,17 @@ namespace NewRogic
         /// </summary>
         private int mArraySize;
         /// <summary>
-        /// Single slot for the pending Break placeholder. WhileEND patches it while mBreakFlag is
-        /// set.
+        /// Break placeholders still waiting for their target, each above a -1 that marks the open
+        /// While it leaves. Serial_Parsing_12_While pushes the mark, and WhileEND patches the
+        /// placeholders down to it and pops it, so nested Whiles keep their own Breaks.
         /// </summary>
-        private int mBreakAddress;
+        private Stack<int> mBreakAddress = new Stack<int>();
         /// <summary>
         /// Single slot for the Rand chip's jump placeholder, patched by Serial_Parsing_25_Rand_End.
         /// </summary>
         private int mRandomJumpAddress;
 
         private int mReadTime;
-
-        private bool mBreakFlag = false;
-        /// <summary>
-        /// mWhileFlag is true between a While chip and its WhileEND and lets Break emit a jump.
-        /// mBreakFlag records that a Break jump was emitted and still needs its target.
-        /// </summary>
-        private bool mWhileFlag = false;
 
         /// <summary>
         /// After a successful version check, these flags make DownloadProcess send the run or stop
@@ -1780,12 +1774,11 @@ namespace NewRogic
         protected void Serial_Parsing_11_Break()
         {
             // Break counts only inside a While; elsewhere it emits nothing. Its placeholder offset
-            // goes to mBreakAddress for WhileEND to point past the loop.
-            if (mWhileFlag == true)
+            // goes on mBreakAddress for WhileEND to point past the loop.
+            if (mBreakAddress.Count > 0)
             {
-                mBreakFlag = true;
                 mParsingData.Add(JUMP);
-                mBreakAddress = mParsingData.Count;
+                mBreakAddress.Push(mParsingData.Count);
                 mParsingData.Add(0x00);
                 mParsingData.Add(0x00);
             }
@@ -1796,9 +1789,8 @@ namespace NewRogic
             Dlg_SetWhile dlg_setWhile = new Dlg_SetWhile();
             dlg_setWhile = (Dlg_SetWhile)mTempChip.GetDialog;
             int nConstValue = 0;
-            mBreakFlag = false;
-            // WhileEND clears both flags again.
-            mWhileFlag = true;
+            // Marks this While on mBreakAddress; its WhileEND pops the mark again.
+            mBreakAddress.Push(-1);
 
             if (dlg_setWhile.Flag == 0) // true 일 경우 JUMP만 넣어줌
             {
@@ -2293,16 +2285,15 @@ namespace NewRogic
                 mParsingData[nTempAddress2 + 1] = Convert.ToByte(mParsingData.Count % 256);
             }
 
-            if (mBreakFlag == true)
+            // Every Break of this While, down to its mark; the mark's removal leaves the enclosing
+            // While, if any, as the one a later Break leaves.
+            while (mBreakAddress.Peek() != -1)
             {
-                mParsingData[mBreakAddress] = Convert.ToByte(mParsingData.Count / 256);
-                mParsingData[mBreakAddress + 1] = Convert.ToByte(mParsingData.Count % 256);
-                mBreakFlag = false;
+                int nBreakAddress = mBreakAddress.Pop();
+                mParsingData[nBreakAddress] = Convert.ToByte(mParsingData.Count / 256);
+                mParsingData[nBreakAddress + 1] = Convert.ToByte(mParsingData.Count % 256);
             }
-
-            // Cleared on leaving, so a Break after this block emits nothing until another While
-            // starts.
-            mWhileFlag = false;
+            mBreakAddress.Pop();
         }
 
         protected void Serial_Parsing_20_LoopEND()
