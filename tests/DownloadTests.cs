@@ -183,6 +183,32 @@ namespace Tests
                 });
         }
 
+        [Fact]
+        public void DownloadStepsStartOverAfterEmptyProgram()
+        {
+            // The step machine (DownloadProcess) on its own thread, as the download flag drives it.
+            using (var robot = new Robot(36))
+                Editor(Main(""), form =>
+                {
+                    Choose(form, robot.Port);
+                    Menu_Downloads md = form.mCommunication;
+                    var threads = new[] { new Thread(md.mPort_DataReceived), new Thread(md.DownloadProcess) };
+                    foreach (Thread t in threads) { t.IsBackground = true; t.Start(); }
+                    try
+                    {
+                        form.mDownloadFlag = true;
+                        Assert.Equal(new[] { Text("STR_PROGRAM_NOT_EXIST") }, EditorSupport.Answering(() =>
+                        {
+                            for (int i = 0; i < 500 && form.mDownloadFlag; i++) { Application.DoEvents(); Thread.Sleep(10); }
+                        }));
+                        Thread.Sleep(100);
+                        Assert.Equal(0, md.mStep);
+                        Assert.False(Menu_Downloads.mPort.IsOpen);
+                    }
+                    finally { foreach (Thread t in threads) t.Abort(); }
+                });
+        }
+
         static string Text(string key)
         {
             return MainFrame.mResource.GetString(key);

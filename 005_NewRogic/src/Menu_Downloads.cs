@@ -564,23 +564,23 @@ namespace NewRogic
                             // sent and acknowledged.
                             Version_Check();
                             Serial_Start();
-                            mStep = PARSING;
+                            mStep = NextStep(PARSING);
                             break;
                         case PARSING:
                             // Builds, frames and sizes the program. DOWNLOAD relies on
                             // mParsingData already being the framed buffer.
                             Get_Size(MainFrame.mLinkedChipArray);
-                            mStep = DOWNLOAD;
+                            mStep = NextStep(DOWNLOAD);
                             break;
                         case DOWNLOAD:
                             // Sends the framed program, waiting for an acknowledgement after every
                             // 17 bytes.
                             Data_Write();
-                            mStep = ENDDOWNLOAD;
+                            mStep = NextStep(ENDDOWNLOAD);
                             break;
                         case ENDDOWNLOAD:
                             Serial_END();
-                            mStep = ACK;
+                            mStep = NextStep(ACK);
                             break;
                         case ACK:
                             // The dialog stays visible while Serial_ACK sleeps for a time set by
@@ -590,8 +590,19 @@ namespace NewRogic
                             MainFrame.mProgress.Show();
                             MainFrame.mProgress.TopMost = true;
                             MainFrame.mProgress.Update();
-                            Serial_ACK();
-                            Serial_ACK_AFTER();
+                            try
+                            {
+                                Serial_ACK();
+                                Serial_ACK_AFTER();
+                            }
+                            catch (Exception e)
+                            {
+                                // A port error or a final acknowledgement that does not come ends
+                                // the session as CommunicationError does, instead of the thread.
+                                MainFrame.mProgress.Hide();
+                                CommunicationError(e.Message);
+                                break;
+                            }
                             // 100 is shown only here. Data_Write holds its last value at 99.
                             MainFrame.mProgress.pValue = 100;
                             MainFrame.mProgress.SetProgressText(100);
@@ -626,6 +637,19 @@ namespace NewRogic
 
                 Thread.Sleep(10);
             }
+        }
+
+        /// <summary>
+        /// The step DownloadProcess sets after running a step. A failed step has dropped the
+        /// download flag, so the session ends there, whatever step its error handler left: the
+        /// port is closed and the next request starts again from the version check.
+        /// </summary>
+        private int NextStep(int next)
+        {
+            if (mParent.mDownloadFlag == true)
+                return next;
+            mPort.Close();
+            return VERSIONCHK;
         }
 
         /// <summary>
@@ -1098,7 +1122,8 @@ namespace NewRogic
         /// <summary>
         /// Sends the end command and repeats receiver waits until its own three-byte reply is
         /// dequeued; this reply differs from the block acknowledgement. Port errors, a wait that
-        /// times out with nothing received and a receive error are swallowed and end the wait.
+        /// times out with nothing received and a receive error end the wait and clear the download
+        /// and connect flags.
         /// </summary>
         public void Serial_END()
         {
@@ -1135,7 +1160,10 @@ namespace NewRogic
             }
             catch
             {
-
+                // A port error or a reply that does not come clears the download and connect
+                // flags, as in Serial_Start, so DownloadProcess ends the session.
+                mParent.mDownloadFlag = false;
+                mParent.mConnectFlag = false;
             }
         }
         
