@@ -232,10 +232,11 @@ namespace ChipsDialogue
         private void SendServoValue(int index)
         {
             byte[] mData = new byte[3];
+            int value;
             //0. Header                   : 61
             //1. Servo PORT Number        : 01, 02, 04, 08, 10
             //2. Value
-            if (mPort.IsOpen && checkbox[index].Checked)
+            if (mPort.IsOpen && checkbox[index].Checked && int.TryParse(textbox[index].Text, out value) && value >= 1 && value <= 214)
             {
                 mData[0] = mServoMoveHeader; //Write command
 
@@ -248,7 +249,7 @@ namespace ChipsDialogue
                     case 4: mData[1] = 0x10; break;
                 }
 
-                mData[2] = byte.Parse(textbox[index].Text);
+                mData[2] = (byte)value;
                 mPort.Write(mData, 0, 3);
             }
         }
