@@ -1,5 +1,6 @@
 /*
- * Tests of the Bluetooth pairing tool's jobs, driven through MainForm and ATCommunications.
+ * Tests of the Bluetooth pairing tool's jobs, driven through MainForm and ATCommunications, and of
+ * the MVC version's SerialManager (007).
  * A fake module answers the AT commands on a pseudo-terminal; since Mono never raises
  * SerialPort.DataReceived, ModuleRig calls the tool's own mPort_DataReceived while bytes wait,
  * and closes the message boxes the tool shows, keeping their text.
@@ -148,6 +149,24 @@ namespace Tests
                 rig.PickPort();
                 Assert.Equal(new[] { "AT", "ATD?" }, module.Log);
                 Assert.Equal("Device Pairing", rig.Form.mCurrentPairingModeLabel.Text);
+            }
+        }
+
+        /// <summary>The MVC version (007): waiting for OK from a module that never answers gives up with the exit marker.</summary>
+        [Fact]
+        public void WaitForAckGivesUpWhenModuleNeverAnswers()
+        {
+            using (var pty = new Pty())
+            using (var serial = new SerialManager())
+            {
+                Assert.True(serial.OpenPort(19200, Parity.None, StopBits.One, 8, Handshake.None, pty.Path));
+                string result = null;
+                var wait = new Thread(() => result = serial.WaitForACKMessage("ATZ0\r", 10)) { IsBackground = true };
+                wait.Start();
+                bool ended = wait.Join(15000);
+                if (!ended) wait.Abort();
+                Assert.True(ended, "the wait for OK never ended");
+                Assert.Equal("EXIT", result);
             }
         }
 

@@ -158,6 +158,9 @@ namespace BTPairingTool
                     
                 else if (tempResult.Contains("ERROR"))
                     continue;
+
+                else if (tempResult == "EXIT")
+                    return tempResult;
             }
         }
 
