@@ -209,6 +209,26 @@ namespace Tests
             }
         }
 
+        /// <summary>Closing the connected servo dialog by key stops the robot and frees the port, as OK and Cancel do.</summary>
+        [Theory]
+        [InlineData(Keys.Escape)]
+        [InlineData(Keys.Return)]
+        public void ServoDialogClosedByKeyStopsRobotAndFreesPort(Keys key)
+        {
+            using (var robot = new DownloadTests.Robot(43))
+            {
+                System.IO.Ports.SerialPort port = null;
+                Servo(d =>
+                {
+                    Connect(d);
+                    port = (System.IO.Ports.SerialPort)EditorSupport.Field(d, "mPort");
+                    EditorSupport.Call(d, "form_keydown", d, new KeyEventArgs(key));
+                });
+                Assert.False(port.IsOpen);
+                Assert.Equal(new[] { "STOP", "STOP", "STOP" }, robot.Lines);
+            }
+        }
+
         /// <summary>
         /// Opens the dialog of a servo chip and runs the step while a pump stands in for DataReceived
         /// (Mono never raises it), calling the dialog's own handler while bytes wait on its port.

@@ -320,10 +320,12 @@ namespace ChipsDialogue
                 MainFrame.mChip.GetDialog = this;
                 FunctionDlgRenew(MainFrame.mChip);
 
+                ClosePort();
                 Close();
             }
             else if (e.KeyCode == Keys.Escape)
             {
+                ClosePort();
                 Close();
             }
         }
