@@ -229,6 +229,25 @@ namespace Tests
             }
         }
 
+        /// <summary>Connect goes on past a listed port that cannot be opened and finds the robot behind it.</summary>
+        [Fact]
+        public void ServoConnectSkipsAPortThatCannotBeOpened()
+        {
+            // One dead name made before the robot's and one after, so that one is listed before it.
+            string[] dead = { "/dev/ttyUSB44", "/dev/ttyUSB45" };
+            try
+            {
+                System.Diagnostics.Process.Start("ln", "-sf /nonexistent " + dead[0]).WaitForExit();
+                using (var robot = new DownloadTests.Robot(43))
+                {
+                    System.Diagnostics.Process.Start("ln", "-sf /nonexistent " + dead[1]).WaitForExit();
+                    Servo(d => { Connect(d); Cancel(d); });
+                    Assert.Equal(new[] { "STOP", "STOP", "STOP" }, robot.Lines);
+                }
+            }
+            finally { foreach (string name in dead) File.Delete(name); }
+        }
+
         /// <summary>
         /// Opens the dialog of a servo chip and runs the step while a pump stands in for DataReceived
         /// (Mono never raises it), calling the dialog's own handler while bytes wait on its port.

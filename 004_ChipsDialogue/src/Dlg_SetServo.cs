@@ -191,8 +191,16 @@ namespace ChipsDialogue
                     for (int i = 0; i < objectArr.Length; i++)
                     {
                         mPort.PortName = objectArr[i];
-                        mPort.Open();
-                        mPort.Write(mVersion_chk, 0, 3); //Register Write - Version ADDR
+                        try
+                        {
+                            mPort.Open();
+                            mPort.Write(mVersion_chk, 0, 3); //Register Write - Version ADDR
+                        }
+                        catch
+                        {
+                            mPort.Close();
+                            continue;
+                        }
                         System.Threading.Thread.Sleep(RECEIVE_TIME);
                         if (mConnectionFlag)
                         {
