@@ -3,7 +3,6 @@
  * from an .rpj, the chip's dialog is opened through MainFrame's hover spot and mouse-down handlers,
  * a value is set in it and OK pressed; the value must then reach the C code (CLanguage), the byte
  * code (Menu_Downloads.Get_Size) and a saved and reopened .rpj (Menu_File_Save / Menu_File_Open).
- * The servo dialog's connection and live moves go to the robot stand-in (stubs/out/robot, as root).
  */
 using System;
 using System.Collections.Generic;
@@ -188,97 +187,6 @@ namespace Tests
                 Assert.Equal(c, C(form));
             }
             finally { form.Dispose(); }
-        }
-
-        /// <summary>With a value over range in servo 1's box, a press on the dial out of range sends no value and throws nothing.</summary>
-        [Theory]
-        [InlineData("300")]
-        [InlineData("250")]
-        public void ServoDialPressOutOfRangeSendsNoValueOutOfRange(string value)
-        {
-            using (var robot = new DownloadTests.Robot(43))
-            {
-                Servo(d =>
-                {
-                    Connect(d);
-                    d.TextBox[0].Text = value;
-                    EditorSupport.Call(d, "picturebox_MouseDown", ((PictureBox[])EditorSupport.Field(d, "picturebox"))[0], new MouseEventArgs(MouseButtons.Left, 1, 56, 64, 0));
-                    Cancel(d);
-                });
-                Assert.Equal(new[] { "STOP", "STOP", "STOP" }, robot.Lines);
-            }
-        }
-
-        /// <summary>Closing the connected servo dialog by key stops the robot and frees the port, as OK and Cancel do.</summary>
-        [Theory]
-        [InlineData(Keys.Escape)]
-        [InlineData(Keys.Return)]
-        public void ServoDialogClosedByKeyStopsRobotAndFreesPort(Keys key)
-        {
-            using (var robot = new DownloadTests.Robot(43))
-            {
-                System.IO.Ports.SerialPort port = null;
-                Servo(d =>
-                {
-                    Connect(d);
-                    port = (System.IO.Ports.SerialPort)EditorSupport.Field(d, "mPort");
-                    EditorSupport.Call(d, "form_keydown", d, new KeyEventArgs(key));
-                });
-                Assert.False(port.IsOpen);
-                Assert.Equal(new[] { "STOP", "STOP", "STOP" }, robot.Lines);
-            }
-        }
-
-        /// <summary>Connect goes on past a listed port that cannot be opened and finds the robot behind it.</summary>
-        [Fact]
-        public void ServoConnectSkipsAPortThatCannotBeOpened()
-        {
-            // One dead name made before the robot's and one after, so that one is listed before it.
-            string[] dead = { "/dev/ttyUSB44", "/dev/ttyUSB45" };
-            try
-            {
-                System.Diagnostics.Process.Start("ln", "-sf /nonexistent " + dead[0]).WaitForExit();
-                using (var robot = new DownloadTests.Robot(43))
-                {
-                    System.Diagnostics.Process.Start("ln", "-sf /nonexistent " + dead[1]).WaitForExit();
-                    Servo(d => { Connect(d); Cancel(d); });
-                    Assert.Equal(new[] { "STOP", "STOP", "STOP" }, robot.Lines);
-                }
-            }
-            finally { foreach (string name in dead) File.Delete(name); }
-        }
-
-        /// <summary>
-        /// Opens the dialog of a servo chip and runs the step while a pump stands in for DataReceived
-        /// (Mono never raises it), calling the dialog's own handler while bytes wait on its port.
-        /// </summary>
-        static void Servo(Action<Dlg_SetServo> step)
-        {
-            MainFrame form = Open("SERVO\nON 1 90\nOFF\nOFF\nOFF\nOFF\nOFF\nOFF\nOFF");
-            try
-            {
-                Edit(form, 30, d =>
-                {
-                    var port = (System.IO.Ports.SerialPort)EditorSupport.Field(d, "mPort");
-                    bool stop = false;
-                    var pump = new System.Threading.Thread(() =>
-                    {
-                        for (; !stop; System.Threading.Thread.Sleep(5))
-                            try { if (port.IsOpen && port.BytesToRead > 2) EditorSupport.Call(d, "mPort_DataReceived", port, null); }
-                            catch (Exception) { }
-                    }) { IsBackground = true };
-                    pump.Start();
-                    try { step((Dlg_SetServo)d); }
-                    finally { stop = true; pump.Join(1000); }
-                });
-            }
-            finally { form.Dispose(); }
-        }
-
-        /// <summary>Presses the servo dialog's connect button; it must find the robot without a message.</summary>
-        static void Connect(Dlg_SetServo d)
-        {
-            Assert.Empty(EditorSupport.Answering(((Button)EditorSupport.Field(d, "mConnectionBtn")).PerformClick, DialogResult.OK));
         }
 
         static void Run(string body, int kind, Action<BaseForm> set, string c, string code, string rpj, Action after = null)

@@ -210,6 +210,45 @@ namespace Tests
             Assert.Equal("45", ((Dlg_SetServo)servo.GetDialog).TextBox[1].Text);
         }
 
+        /// <summary>
+        /// Connect goes past a listed port it cannot open to the robot; presses on the dial out of
+        /// range with a value over range in the box send nothing; Escape or Return then stops the
+        /// robot and frees the port, as Cancel and OK do.
+        /// </summary>
+        [Theory]
+        [InlineData(Keys.Escape)]
+        [InlineData(Keys.Return)]
+        public void ServoDialogSendsNoValueOutOfRangeAndKeysFreeThePort(Keys key)
+        {
+            string[] dead = { "/dev/ttyUSB41", "/dev/ttyUSB43" };   // made before and after the robot's, so one is listed first
+            try
+            {
+                System.Diagnostics.Process.Start("ln", "-sf /nonexistent " + dead[0]).WaitForExit();
+                using (var robot = new DownloadTests.Robot(42))
+                {
+                    System.Diagnostics.Process.Start("ln", "-sf /nonexistent " + dead[1]).WaitForExit();
+                    f = EditorSupport.StartEditor();
+                    BaseChip servo = PlaceOnStart("BaseChips_MouseClick", 30);
+                    System.IO.Ports.SerialPort port = null;
+                    Assert.Equal(new[] { "Dlg_SetServo" }, Settings(servo, g => ServoPort((Dlg_SetServo)g, d =>
+                    {
+                        ((Button)EditorSupport.Field(d, "mConnectionBtn")).PerformClick();
+                        port = (System.IO.Ports.SerialPort)EditorSupport.Field(d, "mPort");
+                        d.CheckBox[0].Checked = true;
+                        foreach (string value in new[] { "300", "250", "90" })
+                        {
+                            d.TextBox[0].Text = value;
+                            Call(d, "picturebox_MouseDown", ((PictureBox[])EditorSupport.Field(d, "picturebox"))[0], At(56, 64));
+                        }
+                        Call(d, "form_keydown", d, new KeyEventArgs(key));
+                    })));
+                    Assert.False(port.IsOpen);
+                    Assert.Equal(new[] { "SERVO 01 5A", "STOP", "STOP", "STOP" }, robot.Lines);
+                }
+            }
+            finally { foreach (string name in dead) File.Delete(name); }
+        }
+
         /// <summary>Ticks the servo's box and types the value, each key coming up as on the keyboard.</summary>
         static void TypeServo(Dlg_SetServo d, int servo, string value)
         {
