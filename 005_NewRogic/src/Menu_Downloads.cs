@@ -640,6 +640,18 @@ namespace NewRogic
         }
 
         /// <summary>
+        /// Waits for the receiver to take in a reply. A wait that times out with nothing at the
+        /// port, or a receive error (mStep -1), throws TimeoutException; a reply still in the port
+        /// after a timed-out wait (the receiver missed the request) is left to the caller's next
+        /// wait.
+        /// </summary>
+        private void WaitForReply()
+        {
+            if ((!eventLock[(int)LockFlag.Write].WaitOne(RECEIVE_TIME) && mPort.BytesToRead == 0) || mStep == -1)
+                throw new TimeoutException();
+        }
+
+        /// <summary>
         /// The step DownloadProcess sets after running a step. A failed step has dropped the
         /// download flag, so the session ends there, whatever step its error handler left: the
         /// port is closed and the next request starts again from the version check.
@@ -815,8 +827,7 @@ namespace NewRogic
                     // It ends with Write cleared, so the next request starts from a known state.
                     eventLock[(int)LockFlag.Write].Reset();
                     eventLock[(int)LockFlag.Receive].Set();
-                    if ((!eventLock[(int)LockFlag.Write].WaitOne(RECEIVE_TIME) && mPort.BytesToRead == 0) || mStep == -1)
-                        throw new TimeoutException();
+                    WaitForReply();
                     eventLock[(int)LockFlag.Write].Reset();
 
                     lock (mRcvQueue)
@@ -950,8 +961,7 @@ namespace NewRogic
                     {
                         eventLock[(int)LockFlag.Write].Reset();
                         eventLock[(int)LockFlag.Receive].Set();
-                        if ((!eventLock[(int)LockFlag.Write].WaitOne(RECEIVE_TIME) && mPort.BytesToRead == 0) || mStep == -1)
-                            throw new TimeoutException();
+                        WaitForReply();
                         eventLock[(int)LockFlag.Write].Reset();
 
                         lock (mRcvQueue)
@@ -1064,8 +1074,7 @@ namespace NewRogic
                         {
                             eventLock[(int)LockFlag.Write].Reset();
                             eventLock[(int)LockFlag.Receive].Set();
-                            if ((!eventLock[(int)LockFlag.Write].WaitOne(RECEIVE_TIME) && mPort.BytesToRead == 0) || mStep == -1)
-                                throw new TimeoutException();
+                            WaitForReply();
                             eventLock[(int)LockFlag.Write].Reset();
 
                             lock (mRcvQueue)
@@ -1136,8 +1145,7 @@ namespace NewRogic
                 {
                     eventLock[(int)LockFlag.Write].Reset();
                     eventLock[(int)LockFlag.Receive].Set();
-                    if ((!eventLock[(int)LockFlag.Write].WaitOne(RECEIVE_TIME) && mPort.BytesToRead == 0) || mStep == -1)
-                        throw new TimeoutException();
+                    WaitForReply();
                     eventLock[(int)LockFlag.Write].Reset();
 
                     lock (mRcvQueue)
@@ -1182,8 +1190,7 @@ namespace NewRogic
             {
                 eventLock[(int)LockFlag.Write].Reset();
                 eventLock[(int)LockFlag.Receive].Set();
-                if ((!eventLock[(int)LockFlag.Write].WaitOne(RECEIVE_TIME) && mPort.BytesToRead == 0) || mStep == -1)
-                    throw new TimeoutException();
+                WaitForReply();
                 eventLock[(int)LockFlag.Write].Reset();
 
                 lock (mRcvQueue)
